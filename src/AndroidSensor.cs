@@ -1,0 +1,7 @@
+	public enum AndroidSensor
+{
+	/// <summary>
+	/// Single member, so MAGNETIC_FIELD is also the default value.
+	/// </summary>
+	MAGNETIC_FIELD
+}

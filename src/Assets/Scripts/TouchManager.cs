@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace Assets.Scripts
+{
+    public static class TouchManager
+    {
+        /// <summary>
+        /// Returns null unless exactly one finger is down, so multi-finger input is ignored.
+        /// </summary>
+        public static Touch? GetOneTouch()
+        {
+            var touches = Input.touches;
+            if (touches.Length != 1) return null;
+            var touch = touches[0];
+            return touch;
+        }
+    }
+}

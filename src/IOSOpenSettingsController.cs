@@ -1,0 +1,6 @@
+/// <summary>
+/// An empty class with no state or behaviour.
+/// </summary>
+public class IOSOpenSettingsController
+{
+}

@@ -1,0 +1,35 @@
+using Assets.Resources;
+using Assets.Resources.StringResources;
+using Assets.Scripts.DataTransferer;
+using Assets.Scripts.Utilities;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// Runs the menu layout when the screen orientation changes.
+/// </summary>
+public class MenuPanelImposer : MonoBehaviour
+{
+    /// <summary>
+    /// Nullable, so the first Update never matches and always lays out.
+    /// </summary>
+    private ScreenOrientation? currentScreenOrientation;
+
+    public GameObject MenuPanel;
+
+    void Update()
+    {
+        var currentScreenOrientation = Screen.orientation;
+
+        if (currentScreenOrientation == this.currentScreenOrientation)
+        {
+            return;
+        }
+
+        this.currentScreenOrientation = currentScreenOrientation;
+
+        // MenuPanel must have a MenuPanel component.
+        this.MenuPanel.GetComponent<MenuPanel>().UpdateOrientation(currentScreenOrientation, GetSafeAreaBounds.GetSafeAreaValues());
+    }
+}

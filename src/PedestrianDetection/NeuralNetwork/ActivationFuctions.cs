@@ -1,0 +1,21 @@
+using System;
+
+namespace PedestrianDetection.NeuralNetwork
+{
+    public static class ActivationFuctions
+    {
+        public static double SigmoidFunction(double value)
+        {
+            // Maps any input into (0, 1); large negative inputs approach 0.
+            double v = 1 / (1 + Math.Exp(-value));
+            return v;
+        }
+
+        public static double TANHFunction(double value)
+        {
+            // Maps any input into (-1, 1).
+            double r = Math.Tanh(value);
+            return r;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+namespace PedestrianDetection.NeuralNetwork
+{
+    public class LinearScaleFunction
+    {
+        public double C;
+        public double D;
+
+        public LinearScaleFunction(double c, double d)
+        {
+            C = c;
+            D = d;
+        }
+
+        public LinearScaleFunction()
+        {
+        }
+
+        /// <summary>
+        /// Input and output scaling are inverses: with D = 2 and C = 1, input 3 becomes 5, and
+        /// output 5 maps back to 3.
+        /// </summary>
+        public double ScaleInputValue(double value)
+        {
+            double newValue = value * D - C;
+            return newValue;
+        }
+
+        public double ScaleOutputValue(double value)
+        {
+            double newValue = (value + C) / D;
+            return newValue;
+        }
+    }
+}

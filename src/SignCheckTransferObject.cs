@@ -1,0 +1,7 @@
+/// <summary>
+/// Static field, so the value persists across scene loads until overwritten.
+/// </summary>
+public static class SignCheckTransferObject
+{
+    public static bool IsBackActionForSignCheck;
+}
