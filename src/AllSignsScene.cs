@@ -2,7 +2,7 @@ using Assets.Resources.StringResources;
 using Assets.Scenes.FirstScene;
 using Assets.Scripts;
 using Assets.Scripts.Db;
-using Assets.Scripts.DataTransferer;
+using static Assets.Scripts.DataTransferer;
 using System;
 using System.Collections.Generic;
 using System.Linq;

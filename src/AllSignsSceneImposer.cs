@@ -1,9 +1,8 @@
 using System.Linq;
 using Assets.Scripts;
-using Assets.Scripts.DataTransferer;
+using static Assets.Scripts.DataTransferer;
 using TMPro;
 using UnityEngine;
-using static Assets.Scripts.SafeAreaBoundsValues;
 using Image = UnityEngine.UI.Image;
 using Button = UnityEngine.UI.Button;
 using ZXing.Aztec;

@@ -1,7 +1,6 @@
 using Assets.Scripts;
 using Assets.Scripts.Audio;
-using Assets.Scripts.DataTransferer;
-using Assets.Scripts.Signs;
+using static Assets.Scripts.DataTransferer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

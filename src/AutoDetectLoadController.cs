@@ -1,6 +1,6 @@
 using System;
 using Assets.Scripts;
-using Assets.Scripts.DataTransferer;
+using static Assets.Scripts.DataTransferer;
 using Assets.Resources.StringResources;
 using UnityEngine;
 using UnityEngine.UI;
@@ -170,7 +170,7 @@ public class AutoDetectLoadController: MonoBehaviour
     {
         // Vuforia is initialised only after both permissions pass, before the scene loads.
         VuforiaRuntime.Instance.InitVuforia();
-        TransferObject.BackScene = _backScene;
+        BackScene = _backScene;
         AutoDetectSceneOpen.OpenAutoDetectScene(false);
     }
 

@@ -1,4 +1,4 @@
-using Assets.Scenes;
+using SettingsScene = Assets.Scenes.SettingsScene;
 using UnityEngine;
 
 public static class AutoRotateInitier

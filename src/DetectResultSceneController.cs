@@ -1,9 +1,9 @@
 using System;
 using Assets.Resources;
-using Assets.Scenes;
+using SettingsScene = Assets.Scenes.SettingsScene;
 using Assets.Scripts;
 using Assets.Scripts.Audio;
-using Assets.Scripts.DataTransferer;
+using static Assets.Scripts.DataTransferer;
 using Assets.Scripts.Db;
 using Assets.SignCheck;
 using TMPro;

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Assets.Scripts;
-using Assets.Scripts.DataTransferer;
+using static Assets.Scripts.DataTransferer;
 using Assets.Scenes.DetectScene.Cascades;
 using System.Collections.Generic;
 using System;

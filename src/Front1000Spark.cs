@@ -1,5 +1,6 @@
 using System;
 using OpenCVForUnity;
+using Rect = OpenCVForUnity.Rect;
 using UnityEngine;
 
 public class Front1000Spark

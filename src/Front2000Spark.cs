@@ -279,13 +279,13 @@ public class Front2000Spark
         var thresholdColors = OpenCvUtils.GetMinFromArray(testa1Pixels, 0.45);
         var maskedMat = OpenCvUtils.GetThresholdMat(testa1Mat, thresholdColors);
         AddDisposeMat(maskedMat);
-        var testaMaskedMat = OpenCvUtils.AddMaskToMat(testa3MatBlur, maskedMat);
+        var testaMaskedMat = OpenCvUtils.AddMaskToMat(testa3MatBlur, maskedMat, 255);
         AddDisposeMat(testaMaskedMat);
 
         var t1 = DateTime.Now;
         // The histogram is taken from the blurred blue channel and restricted by the saturation
         // mask, so only saturated pixels contribute to each row.
-        var testaHistByRows = OpenCvUtils.GetHistogramByRowsForMat(testa3MatBlur, maskedMat);
+        var testaHistByRows = OpenCvUtils.GetHistogramByRowsForMat(testa3MatBlur, maskedMat, 255);
         var t2 = DateTime.Now;
         var dtDiff = (t2 - t1).TotalMilliseconds;
         Console.WriteLine("dtDiff=" + dtDiff);
@@ -605,11 +605,11 @@ public class Front2000Spark
         var thresholdColors = OpenCvUtils.GetMinFromArray(testa1Pixels, 0.75);
         var maskedMat = OpenCvUtils.GetThresholdMat(testa1Mat, thresholdColors);
         AddDisposeMat(maskedMat);
-        var testaMaskedMat = OpenCvUtils.AddMaskToMat(testa3MatBlur, maskedMat);
+        var testaMaskedMat = OpenCvUtils.AddMaskToMat(testa3MatBlur, maskedMat, 255);
         AddDisposeMat(testaMaskedMat);
 
         var t1 = DateTime.Now;
-        var testaHistByRows = OpenCvUtils.GetHistogramByRowsForMat(testa3MatBlur, maskedMat);
+        var testaHistByRows = OpenCvUtils.GetHistogramByRowsForMat(testa3MatBlur, maskedMat, 255);
         var t2 = DateTime.Now;
         var dtDiff = (t2 - t1).TotalMilliseconds;
         Console.WriteLine("dtDiff=" + dtDiff);

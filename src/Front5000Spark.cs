@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.SignCheck.Samples.Cs;
 using Assets.Utils;
 using OpenCVForUnity;
 using PedestrianDetection;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Assets.Scripts.DataTransferer;
+using static Assets.Scripts.DataTransferer;
 
 public class GoToSignsSceneFromBanknotes : MonoBehaviour
 {

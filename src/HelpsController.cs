@@ -119,8 +119,8 @@ public class HelpsController : MonoBehaviour
     public void InitHelpIcon(SignType signType)
     {
         _currentSignType = signType;
-        // Other has no frames, so stop before the first frame is indexed.
-        if (signType == SignType.Other)
+        // NULL (no sign type) has no frames, so stop before the first frame is indexed.
+        if (signType == SignType.NULL)
         {
             return;
         }

@@ -1,4 +1,4 @@
-using Assets.Scripts.DataTransferer;
+using static Assets.Scripts.DataTransferer;
 using Assets.Resources.StringResources;
 using Assets.Resources;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using Assets.Resources;
 using Assets.Scenes.SettingsScene;
 using Assets.Scripts;
-using Assets.Scripts.DataTransferer;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Assets.Scripts;
-using Assets.Scripts.DataTransferer;
+using static Assets.Scripts.DataTransferer;
 using UnityEngine.SceneManagement;
 
 /// <summary>

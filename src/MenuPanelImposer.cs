@@ -1,7 +1,5 @@
 using Assets.Resources;
 using Assets.Resources.StringResources;
-using Assets.Scripts.DataTransferer;
-using Assets.Scripts.Utilities;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

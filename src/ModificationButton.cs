@@ -1,4 +1,3 @@
-using Assets.Scripts.DataTransferer;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,12 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using OpenCVForUnity;
 
-public enum IndentSide
-{
-    Left,
-    Right
-}
-
 /// <summary>
 /// Pins a sign label to the left or right edge of its parent every GUI pass. It also stretches a
 /// connector line from the label towards the sign's horizontal spot on the banknote.

@@ -3,7 +3,6 @@ using Assets.Resources.StringResources;
 using Assets.Scenes.FirstScene;
 using Assets.Scenes.SettingsScene;
 using Assets.Scripts;
-using Assets.Scripts.Utilities;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -53,7 +52,7 @@ public class Settings : MonoBehaviour
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         // Black color status bar
-        FullScreenMode.SetStatusBarTextColor();
+        FullScreenMode.SetStatusBarTextColor(true);
 
         // Listeners
         if (HelpsToggle != null)
@@ -180,7 +179,7 @@ public class Settings : MonoBehaviour
         FindObjectsOfType<InitColorByNightMode>().ToList().ForEach(item => item.Start());
         FindObjectsOfType<InitImageColorByNightMode>().ToList().ForEach(item => item.Start());
         FindObjectsOfType<InitTextColorByNightMode>().ToList().ForEach(item => item.Start());
-        FullScreenMode.SetStatusBarTextColor();
+        FullScreenMode.SetStatusBarTextColor(true);
     }
 
     public void OnLanguageClick()

@@ -118,15 +118,15 @@ public class SignCheckResultController : MonoBehaviour {
 	}
 
     public void UpdateBnkImage() {
-        // Any nominal other than "5000" or "2000" falls back to OneThousand, any modification
-        // other than "2010" to M1997, and any side other than "1" to Back.
+        // Any nominal other than "5000" or "2000" falls back to Bnk1000, any modification
+        // other than "2010" to Year1997, and any side other than "1" to Back.
         Nominal mNominal = (DataTransferer.TransferObject.Nominal == "5000"
-            ? Nominal.FiveThousand
-            : DataTransferer.TransferObject.Nominal == "2000" ? Nominal.TwoThousand : Nominal.OneThousand);
+            ? Nominal.Bnk5000
+            : DataTransferer.TransferObject.Nominal == "2000" ? Nominal.Bnk2000 : Nominal.Bnk1000);
         Modification mModification = DataTransferer.TransferObject.Modification == "2010"
-            ? Modification.M2010
-            : Modification.M1997;
-        Side mSide = DataTransferer.TransferObject.Side == "1" ? Side.Face : Side.Back;
+            ? Modification.Year2010
+            : Modification.Year1997;
+        Side mSide = DataTransferer.TransferObject.Side == "1" ? Side.Front : Side.Back;
         Banknote banknote = new Banknote(mNominal, mModification, mSide);
 
         InitBanknote(banknote);

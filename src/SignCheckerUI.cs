@@ -1,4 +1,3 @@
-using Assets.Log;
 using Assets.SignCheck;
 using Assets.SignCheck.SignCheckHelps;
 using Assets.Scenes.FirstScene;

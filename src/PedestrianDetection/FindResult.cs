@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.SignCheck;
 using OpenCVForUnity;
+using Rect = OpenCVForUnity.Rect;
 using PedestrianDetection.Atom.WaveAtomCode;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.DataTransferer;
 using Assets.Resources.StringResources;
 using Assets.Resources;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.DataTransferer;
 using UnityEngine;
 using UnityEngine.UI;
 

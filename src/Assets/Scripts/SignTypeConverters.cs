@@ -10,7 +10,7 @@ namespace Assets.Scripts
         /// Maps each sign type to its name in the current language. Any value without a case gives
         /// an empty string, never null.
         /// </summary>
-        public static string GetSignTypeDescription(SignType signType)
+        public static string GetSignTypeDescription(this SignType signType)
         {
             switch (signType)
             {
@@ -31,7 +31,7 @@ namespace Assets.Scripts
         /// This mirrors the switch above but uses the dynamic-description resources. A new sign
         /// type needs a case in both switches, or it silently gets an empty string.
         /// </summary>
-        public static string GetSignTypeDynamicDescription(SignType signType)
+        public static string GetSignTypeDynamicDescription(this SignType signType)
         {
             switch (signType)
             {

@@ -30,7 +30,7 @@ namespace Assets.SignCheck
         public void OnPlayAudioClick()
         {
             // An undefined result has nothing to say, so the buttons stay as they are.
-            if (SignCheckResult == SignCheckResult.Undefined)
+            if (SignCheckResult == SignCheckResult.NULL)
             {
                 return;
             }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.SignCheck.Atom;
-using Assets.SignCheck.ExternalCode;
 using OpenCVForUnity;
 using PedestrianDetection.Atom;
 using PedestrianDetection.Atom.WaveAtomCode;

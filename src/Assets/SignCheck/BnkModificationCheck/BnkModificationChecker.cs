@@ -1,11 +1,6 @@
-using Assets.Resources.AtomResources;
 using Assets.Resources.StringResources;
 using Assets.Scripts;
-using Assets.Scripts.Analytics;
 using Assets.SignCheck.BnkModificationCheck;
-using Assets.SignCheck.ButtonClickScripts;
-using Assets.SignCheck.DetectionMethodes.PNRSybolsMethod;
-using Assets.SignCheck.SignCheckResults;
 using OpenCVForUnity;
 using PedestrianDetection;
 using UnityEngine;

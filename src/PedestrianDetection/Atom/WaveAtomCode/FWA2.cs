@@ -21,7 +21,7 @@ namespace PedestrianDetection.Atom.WaveAtomCode
                 var m = x.Size(1);
                 // freq_pat gets half the image size, so a 128 image gives M = 64.
                 var M = m/2;
-                var n = FREQ_PAT.freq_pat(M, pat);
+                var n = FREQ_PAT.freq_pat((int)M, pat);
 
                 var X = Furie.GetFFT2(x);
                 // The spectrum is divided by the side length m so the forward and inverse scaling

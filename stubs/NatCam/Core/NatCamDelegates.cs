@@ -1,3 +1,4 @@
+// Part of the NatCam plug-in carried with the scripts (enums and callbacks), compiled with its stand-in.
 namespace NatCamU.Core
 {
     using NatCamU.Core.Utilities;

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FirstSceneController : MonoBehaviour
+{
+    public AutoDetectLoadController AutoDetectLoadController;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GalleryElement : MonoBehaviour
+{
+    public void OnClick() { }
+}
