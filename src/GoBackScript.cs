@@ -69,7 +69,7 @@ public class GoBackScript : MonoBehaviour
             case Scenes.SettingsScene:
               return "SettingsScene";
             case Scenes.AppInfoScene:
-              return "AboutAppScene";
+              return "AppInfoScene";
             case Scenes.SignCheckScene:
               return "SignCheckResultScene";
         }
