@@ -22,7 +22,7 @@ public class GoToSignsSceneFromBanknotes : MonoBehaviour
             TransferObject.Side = Side;
             // Cleared so the signs screen does not keep a type filter left over from an earlier
             // selection.
-            TransferObject.Types = null;
+            TransferObject.SelectedSignType = Assets.Scripts.SignType.NULL;
         }
 
         SceneManager.LoadScene("AllSignsScreen");

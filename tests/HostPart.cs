@@ -76,4 +76,34 @@ public static class HostPart
         Input.KeysDown.Add(KeyCode.Escape);
         try { Frame(); } finally { Input.KeysDown.Clear(); }
     }
+
+    // An active child (with components): it wakes when its inactive root is activated.
+    public static GameObject Child(string name, GameObject parent, params Type[] types)
+    {
+        var go = Go(name, parent);
+        go.SetActive(true);
+        foreach (var t in types) go.AddComponent(t);
+        return go;
+    }
+
+    // Wires each still-empty public GameObject, RectTransform, Text, TMP text or Animator field of c,
+    // as a scene would: with a new active child of that name under parent.
+    public static void Wire(Component c, GameObject parent)
+    {
+        var kinds = new[] { typeof(GameObject), typeof(RectTransform), typeof(UnityEngine.UI.Text), typeof(TMPro.TextMeshProUGUI), typeof(Animator) };
+        foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            if (f.GetValue(c) == null && Array.IndexOf(kinds, f.FieldType) >= 0)
+            {
+                var go = Child(f.Name, parent);
+                f.SetValue(c, f.FieldType == typeof(GameObject) ? go : f.FieldType == typeof(RectTransform) ? go.transform : (object)go.AddComponent(f.FieldType));
+            }
+    }
+
+    // Loading another scene: the objects of the one before are destroyed and its gestures forgotten.
+    public static void CloseScene()
+    {
+        foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+            if (go.transform.parent == null) UnityEngine.Object.Destroy(go);
+        SimpleGesture.Clear();
+    }
 }

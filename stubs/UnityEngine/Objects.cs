@@ -33,13 +33,17 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type) => Live.ToList().Where(g => g.activeInHierarchy)
+        public static Object[] FindObjectsOfType(Type type) => EndFrame(Live).ToList().Where(g => g.activeInHierarchy)
             .SelectMany(g => type == typeof(GameObject) ? new Object[] { g } : g.components.Where(type.IsInstanceOfType).Cast<Object>())
             .ToArray();
 
-        public static void Destroy(Object obj) { if (!ReferenceEquals(obj, null)) obj.OnDestroyObject(); }
+        // As in Unity, a child object is destroyed at the end of the frame: it stays in the tree, so a
+        // loop over childCount can destroy every child; the next tree query or Instantiate ends the frame.
+        static readonly List<Object> Doomed = new List<Object>();
+        public static void Destroy(Object obj) { if (obj is GameObject g && g.transform.parent != null) { if (!Doomed.Contains(g)) Doomed.Add(g); } else DestroyImmediate(obj); }
+        internal static T EndFrame<T>(T result) { var d = Doomed.ToArray(); Doomed.Clear(); foreach (var o in d) o.OnDestroyObject(); return result; }
         public static void Destroy(Object obj, float delay) => Destroy(obj);
-        public static void DestroyImmediate(Object obj) => Destroy(obj);
+        public static void DestroyImmediate(Object obj) { if (!ReferenceEquals(obj, null)) obj.OnDestroyObject(); }
         public static void DontDestroyOnLoad(Object obj) { }
         internal virtual void OnDestroyObject() { destroyed = true; }
 
@@ -50,7 +54,7 @@ namespace UnityEngine
 
         static Object Clone(Object original, Transform parent)
         {
-            if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (EndFrame(original) is null) throw new ArgumentException("The Object you want to instantiate is null.");
             var go = original as GameObject ?? (original as Component)?.gameObject;
             if (go == null) return original;
             var map = new Dictionary<object, object>();
@@ -115,7 +119,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            if (!includeInactive && !activeInHierarchy) return new T[0];
+            if (!EndFrame(includeInactive) && !activeInHierarchy) return new T[0];
             var list = new List<T>(GetComponents<T>());
             foreach (var child in transform.children) list.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
             return list.ToArray();
@@ -127,7 +131,7 @@ namespace UnityEngine
         }
 
         public static GameObject Find(string name) =>
-            Live.Where(g => g.activeInHierarchy && g.transform.parent == null).Select(g => g.name == name ? g.transform : g.transform.Find(name))
+            EndFrame(Live).Where(g => g.activeInHierarchy && g.transform.parent == null).Select(g => g.name == name ? g.transform : g.transform.Find(name))
                 .FirstOrDefault(t => t != null && t.gameObject.activeInHierarchy)?.gameObject
             ?? Live.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 
@@ -278,7 +282,7 @@ namespace UnityEngine
 
         public Transform Find(string path)
         {
-            var t = this;
+            var t = EndFrame(this);
             foreach (var part in path.Split('/'))
             {
                 t = t.children.FirstOrDefault(c => c.name == part);

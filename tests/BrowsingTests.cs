@@ -1,0 +1,292 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Assets.Scripts;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using static Assets.Scripts.DataTransferer;
+
+public class BrowsingTests
+{
+    static readonly Font Bold = new Font(), Normal = new Font();
+
+    static GameObject R(string name, GameObject parent, params Type[] types) => HostPart.Child(name, parent, types);
+
+    static RectTransform Stretch(GameObject go, float w = 0, float h = 0)
+    {
+        var rt = (RectTransform)go.transform;
+        rt.anchorMin = Vector2.zero; rt.anchorMax = w > 0 ? Vector2.zero : Vector2.one; rt.sizeDelta = new Vector2(w, h);
+        return rt;
+    }
+
+    static T Button<T>(string nominal, string year, GameObject parent) where T : GoToSignsSceneFromBanknotes
+    {
+        var b = R("Bnk" + nominal, parent, typeof(T)).GetComponent<T>();
+        b.Nominal = nominal; b.Modificaion = year;
+        return b;
+    }
+    // A BanknotesScreen button clicked.
+    static void Open(string nominal, string year) => Button<GoToSignsSceneFromBanknotes>(nominal, year, HostPart.Go("BanknotesScreen")).GoToSignsSceneOnClick();
+
+    static (Gallery, GalleryInputController) FirstScene()
+    {
+        HostPart.CloseScene();
+        Screen.width = 1080; Screen.height = 1920; Screen.orientation = ScreenOrientation.Portrait;
+        var root = HostPart.Go("Canvas");
+        var input = R("Input", root, typeof(GalleryInputController), typeof(Animator)).GetComponent<GalleryInputController>();
+        var gallery = input.Gallery = R("Gallery", root, typeof(Gallery)).GetComponent<Gallery>();
+        foreach (var (n, y) in new[] { ("5000", "2010"), ("2000", "2017"), ("1000", "2010") }) Button<GalleryElement>(n, y, gallery.gameObject);
+        gallery.FirstSceneController = R("Controller", root, typeof(FirstSceneController), typeof(OnAppStart)).GetComponent<FirstSceneController>();
+        var detect = gallery.FirstSceneController.AutoDetectLoadController = R("AutoDetect", root, typeof(AutoDetectLoadController)).GetComponent<AutoDetectLoadController>();
+        HostPart.Wire(detect, root);
+        input.Animator = input.GetComponent<Animator>();
+        input.ScreenRectTransform = Stretch(root, 1080, 1920);
+        input.SwipeAreaTransform = input.ClickAreaTransform = Stretch(R("TouchArea", root));
+        HostPart.Activate(root);
+        SceneManager.LoadScene("FirstScene");
+        HostPart.Frame();
+        return (gallery, input);
+    }
+
+    static void Touch(TouchPhase phase, float dx = 0)
+    {
+        Input.Touches.Add(new Touch { position = new Vector2(540, 960), deltaPosition = new Vector2(dx, 0), phase = phase });
+        HostPart.Frame();
+        Input.Touches.Clear();
+    }
+
+    // AllSignsScreen for the banknote in TransferObject, as the scene holds it.
+    static AllSignsScene AllSigns(bool start = true)
+    {
+        HostPart.CloseScene();
+        Screen.orientation = ScreenOrientation.Portrait;
+        var root = HostPart.Go("CanvasScreen");
+        Stretch(root, 1080, 1920);
+        var s = R("Scene", root, typeof(AllSignsScene)).GetComponent<AllSignsScene>();
+        var imp = s.AllSignsSceneImposer = R("Imposer", root, typeof(AllSignsSceneImposer)).GetComponent<AllSignsSceneImposer>();
+        Stretch(imp.CanvasTouchContent = R("CanvasTouchContent", root));
+        s.BanknoteCanvas = imp.BanknoteCanvas = R("BanknoteCanvas", imp.CanvasTouchContent, typeof(Animator), typeof(AspectRatioFitter), typeof(ChangeModification));
+        s.BanknoteCanvas.GetComponent<ChangeModification>().AllSignsScene = s;
+        s.FrontImage = imp.FrontImage = R("FrontImage", s.BanknoteCanvas, typeof(RawImage), typeof(AspectRatioFitter));
+        s.BottomImage = imp.ReverseImage = R("ReverseImage", s.BanknoteCanvas, typeof(RawImage), typeof(AspectRatioFitter));
+        foreach (var img in new[] { s.FrontImage, s.BottomImage }) img.GetComponent<RawImage>().material = new Material(Shader.Find("UI/Masked"));
+        s.SignButtonsObject = imp.SignButtons = R("SignButtons", s.BanknoteCanvas);
+        s.SignTypes = R("SignTypes", root);
+        foreach (var t in new[] { SignType.LumenSign, SignType.LoupeSign, SignType.InclineSign, SignType.TouchSign })
+        {
+            var b = R(t.ToString(), s.SignTypes, typeof(SignTypeButton)).GetComponent<SignTypeButton>();
+            b.SignType = t; b.SelectedFont = Bold; b.NotSelectedFont = Normal;
+            b.SelectedBorder = R("SelectedBorder", b.gameObject, typeof(RawImage));
+            HostPart.Wire(b, b.gameObject);
+        }
+        imp.MenuPanel = R("MenuPanel", root, typeof(MenuPanel));
+        HostPart.Wire(imp.MenuPanel.GetComponent<MenuPanel>(), imp.MenuPanel);
+        var d = s.DescriptionPanelController = R("Description", root, typeof(DescriptionPanelController)).GetComponent<DescriptionPanelController>();
+        d.AudioControlScript = (d.AudioPlayer = R("AudioPlayer", d.gameObject, typeof(AudioControlScript))).GetComponent<AudioControlScript>();
+        R("Slider", d.AudioPlayer, typeof(Slider));
+        R("Image", R("PlayPause", d.AudioPlayer), typeof(Image));
+        d.BnkName = R("BnkName", d.gameObject, typeof(TextMeshProUGUI));
+        d.BnkDescription = R("BnkDescription", d.gameObject, typeof(TextMeshProUGUI));
+        HostPart.Wire(d, d.gameObject);
+        R("Modifications", s.ModificationsList = R("ModificationsList", root));
+        HostPart.Wire(s, root); HostPart.Wire(imp, root);
+        s.CloseModificationsListBtn.SetActive(false);   // the list starts closed
+
+        var round = new GameObject("SignRoundButton", typeof(SignButton), typeof(Animator)).GetComponent<SignButton>();
+        round.DynamicAnimator = round.GetComponent<Animator>();
+        Resources.RegisterPrefab("Prefabs/AllSignsScreen/SignRoundButton", round.gameObject);
+        var mod = new GameObject("BnkModificationButton", typeof(ModificationButton)).GetComponent<ModificationButton>();
+        mod.BoldFont = Bold; mod.NormalFont = Normal;
+        HostPart.Wire(mod, mod.gameObject);
+        Resources.RegisterPrefab("Prefabs/AllSignsScreen/BnkModificationButton", mod.gameObject);
+
+        HostPart.Activate(root);
+        SceneManager.LoadScene("AllSignsScreen");
+        if (start) HostPart.Frame();
+        return s;
+    }
+
+    static long[] Circles(AllSignsScene s) => s.SignButtonsObject.GetComponentsInChildren<SignButton>().Select(b => b.sign_id).OrderBy(i => i).ToArray();
+    static string Years(AllSignsScene s) => string.Join(",", s.ModificationsList.GetComponentsInChildren<ModificationButton>().Select(b => b.TextEl.text + (b.IsActive ? "*" : "")));
+    static SignTypeButton Tab(AllSignsScene s, SignType t) => s.SignTypes.transform.Find(t.ToString()).GetComponent<SignTypeButton>();
+
+    // The clip now playing reaches its end (the stand-in's sources do not advance by themselves).
+    static void EndClip(AllSignsScene s)
+    {
+        foreach (var a in s.DescriptionPanelController.AudioPlayer.GetComponents<AudioSource>().Where(a => a.isPlaying)) { a.time = a.clip.length; a.Stop(); }
+        HostPart.Frame();
+    }
+    static string Pixel(GameObject image) { Color32 c = ((Texture2D)image.GetComponent<RawImage>().texture)?.GetPixel(0, 0) ?? default(Color); return $"{c.r},{c.g},{c.b}"; }
+    static Texture Mask(GameObject image) => image.GetComponent<RawImage>().material.GetTexture("_MaskTex");
+    static string Name(AllSignsScene s) => s.DescriptionPanelController.BnkName.GetComponent<TextMeshProUGUI>().text;
+    // What the screen shows: title | year | info name | year buttons | front, back colours | masks' widths | circles.
+    static string Shown(AllSignsScene s) => string.Join(" | ", s.TitleText.text, s.ModificationName.text, Name(s), Years(s), Pixel(s.FrontImage), Pixel(s.BottomImage),
+        $"{Mask(s.FrontImage)?.width},{Mask(s.BottomImage)?.width}", string.Join(",", Circles(s)));
+
+    static void NewRun(bool helps = false, int language = 1)
+    {
+        HostPart.NewRun();
+        AppHelpsController.IsViewHelps = false;
+        TransferObject = default(BanknoteData);
+        PlayerPrefs.SetInt("Language", language);
+        PlayerPrefs.SetInt("AutoRotateMode", (int)AutoRotateMode.Portrait);
+        if (!helps) PlayerPrefs.SetInt("HelpsDiasbled", 1);
+    }
+
+    [Fact]
+    public void GalleryDragTurnsToTheNextBanknoteAndATapOpensTheTopOne()
+    {
+        NewRun();
+        var (gallery, input) = FirstScene();
+        Assert.Equal("5000", gallery.TopElement.Nominal);
+        Touch(TouchPhase.Began); HostPart.Frame();
+        Assert.Equal(("AllSignsScreen", "5000", "2010", "1"), (SceneManager.GetActiveScene().name, TransferObject.Nominal, TransferObject.Modification, TransferObject.Side));
+
+        (gallery, input) = FirstScene();
+        Touch(TouchPhase.Began); Touch(TouchPhase.Moved, 200);
+        Assert.InRange(gallery.CurrentPosition, 0.1f, 0.9f);
+        Touch(TouchPhase.Ended, 200);   // a flick: settles on the next one through the clip
+        Assert.Equal("ShiftAnimation", input.Animator.CurrentState);
+        input.IsMoveByAnim = true; input.MoveValue = 1;
+        HostPart.Frame();
+        input.OnAnimationEnds(); input.IsMoveByAnim = false;
+        Assert.Equal((1f, "2000"), (gallery.CurrentPosition, gallery.TopElement.Nominal));
+        Assert.Equal((0f, 600f), (((RectTransform)gallery.TopElement.transform).anchoredPosition.x, ((RectTransform)gallery.transform.Find("Bnk5000")).anchoredPosition.x));
+        Assert.Same(gallery.TopElement.transform, gallery.transform.GetChild(2));   // drawn last
+
+        var detect = gallery.FirstSceneController.AutoDetectLoadController;
+        detect.IsWarningActivated = true;
+        SceneManager.LoadScene("FirstScene");
+        Touch(TouchPhase.Began); HostPart.Frame();
+        Assert.Equal("FirstScene", SceneManager.GetActiveScene().name);
+        detect.IsWarningActivated = false;
+        Touch(TouchPhase.Began); HostPart.Frame();
+        Assert.Equal(("AllSignsScreen", "2000", "2017"), (SceneManager.GetActiveScene().name, TransferObject.Nominal, TransferObject.Modification));
+    }
+
+    [Fact]
+    public void BanknotesScreenButtonsOpenEachBanknoteWithItsOwnData()
+    {
+        NewRun();
+        Open("5000", "2010");
+        Assert.Equal("5000 рублей | 2010 | 5000 рублей 2010 | 1997,2010* | 190,120,100 | 230,160,140 | 72,72 | 1,2", Shown(AllSigns()));   // lumen circles first
+        Open("2000", "2017");
+        Assert.Equal("2000 рублей | 2017 | 2000 рублей 2017 | 2017* | 90,130,190 | 130,170,230 | 72,72 | 13,14", Shown(AllSigns()));
+        Open("1000", "2010");
+        Assert.Equal("1000 рублей | 2010 | 1000 рублей 2010 | 2010* | 110,170,120 | 150,210,160 | , | 23,24", Shown(AllSigns()));
+
+        var db = DbConnection.GetDbConnection().DataSource;   // the copy in persistentDataPath
+        Assert.StartsWith(Path.GetTempPath(), db);
+        Assert.Equal(File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, "mscdbv110.bytes")), File.ReadAllBytes(db));
+    }
+
+    [Fact]
+    public void ABanknoteNotInTheDatabaseOrNoneChosenLoadsNothing()
+    {
+        NewRun();
+        Open("", "2010");   // an unset button keeps the empty choice
+        Assert.Equal(" |  |  |  | 0,0,0 | 0,0,0 | , | ", Shown(AllSigns()));
+        Assert.Equal("AllSignsScreen", SceneManager.GetActiveScene().name);
+        Open("100", "2010");
+        var s = AllSigns(false);
+        Assert.Throws<NullReferenceException>(() => HostPart.Start(s));   // it has no name or description rows
+        Assert.Equal(" | 2010 |  |  | 0,0,0 | 0,0,0 | , | ", Shown(s));
+    }
+
+    [Fact]
+    public void FlipTabsAndYearsChangeTheCirclesAndACircleOpensItsSign()
+    {
+        NewRun();
+        Open("5000", "2010");
+        var s = AllSigns();
+        Assert.True(Tab(s, SignType.LumenSign).SelectedBorder.activeSelf);
+        s.OnRotateButtonClick(s.BanknoteCanvas);
+        Assert.Equal(("2", "RotateToRVertical", false), (TransferObject.Side, s.BanknoteCanvas.GetComponent<Animator>().CurrentState, Tab(s, SignType.TouchSign).IsAvailable));
+        Assert.Equal(new long[] { 10 }, Circles(s));
+
+        s.OnSignTypeButtonClick(Tab(s, SignType.LoupeSign));
+        s.OnSignTypeButtonClick(Tab(s, SignType.TouchSign));   // unavailable: ignored
+        Assert.Equal(new long[] { 11 }, Circles(s));
+        Assert.Equal((true, false), (Tab(s, SignType.LoupeSign).SelectedBorder.activeSelf, Tab(s, SignType.LumenSign).SelectedBorder.activeSelf));
+        s.SignButtonsObject.GetComponentInChildren<SignButton>().OnSignButtonClick();
+        Assert.Equal(("SignInfoScreen", 11L), (SceneManager.GetActiveScene().name, (long)SignInfoObject));
+
+        s = AllSigns();   // back from the sign: side and type are kept
+        Assert.Equal(new long[] { 11 }, Circles(s));
+        s.OpenModificationsList();
+        s.ModificationsList.GetComponentsInChildren<ModificationButton>().First(b => b.Modification == "1997").OnModificationButtonClick();
+        Assert.Equal(("1997", "ChangeModificationStep1", false), (TransferObject.Modification, s.BanknoteCanvas.GetComponent<Animator>().CurrentState, s.CloseModificationsListBtn.activeSelf));
+        s.BanknoteCanvas.GetComponent<ChangeModification>().ChangeModificationCommand();   // the clip's event
+        Assert.Equal("5000 рублей | 1997 | 5000 рублей 1997 | 1997*,2010 | 190,120,100 | 230,160,140 | , | ", Shown(s));   // 1997 has no signs
+
+        HostPart.PressEscape();
+        Assert.Equal("FirstScene", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void WithHelpsOnOneCircleAtATimeCyclesThroughTheSide()
+    {
+        NewRun(helps: true);
+        Open("2000", "2017");
+        var s = AllSigns();
+        var first = Assert.Single(Circles(s));
+        s.SignButtonsObject.GetComponentInChildren<SignButton>().OnDynamicAnimationEnds();   // the clip's event
+        Assert.NotEqual(first, Assert.Single(Circles(s)));
+    }
+
+    [Fact]
+    public void InfoPanelShowsNameAndDescriptionAndPlaysTheirAudioInTheCurrentLanguage()
+    {
+        foreach (var (language, name, text, clips) in new[] {
+            (1, "5000 рублей 2010", "Банкнота 5000 рублей, модификация 2010 года.", "s11,s12_0,s12"),
+            (2, "5000 roubles 2010", "5000-rouble note, 2010 modification.", "s11,s12") })
+        {
+            NewRun(language: language);
+            Open("5000", "2010");
+            var s = AllSigns();
+            var d = s.DescriptionPanelController;
+            s.OnBanknoteInfoCall();
+            Thread.Sleep(250);   // the description follows the name after 200 ms
+            HostPart.Frame();
+            Assert.Equal((true, "ShowDescriptionPanel", name, text), (d.IsShow, d.Animator.CurrentState, Name(s), d.BnkDescription.GetComponent<TextMeshProUGUI>().text));
+
+            d.PlayAudio();
+            Assert.Equal((true, false, true), (d.AudioPlayer.activeSelf, d.ButtonAudioPlay.activeSelf, d.AudioControlScript.IsPlaying));
+            for (var i = 0; i < clips.Split(',').Length; i++) EndClip(s);
+            Assert.Equal((clips, false), (string.Join(",", AudioSource.Played.Select(c => c.name)), d.AudioControlScript.IsPlaying));
+            d.Hide();
+            Assert.Equal((false, false), (d.IsShow, d.AudioPlayer.activeSelf));
+        }
+    }
+
+    [Fact]
+    public void SwipeOnTheBanknoteFlipsItPinchZoomsAndPanMovesIt()
+    {
+        NewRun();
+        Open("1000", "2010");
+        var s = AllSigns();
+        var imp = s.AllSignsSceneImposer;
+        var at = new Vector2(540, 900);
+        Func<string, object, string> raise = (g, info) => { SimpleGesture.Raise(g, info); return TransferObject.Side; };
+        Assert.Equal("1", raise("SwipeUp", new GestureInfoSwipe { firstPosition = at }));   // no pointer-down on the note yet
+        Input.Touches.Add(new Touch { position = at });
+        s.OnBanknoteImagePointerDown();
+        Input.Touches.Clear();
+        Assert.Equal("2", raise("SwipeUp", new GestureInfoSwipe { firstPosition = at }));
+        Assert.Equal(new long[] { 30 }, Circles(s));
+        Assert.Equal("2", raise("SwipeLeft", new GestureInfoSwipe { firstPosition = at }));   // sideways only in landscape
+
+        raise("Stretch", new GestureInfoZoom { deltaDistance = 300, center = new Vector2(540, 960) });
+        Assert.Equal((400f, false, true), (imp.ZoomCf, imp.RotateButton.activeSelf, imp.StaticRotateButton.activeSelf));
+        Assert.Equal("2", raise("SwipeDown", new GestureInfoSwipe { firstPosition = at }));   // zoomed in: no flip
+        var left = ((RectTransform)imp.CanvasTouchContent.transform).offsetMin.x;
+        raise("Pan", new GestureInfoPan { firstPosition = at, deltaDirection = new Vector2(30, 0) });
+        Assert.Equal(40f, ((RectTransform)imp.CanvasTouchContent.transform).offsetMin.x - left, 3);
+        raise("Pinch", new GestureInfoZoom { deltaDistance = 600, center = new Vector2(540, 960) });
+        Assert.Equal((0f, 0f, true), (imp.ZoomCf, imp.DeltaX, imp.RotateButton.activeSelf));
+    }
+}
