@@ -128,7 +128,7 @@ public class AppShellTests
         r.OnAutoPressed();
         Assert.False(PlayerPrefs.HasKey("AutoRotateMode"));
         HostPart.Start(imposer);
-        Assert.Equal(ScreenOrientation.AutoRotation, Screen.orientation);
+        Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
         Assert.True(Screen.autorotateToPortrait && Screen.autorotateToLandscapeLeft && !Screen.autorotateToPortraitUpsideDown);
     }
 

@@ -50,7 +50,26 @@ namespace UnityEngine
         public static float dpi { get; set; } = 420;
         public static bool fullScreen { get; set; }
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+        // Setting AutoRotation lets the screen follow the device (Input.deviceOrientation) where the
+        // autorotateTo flags allow; reading gives the orientation the screen has.
+        static ScreenOrientation _orientation = ScreenOrientation.Portrait;
+        static bool _auto;
+        public static ScreenOrientation orientation
+        {
+            get
+            {
+                if (_auto)
+                    switch (Input.deviceOrientation)
+                    {
+                        case DeviceOrientation.Portrait when autorotateToPortrait: _orientation = ScreenOrientation.Portrait; break;
+                        case DeviceOrientation.PortraitUpsideDown when autorotateToPortraitUpsideDown: _orientation = ScreenOrientation.PortraitUpsideDown; break;
+                        case DeviceOrientation.LandscapeLeft when autorotateToLandscapeLeft: _orientation = ScreenOrientation.LandscapeLeft; break;
+                        case DeviceOrientation.LandscapeRight when autorotateToLandscapeRight: _orientation = ScreenOrientation.LandscapeRight; break;
+                    }
+                return _orientation;
+            }
+            set { _auto = value == ScreenOrientation.AutoRotation; if (!_auto) _orientation = value; }
+        }
         public static bool autorotateToPortrait { get; set; } = true;
         public static bool autorotateToPortraitUpsideDown { get; set; } = true;
         public static bool autorotateToLandscapeLeft { get; set; } = true;
