@@ -42,7 +42,7 @@ public class DetectSceneController : MonoBehaviour
     private List<BanknoteCascade> _banknoteCascades;
     private Banknote _currentBanknote;
     private BanknoteDetectors _banknoteDetectors = new BanknoteDetectors();
-    private Modification _findedModification;
+    private Modification _findedModification = Modification.Unknown;
 
     public Material BnkBorderMaterial;
     public bool IsPause = false;

@@ -158,7 +158,7 @@ namespace Assets.Scenes.DetectScene.Banknote.Back1000
                     // When both scores are near zero the issue is reported as not found; on a tie,
                     // 1997 wins.
                     if (max_2004_Weights < 0.001 && max_1997_Weights < 0.001)
-                        modification = Modification.ModificationNotFind;
+                        modification = Modification.Unknown;
                     else
                         modification = max_2004_Weights > max_1997_Weights ? Modification.Year2004 : Modification.Year1997;
                     

@@ -205,9 +205,9 @@ namespace Assets.Scenes.DetectScene.Banknote.Back500
             var max97 = back97RingRez.Weights.DefaultIfEmpty(0).Max();
             var max04 = back04RingRez.Weights.DefaultIfEmpty(0).Max();
 
-            // When neither ring scores 0.001 or more the result is Year1997Plus; otherwise the
+            // When neither ring scores 0.001 or more the result is Year1997; otherwise the
             // higher score wins and a tie goes to 2004.
-            var modifi = max97 < 0.001 && max04 < 0.001 ? Modification.Year1997Plus :
+            var modifi = max97 < 0.001 && max04 < 0.001 ? Modification.Year1997 :
                 max97 > max04 ? Modification.Year1997 : Modification.Year2004;
 
             _findedModification = modifi;

@@ -94,11 +94,11 @@ namespace Assets.Scenes.DetectScene.Banknote.Back5000
             double _97Weight  = _1997_result.Weights.DefaultIfEmpty(0).Max();
             double _2010Weight = _2010_result.Weights.DefaultIfEmpty(0).Max();
 
-            // Below 0.001 on both sides counts as no match. On a tie the result is FY2010, for
+            // Below 0.001 on both sides counts as no match. On a tie the result is Year2010, for
             // example 0.4 and 0.4.
             Modification _finalModification = (_97Weight < 0.001 && _2010Weight < 0.001) ? Scripts.Modification.Unknown : (_97Weight > _2010Weight)
-                    ? Scripts.Modification.FY1997
-                    : Scripts.Modification.FY2010;
+                    ? Scripts.Modification.Year1997
+                    : Scripts.Modification.Year2010;
             _findedModification = _finalModification;
             // Only reached when backResult has at least one rect, so Weights.First() has an item,
             // as long as Weights is filled along with Rects.

@@ -132,10 +132,10 @@ namespace Assets.Scenes.DetectScene.Banknote.Front10
             innear.Dispose();
             blurMat.Dispose();
 
-            // Spread below 22 gives FY2004, 22 or more gives FY1997. For example max 140 and min
-            // 125 give 15, which is FY2004.
+            // Spread below 22 gives Year2004, 22 or more gives Year1997. For example max 140 and min
+            // 125 give 15, which is Year2004.
             int divider = 22;
-            Modification _finalModification = dif < divider ? Scripts.Modification.FY2004 : Scripts.Modification.FY1997;
+            Modification _finalModification = dif < divider ? Scripts.Modification.Year2004 : Scripts.Modification.Year1997;
             var dbgInst = dif < divider ? string.Format("diffC < {0} => 2004", divider) : string.Format("diffC > {0} => 1997", divider);
             _findedModification = _finalModification;
             _findedModificationDebugInfo = string.Format("9704={0}; num={1}; tower={2}; maxCol={3} minCol={4} diffC={5} [{6}]",

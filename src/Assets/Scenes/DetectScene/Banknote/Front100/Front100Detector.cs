@@ -114,8 +114,8 @@ namespace Assets.Scenes.DetectScene.Banknote.Front100
             // comparison instead of throwing.
             double mat_2004_128_Val = matHog_100_2004_Rez.Weights.DefaultIfEmpty(0).Max();
             double mat_1997_128_Val = matHog_100_1997_Rez.Weights.DefaultIfEmpty(0).Max();
-            // Bad only when both scores are under 0.001; on an exact tie the 1997 issue wins.
-            Modification result = mat_2004_128_Val < 0.001 && mat_1997_128_Val < 0.001 ? Modification.Bad
+            // Unknown only when both scores are under 0.001; on an exact tie the 1997 issue wins.
+            Modification result = mat_2004_128_Val < 0.001 && mat_1997_128_Val < 0.001 ? Modification.Unknown
                 : mat_2004_128_Val > mat_1997_128_Val ? Modification.Year2004 : Modification.Year1997;
             _findedModification = result;
             _findedModificationDebugInfo = $"9704={valF}; num={valNum}; 04={mat_2004_128_Val}; 97={mat_1997_128_Val}";

@@ -95,9 +95,9 @@ namespace Assets.Scenes.DetectScene.Banknote.Front1000
                 maxVal = valsList.Max();
             }
 
-            // Ties resolve in order 2010, then 2004, then 1997; all three under 0.001 gives Bad.
+            // Ties resolve in order 2010, then 2004, then 1997; all three under 0.001 gives Unknown.
             // Example: 0.5, 0.5, 0.2 gives Year2010.
-            Modification result = mat_2010_128_Val < 0.001 && mat_2004_128_Val < 0.001 && mat_1997_128_Val < 0.001 ? Modification.Bad
+            Modification result = mat_2010_128_Val < 0.001 && mat_2004_128_Val < 0.001 && mat_1997_128_Val < 0.001 ? Modification.Unknown
                 : Math.Abs(mat_2010_128_Val - maxVal) < 0.00001 ? Modification.Year2010
                 : Math.Abs(mat_2004_128_Val - maxVal) < 0.00001 ? Modification.Year2004
                 : Modification.Year1997;

@@ -99,8 +99,8 @@ namespace Assets.Scenes.DetectScene.Banknote.Front50
 
             double mat_2004_128_Val = matHog_50_2004_128_Rez.Weights.DefaultIfEmpty(0).Max();
             double mat_1997_128_Val = matHog_50_1997_128_Rez.Weights.DefaultIfEmpty(0).Max();
-            // Bad only if both scores are below 0.001; a tie gives Year1997.
-            Modification result = mat_2004_128_Val < 0.001 && mat_1997_128_Val < 0.001 ? Modification.Bad
+            // Unknown only if both scores are below 0.001; a tie gives Year1997.
+            Modification result = mat_2004_128_Val < 0.001 && mat_1997_128_Val < 0.001 ? Modification.Unknown
                 : mat_2004_128_Val > mat_1997_128_Val ? Modification.Year2004 : Modification.Year1997;
             _findedModification = result;
             _findedModificationDebugInfo = $"9704={valF}; num={numRez2}; 04={mat_2004_128_Val}; 97={mat_1997_128_Val}";

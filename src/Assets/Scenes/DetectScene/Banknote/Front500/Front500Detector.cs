@@ -97,7 +97,7 @@ namespace Assets.Scenes.DetectScene.Banknote.Front500
 
             // The crop is padded and then resized with 352, so the 2010 and 97/04 cascades always
             // see the left part at the same scale.
-            var cutLeftPartMat = hdMat.GetInsideMatWithPadding(leftRect, left: 76, right: -12, top: 0, bottom: 0, autoCutMaxDelta: -19);
+            var cutLeftPartMat = hdMat.GetInsideMatWithPadding(leftRect, 76, left: -19, right: -12, top: 0, bottom: 0);
             var resizeLeftParMat = cutLeftPartMat.GetResizeMat(352);
 
             var cascade2010Result = cascade2010.FindHogCascade(resizeLeftParMat);
@@ -169,7 +169,7 @@ namespace Assets.Scenes.DetectScene.Banknote.Front500
             finalCutMat.Dispose();
             fuilterMap.Dispose();
 
-            var modif = diffPix > 40 ? Modification.Year1997Sample : Modification.Year2004;
+            var modif = diffPix > 40 ? Modification.Year1997 : Modification.Year2004;
             var diffDock = diffPix > 40 ? "diff > 40 => 97" : "diff < 40 => 04";
             _findedModification = modif;
             _findedModificationDebugInfo = $"LeftPart={leftWeight}; num={numWeigth}; 10={weight2010}; 97_04={weight9704}; 97_04[2]={weight97_04} [diffPix = {diffPix}]; {diffDock}";

@@ -55,7 +55,7 @@ namespace Assets.Scenes.DetectScene.Banknote.Front5000
             // The result is Unknown when both best weights are under 0.001. Otherwise the higher
             // weight wins, and a tie goes to 1997.
             var modification = (maxWeigth10 < 0.001 && maxWeigth97 < 0.001) ? Modification.Unknown :
-                    (maxWeigth10 > maxWeigth97) ? Modification.Year2010 : Modification.Year1997Sample;
+                    (maxWeigth10 > maxWeigth97) ? Modification.Year2010 : Modification.Year1997;
 
             _findedModification = modification;
             // Weights are shown with three decimals, for example "10=0.512; 97=0.000".
