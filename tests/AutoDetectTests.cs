@@ -49,7 +49,7 @@ public class AutoDetectTests
         return true;
     }
 
-    static DetectResultSceneController ResultPanel(GameObject parent)
+    internal static DetectResultSceneController ResultPanel(GameObject parent)
     {
         var r = R("Result", parent, typeof(DetectResultSceneController)).GetComponent<DetectResultSceneController>();
         r.BanknoteCanvas = R("BanknoteCanvas", parent, typeof(Animator), typeof(AspectRatioFitter));

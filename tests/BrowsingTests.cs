@@ -32,7 +32,7 @@ public class BrowsingTests
     // A BanknotesScreen button clicked.
     static void Open(string nominal, string year) => Button<GoToSignsSceneFromBanknotes>(nominal, year, HostPart.Go("BanknotesScreen")).GoToSignsSceneOnClick();
 
-    static (Gallery, GalleryInputController) FirstScene()
+    internal static (Gallery, GalleryInputController) FirstScene()
     {
         HostPart.CloseScene();
         Screen.width = 1080; Screen.height = 1920; Screen.orientation = ScreenOrientation.Portrait;
@@ -60,7 +60,7 @@ public class BrowsingTests
     }
 
     // AllSignsScreen for the banknote in TransferObject, as the scene holds it.
-    static AllSignsScene AllSigns(bool start = true)
+    internal static AllSignsScene AllSigns(bool start = true)
     {
         HostPart.CloseScene();
         Screen.orientation = ScreenOrientation.Portrait;

@@ -5,7 +5,7 @@ using Xunit;
 
 public class LicenseAgreementTests
 {
-    static LicenseAgreementSceneController BuildScene()
+    internal static LicenseAgreementSceneController BuildScene()
     {
         var root = HostPart.Go("CanvasAll");
         var c = HostPart.Add<LicenseAgreementSceneController>("Controller", root);

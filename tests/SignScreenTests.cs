@@ -67,11 +67,18 @@ public class SignScreenTests
     {
         HostPart.NewRun();
         AppHelpsController.IsViewHelps = false;
+        DataTransferer.SignInfoObject = signId;
+        DataTransferer.TransferObject = new BanknoteData { Nominal = nominal, Modification = year, Side = side, Types = new bool[4] };
+        return Scene();
+    }
+
+    // The scene for the sign in DataTransferer.
+    internal static SignInfoScreen Scene()
+    {
+        HostPart.CloseScene();
         Screen.width = 1080; Screen.height = 1920; Screen.orientation = ScreenOrientation.Portrait;
         Input.acceleration = new Vector3(0, 0, -1);
         RegisterPrefabs();
-        DataTransferer.SignInfoObject = signId;
-        DataTransferer.TransferObject = new BanknoteData { Nominal = nominal, Modification = year, Side = side, Types = new bool[4] };
 
         var root = HostPart.Go("SignInfoScreen");
         var s = root.AddComponent<SignInfoScreen>();
