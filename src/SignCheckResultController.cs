@@ -119,13 +119,13 @@ public class SignCheckResultController : MonoBehaviour {
 
     public void UpdateBnkImage() {
         // Any nominal other than "5000" or "2000" falls back to Bnk1000, any modification
-        // other than "2010" to Year1997, and any side other than "1" to Back.
+        // other than "2010" or "2017" to Year1997, and any side other than "1" to Back.
         Nominal mNominal = (DataTransferer.TransferObject.Nominal == "5000"
             ? Nominal.Bnk5000
             : DataTransferer.TransferObject.Nominal == "2000" ? Nominal.Bnk2000 : Nominal.Bnk1000);
         Modification mModification = DataTransferer.TransferObject.Modification == "2010"
             ? Modification.Year2010
-            : Modification.Year1997;
+            : DataTransferer.TransferObject.Modification == "2017" ? Modification.Year2017 : Modification.Year1997;
         Side mSide = DataTransferer.TransferObject.Side == "1" ? Side.Front : Side.Back;
         Banknote banknote = new Banknote(mNominal, mModification, mSide);
 

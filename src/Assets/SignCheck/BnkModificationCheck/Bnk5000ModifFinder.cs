@@ -58,7 +58,7 @@ namespace Assets.SignCheck.BnkModificationCheck
 
         private Rect FindMonumentRect(Mat inputMat, Rect bnkRect)
         {
-            var monumentExtendedRect = OpenCvUtils.AddPaddingToRect(bnkRect, bnkHogFinder, left: 26, top: -42, right: 2, bottom: -40);
+            var monumentExtendedRect = OpenCvUtils.AddPaddingToRect(bnkRect, bnkHogFinder, left: 26, right: -42, top: 2, bottom: -40);
             monumentExtendedRect = OpenCvUtils.GetCropRect(inputMat, monumentExtendedRect);
             var monumentExtendedMat = OpenCvUtils.GetCropMat(inputMat, monumentExtendedRect);
             _matsForDispose.Add(monumentExtendedMat);
@@ -84,7 +84,7 @@ namespace Assets.SignCheck.BnkModificationCheck
         private Point FindNum0Rect(Mat inputMat, Rect monumentRect)
         {
             var monumentExtendedRect = OpenCvUtils.AddPaddingToRect(monumentRect, monumentHogFinder, 
-                left: 48, top: -31, right: 26, bottom: -20);
+                left: 48, right: -31, top: 26, bottom: -20);
             monumentExtendedRect = OpenCvUtils.GetCropRect(inputMat, monumentExtendedRect);
             var monumentExtendedMat = OpenCvUtils.GetCropMat(inputMat, monumentExtendedRect);
             _matsForDispose.Add(monumentExtendedMat);

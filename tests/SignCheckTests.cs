@@ -1,0 +1,227 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Assets.Scripts;
+using Assets.SignCheck;
+using Assets.SignCheck.BnkModificationCheck;
+using Assets.SignCheck.SignCheckHelps;
+using NatCamU.Core;
+using NatCamU.Examples;
+using OpenCvSharp;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class SignCheckTests
+{
+    static GameObject N(string name, GameObject parent, params Type[] types) => HostPart.Child(name, parent, types);
+
+    // Wires every still-empty GameObject or UI field of c as the scene does: a child of that name.
+    static T Fill<T>(T c, GameObject parent) where T : Component
+    {
+        foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            if (f.GetValue(c) == null && (f.FieldType == typeof(GameObject) || f.FieldType.Namespace is "UnityEngine.UI" or "TMPro" or "NatCamU.Core.UI"))
+                f.SetValue(c, f.FieldType == typeof(GameObject) ? N(f.Name, parent) : N(f.Name, parent, f.FieldType).GetComponent(f.FieldType));
+        return c;
+    }
+
+    // A camera photo of the 2000 (2017) front: upright stripes cut into dashes over the note, with
+    // bare paper where the micro-elements are and four small striped marks there; contrast is how
+    // far the ink is from the paper.
+    static string Photo(int contrast, bool note = true)
+    {
+        var paper = new Scalar(230, 232, 235);
+        var ink = new Scalar(235 - contrast * 0.6, 235 - contrast * 0.9, 235 - contrast);
+        using var m = new Mat(720, 1280, MatType.CV_8UC3, paper);
+        void Stripes(int x0, int y0, int w, int h, int step, int thick)
+        {
+            for (int x = x0; x < x0 + w; x += step) Cv2.Line(m, new OpenCvSharp.Point(x, y0), new OpenCvSharp.Point(x, y0 + h), ink, thick);
+        }
+        if (note)
+        {
+            Stripes(200, 100, 880, 520, 8, 4);
+            for (int y = 100; y < 620; y += 4) Cv2.Line(m, new OpenCvSharp.Point(200, y), new OpenCvSharp.Point(1080, y), paper, 1);
+            Cv2.Rectangle(m, new OpenCvSharp.Rect(434, 70, 66, 64), paper, -1);
+            Cv2.Rectangle(m, new OpenCvSharp.Rect(444, 572, 56, 56), paper, -1);
+            foreach (var (x, y) in new[] { (441, 79), (486, 117), (451, 581), (486, 613) }) Stripes(x, y, 7, 5, 2, 1);
+        }
+        var file = Path.Combine(Path.GetTempPath(), $"bnk-photo-{contrast}-{note}.png");
+        Cv2.ImWrite(file, m);
+        return file;
+    }
+
+    class Scene { public SignChecker Checker; public SignCheckerUI Ui; public MiniCam Cam; public BnkModificationChecker Modif; public SignCheckHelpController Help; }
+
+    // DetectResultSceneController.OnCheckSignClick opens PreSignCheckScene with the note in
+    // TransferObject; it loads SignCheckScene, built here as the scene holds it.
+    static Scene OpenSignCheck(bool debug, bool hideHelps)
+    {
+        HostPart.NewRun();
+        PlayerPrefs.SetInt("Language", (int)Language.Eng);
+        if (hideHelps) PlayerPrefs.SetInt("SignCheckHelpsHide", 1);
+        SignCheckTransferObject.IsBackActionForSignCheck = false;
+        DataTransferer.TransferObject = new BanknoteData { Nominal = "2000", Modification = "2017", Side = "1" };
+        var pre = HostPart.Add<PreSignCheckSceneController>("Controller", HostPart.Go("PreSignCheckScene"));
+        HostPart.Activate(pre.transform.parent.gameObject);
+        HostPart.Start(pre);
+        Assert.Equal("SignCheckScene", SceneManager.GetActiveScene().name);
+        HostPart.CloseScene();
+
+        var root = HostPart.Go("SignCheckScene");
+        var s = new Scene { Checker = N("SignChecker", root, typeof(SignChecker)).GetComponent<SignChecker>() };
+        s.Ui = Fill(N("SignCheckerUI", root, typeof(SignCheckerUI)).GetComponent<SignCheckerUI>(), root);
+        s.Help = s.Ui.SignCheckHelpController = Fill(N("Helps", root, typeof(SignCheckHelpController)).GetComponent<SignCheckHelpController>(), root);
+        s.Ui.SignCheckResultRowsController = Fill(N("Rows", root, typeof(SignCheckResultRowsController)).GetComponent<SignCheckResultRowsController>(), root);
+        s.Ui.WaitIndicator.AddComponent<Animator>();
+        s.Ui.SparkPos1Image.gameObject.AddComponent<AspectRatioFitter>();
+        s.Ui.SparkPos2Image.gameObject.AddComponent<AspectRatioFitter>();
+        s.Ui.DebugToggle.isOn = debug;
+        s.Ui.ResultPanel.SetActive(false);
+        s.Checker.SignCheckerUI = s.Ui;
+        s.Ui.SignChecker = s.Checker;
+        s.Modif = Fill(N("BnkModificationChecker", root, typeof(BnkModificationChecker)).GetComponent<BnkModificationChecker>(), root);
+        s.Modif.Bnk2000Photo = Resources.Load<Texture2D>("Image/TestBnkPhotos/2000/pos1");
+        s.Cam = Fill(N("MiniCam", root, typeof(MiniCam)).GetComponent<MiniCam>(), root);
+        foreach (var b in new[] { s.Cam.CapturePos1Button, s.Cam.CapturePos2Button, s.Cam.ResetButton }) b.AddComponent<Button>();
+        (s.Cam.SignChecker, s.Cam.BnkModificationChecker, s.Modif.MiniCam) = (s.Checker, s.Modif, s.Cam);
+        HostPart.Activate(root);
+        foreach (MonoBehaviour b in new MonoBehaviour[] { s.Checker, s.Ui, s.Modif, s.Cam }) HostPart.Start(b);
+        return s;
+    }
+
+    // The user frames the note, takes photo 1 and photo 2; the check runs on its thread, polled by Update.
+    static void TakePhotos(Scene s, string pos1, string pos2, Func<bool> done)
+    {
+        NatCam.PhotoPath = pos1;
+        s.Cam.CapturePhotoInFirstPosition();
+        Assert.True(s.Cam.CapturePos2Button.activeSelf);
+        Assert.True(s.Ui.Bnk2000FrontBorderAngle.activeSelf);
+        NatCam.PhotoPath = pos2;
+        s.Cam.CapturePhotoInSecondPosition();
+        Assert.True(s.Ui.WaitIndicator.activeSelf);
+        var end = DateTime.Now.AddMinutes(3);
+        while (!done())
+        {
+            Assert.True(DateTime.Now < end, "the check did not finish");
+            HostPart.Frame();
+            Thread.Sleep(20);
+        }
+    }
+
+    [Fact]
+    public void TwoPairsOfPhotosGetTheirOwnVerdictsAndTheDebugPanelShowsTheRows()
+    {
+        var s = OpenSignCheck(debug: true, hideHelps: false);
+        Assert.Equal(1, s.Ui.BnkDropdown.value);
+        Assert.True(s.Ui.Bnk2000FrontBorderZoom.activeSelf);
+        Assert.True(s.Help.AppHelpsStep1.activeSelf);
+        Assert.Equal("Step 1 of 4", s.Help.StepText.text);
+        s.Help.OnNextClick();
+        Assert.Equal("Step 2 of 4", s.Help.StepText.text);
+        s.Help.OnNextClick();
+        Assert.False(s.Help.IsActive);
+
+        var rows = s.Ui.SignCheckResultRowsController;
+        Color[] Rows() => new[] { rows.AtomRow, rows.BWRow, rows.PatternRow, rows.MacroRow, rows.SPARKRow }.Select(r => r.color).ToArray();
+
+        // Sharp ink: the wave atoms, the colour, the pattern and the micro-elements pass: four of five.
+        TakePhotos(s, Photo(200), Photo(200), () => s.Ui.ResultPanel.activeSelf);
+        Assert.Equal("Step 3 of 4", s.Help.StepText.text);
+        Assert.Equal("4/5. Оригинал", s.Ui.ResultPanelText.text);
+        Assert.Equal(Color.green, s.Ui.ResultPanelText.color);
+        Assert.Matches(@"^result = 1;\[at=0\.9\d+\];\[bw=\d+\.\d+\];\[pt=0\.9\d+\];\[els=4\]", s.Ui.ResultText.text);
+        Assert.Equal(new[] { Color.green, Color.green, Color.green, Color.green, Color.red }, Rows());
+        Assert.NotNull(s.Ui.Field1RawImage.texture);
+        Assert.True(s.Cam.ResetButton.activeSelf);
+
+        s.Cam.ResetButtonClick();
+        Assert.True(s.Cam.CapturePos1Button.activeSelf);
+        Assert.Equal("result", s.Ui.ResultText.text);
+
+        // Faint ink on a grey note: the same note and marks are found, but the atoms and the colour fail.
+        s.Checker.OnResultPanelNotRightClick();
+        TakePhotos(s, Photo(25), Photo(25), () => s.Ui.ResultPanel.activeSelf);
+        Assert.Equal("2/5. Имитация", s.Ui.ResultPanelText.text);
+        Assert.Equal(Color.red, s.Ui.ResultPanelText.color);
+        Assert.Matches(@"^result = 0;\[at=0\.0\d+\];\[bw=\d\.\d+\]", s.Ui.ResultText.text);
+        Assert.Equal(new[] { Color.red, Color.red, Color.green, Color.green, Color.red }, Rows());
+    }
+
+    [Fact]
+    public void APhotoWithoutTheNoteWarnsAndAVerdictOpensTheResultScene()
+    {
+        var s = OpenSignCheck(debug: false, hideHelps: true);
+        Assert.False(s.Help.IsActive);
+
+        NatCam.PhotoPath = Photo(200, note: false);
+        s.Cam.CapturePhotoInFirstPosition();
+        Assert.True(s.Modif.BnkNotFoundWarningElements.activeSelf);
+        Assert.StartsWith("Failed to identify a banknote.", s.Modif.WarningText.text);
+        Assert.EndsWith("front side of the 2000 ruble banknote", s.Modif.WarningText.text);
+        Assert.Same(s.Modif.Bnk2000Photo, s.Modif.BnkImage.texture);
+        Assert.False(s.Cam.CapturePos1Button.activeSelf || s.Cam.CapturePos2Button.activeSelf);
+        s.Modif.CloseModificationWarning();
+        Assert.False(s.Modif.BnkNotFoundWarningElements.activeSelf);
+        Assert.True(s.Cam.CapturePos1Button.activeSelf);
+        Assert.True(s.Cam.CapturePos1Button.GetComponent<Button>().interactable);
+
+        TakePhotos(s, Photo(25), Photo(25), () => SceneManager.GetActiveScene().name == "SignCheckResultScene");
+        Assert.Equal(SignCheckResult.Imitation, SignCheckResultTransferObject.SignCheckResult);
+        Assert.Equal("2/5", SignCheckResultTransferObject.SignCheckResultPartialString);
+        Assert.False(s.Ui.ResultPanel.activeSelf);
+    }
+
+    [Fact]
+    public void TheResultSceneShowsTheVerdictAndTheNotePlaysItsAudioAndItsButtonsWork()
+    {
+        HostPart.NewRun();
+        PlayerPrefs.SetInt("Language", (int)Language.Eng);
+        PlayerPrefs.SetInt("IsAudioMode", 1);
+        DataTransferer.TransferObject = new BanknoteData { Nominal = "2000", Modification = "2017", Side = "1" };
+        (SignCheckResultTransferObject.SignCheckResult, SignCheckResultTransferObject.SignCheckResultPartialString) = (SignCheckResult.Imitation, "1/5");
+
+        var root = HostPart.Go("SignCheckResultScene");
+        var c = Fill(N("Controller", root, typeof(SignCheckResultController)).GetComponent<SignCheckResultController>(), root);
+        var audio = c.BnkSignCheckAudioResultController = Fill(N("Audio", root, typeof(BnkSignCheckAudioResultController)).GetComponent<BnkSignCheckAudioResultController>(), root);
+        foreach (var f in typeof(BnkSignCheckAudioResultController).GetFields().Where(f => f.FieldType == typeof(AudioClip)))
+            f.SetValue(audio, Resources.Load<AudioClip>("Audio/SignCheck/" + f.Name));
+        foreach (var go in new[] { c.FrontImage, c.BottomImage, c.BanknoteCanvas }) go.AddComponent<AspectRatioFitter>();
+        foreach (var go in new[] { c.FrontImage, c.BottomImage }) go.AddComponent<RawImage>().material = new Material((Shader)null);
+        c.BanknoteCanvas.AddComponent<Animator>();
+        c.NegResultInfoPanel.SetActive(false);
+        HostPart.Activate(root);
+        HostPart.Start(c);
+
+        Assert.Equal("Security features are not defined", c.ResultText.text);
+        Assert.True(c.ResultInfoIcon.activeSelf);
+        Assert.False(c.ResultAttentionIcon.activeSelf);
+        Assert.True(c.AppNotGarantTextContainer.activeSelf);
+        Assert.Equal("1/5", c.PartialResultDebugText.text);
+        Assert.Equal("NegativeEng", AudioSource.Played.Single().name);
+        Assert.True(audio.StopAudioButton.activeSelf);
+        Assert.NotNull(c.FrontImage.GetComponent<RawImage>().texture);
+        Assert.Equal(1800 / 800f, c.BanknoteCanvas.GetComponent<AspectRatioFitter>().aspectRatio);
+        Assert.Equal("OnA", c.BanknoteCanvas.GetComponent<Animator>().CurrentState);
+
+        audio.OnStopAudioClick();
+        Assert.True(audio.PlayAudioButton.activeSelf);
+        c.OnRotateButtonClick(c.BanknoteCanvas);
+        Assert.Equal(("2", "RotateToRHorisontal"), (DataTransferer.TransferObject.Side, c.BanknoteCanvas.GetComponent<Animator>().CurrentState));
+        Assert.NotEmpty(c.NegResultInfoPanelText.text);
+        Assert.False(c.NegResultInfoPanel.activeSelf);
+        c.OnNegResultInfoClick();
+        Assert.True(c.NegResultInfoPanel.activeSelf);
+        c.CloseNegResultInfo();
+        Assert.False(c.NegResultInfoPanel.activeSelf);
+        c.GoToSignsClick();
+        Assert.Equal("AllSignsScreen", SceneManager.GetActiveScene().name);
+        c.OnAnotherBnkClick();
+        Assert.Equal("PreDetectScreenScene", SceneManager.GetActiveScene().name);
+        c.OnRepeatClick();
+        Assert.Equal("PreSignCheckScene", SceneManager.GetActiveScene().name);
+        Assert.True(SignCheckTransferObject.IsBackActionForSignCheck);
+    }
+}
