@@ -64,6 +64,5 @@ namespace NatCamU.Core.UI
         public FocusMode focusMode { get; set; }
         public bool IsTracking { get; private set; }
         public void StartTracking() => IsTracking = true;
-        public void StopTracking() => IsTracking = false;
     }
 }

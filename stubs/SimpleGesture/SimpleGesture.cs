@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class GestureInfoSwipe { public Vector2 firstPosition; public Vector2 endPosition; }
+public class GestureInfoSwipe { public Vector2 firstPosition; }
 public class GestureInfoZoom { public float deltaDistance; public Vector2 center; }
 public class GestureInfoPan { public Vector2? firstPosition; public Vector2 deltaDirection; }
 

@@ -12,16 +12,14 @@ namespace TMPro
 
     public struct TMP_LinkInfo
     {
-        internal string Id, Text;
+        internal string Id;
         internal int FirstCharacterIndex, Length;
         public string GetLinkID() => Id;
-        public string GetLinkText() => Text;
     }
 
     public class TMP_TextInfo
     {
         public TMP_LinkInfo[] linkInfo = new TMP_LinkInfo[0];
-        public int linkCount => linkInfo.Length;
     }
 
     public class TMP_Text : MaskableGraphic
@@ -52,7 +50,7 @@ namespace TMPro
                 last = m.Index + m.Length;
                 if (!m.Groups[1].Success) continue;
                 var inner = Regex.Replace(m.Groups[2].Value, "<[^>]+>", "");
-                links.Add(new TMP_LinkInfo { Id = m.Groups[1].Value, Text = inner, FirstCharacterIndex = plain, Length = inner.Length });
+                links.Add(new TMP_LinkInfo { Id = m.Groups[1].Value, FirstCharacterIndex = plain, Length = inner.Length });
                 plain += inner.Length;
             }
             textInfo.linkInfo = links.ToArray();

@@ -10,15 +10,11 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
 
     public class Texture : Object
     {
         public virtual int width { get; protected set; }
         public virtual int height { get; protected set; }
-        public FilterMode filterMode { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     // Pixels in Unity's order: index = y * width + x, y = 0 the bottom row.
@@ -36,10 +32,7 @@ namespace UnityEngine
 
         public Color32[] GetPixels32() => (Color32[])_pixels.Clone();
         public void SetPixels32(Color32[] colors) => _pixels = (Color32[])colors.Clone();
-        public Color[] GetPixels() => _pixels.Select(p => (Color)p).ToArray();
-        public void SetPixels(Color[] colors) => _pixels = colors.Select(c => (Color32)c).ToArray();
         public Color GetPixel(int x, int y) => _pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
-        public void SetPixel(int x, int y, Color c) => _pixels[y * width + x] = c;
         public void Apply() { }
         public bool Resize(int w, int h) { width = w; height = h; _pixels = new Color32[w * h]; return true; }
 
@@ -105,8 +98,6 @@ namespace UnityEngine
         public Texture GetTexture(string name) => _values.TryGetValue(name, out var t) ? (Texture)t : null;
         public void SetFloat(string name, float v) => _values[name] = v;
         public float GetFloat(string name) => _values.TryGetValue(name, out var v) ? (float)v : 0;
-        public void SetColor(string name, Color c) => _values[name] = c;
-        public bool HasProperty(string name) => _values.ContainsKey(name);
     }
 
     public class Font : Object { }
@@ -120,15 +111,12 @@ namespace UnityEngine
     public class Collider : Component { public bool enabled { get; set; } = true; }
     public class SpriteRenderer : Renderer { public Sprite sprite { get; set; } public Color color { get; set; } = Color.white; }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2 }
     public class Camera : Behaviour
     {
         public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.tag == "MainCamera") ?? FindObjectOfType<Camera>();
         public Color backgroundColor { get; set; }
-        public CameraClearFlags clearFlags { get; set; }
         // Screen-space canvases draw at screen coordinates here, so world and screen points agree.
         public Vector3 WorldToScreenPoint(Vector3 p) => p;
-        public Vector3 ScreenToWorldPoint(Vector3 p) => p;
     }
 
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
@@ -136,14 +124,10 @@ namespace UnityEngine
     {
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
-        public float scaleFactor { get; set; } = 1;
-        public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
-        public static void ForceUpdateCanvases() { }
     }
-    public class CanvasGroup : Behaviour { public float alpha { get; set; } = 1; public bool interactable { get; set; } = true; public bool blocksRaycasts { get; set; } = true; }
+    public class CanvasGroup : Behaviour { public float alpha { get; set; } = 1; public bool interactable { get; set; } = true; }
 
-    public struct AnimatorStateInfo { public float normalizedTime { get; set; } public bool IsName(string n) => Name == n; internal string Name; }
+    public struct AnimatorStateInfo { public float normalizedTime { get; set; } }
 
     // Records the state played; the clips themselves are scene assets, not rebuilt.
     public class Animator : Behaviour
@@ -155,14 +139,11 @@ namespace UnityEngine
         public void Play(string state) => Play(state, -1, 0);
         public void Play(string state, int layer) => Play(state, layer, 0);
         public void Play(string state, int layer, float normalizedTime) { CurrentState = state; NormalizedTime = normalizedTime; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { normalizedTime = NormalizedTime, Name = CurrentState };
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { normalizedTime = NormalizedTime };
         public void SetLayerWeight(int layer, float weight) => _params["layer" + layer] = weight;
-        public void SetTrigger(string name) => _params[name] = true;
-        public void ResetTrigger(string name) => _params.Remove(name);
         public void SetBool(string name, bool v) => _params[name] = v;
         public bool GetBool(string name) => _params.TryGetValue(name, out var v) && v is bool b && b;
         public void SetFloat(string name, float v) => _params[name] = v;
-        public void SetInteger(string name, int v) => _params[name] = v;
     }
 
     public class AudioClip : Object
@@ -200,14 +181,10 @@ namespace UnityEngine
         public float pitch { get; set; } = 1;
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public bool mute { get; set; }
         public void Play() { isPlaying = clip != null; if (clip != null) Played.Add(clip); }
         public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => Play();
-        public void PlayOneShot(AudioClip c) { if (c != null) Played.Add(c); }
         public void Stop() { isPlaying = false; time = 0; }
         public void Pause() => isPlaying = false;
-        public void UnPause() => isPlaying = clip != null;
     }
 
     public static class Resources
@@ -240,6 +217,5 @@ namespace UnityEngine
             }
             return new TextAsset { name = Path.GetFileNameWithoutExtension(file), text = File.ReadAllText(file), bytes = File.ReadAllBytes(file) };
         }
-        public static void UnloadUnusedAssets() { }
     }
 }

@@ -35,8 +35,6 @@ namespace UnityEngine
 
         public static readonly List<string> OpenedUrls = new List<string>();
         public static void OpenURL(string url) => OpenedUrls.Add(url);
-        public static bool IsQuitting { get; private set; }
-        public static void Quit() => IsQuitting = true;
     }
 
     public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, Landscape = 3, LandscapeRight = 4, AutoRotation = 5 }
@@ -81,7 +79,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -138,7 +135,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void SetInt(string key, int value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
         public static void SetFloat(string key, float value) => Set(key, value.ToString("R", CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, value);
@@ -153,16 +149,13 @@ namespace UnityEngine
     {
         public static float deltaTime { get; set; } = 1 / 30f;
         public static float time { get; set; }
-        public static float timeScale { get; set; } = 1;
     }
 
     public static class Debug
     {
         public static bool Quiet = true;
         public static void Log(object message) { if (!Quiet) Console.WriteLine(message); }
-        public static void LogWarning(object message) => Log(message);
         public static void LogError(object message) => Log(message);
-        public static void LogException(Exception e) => Log(e);
     }
 
     public static class Handheld

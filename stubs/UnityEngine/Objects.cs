@@ -17,7 +17,6 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get => _name; set => _name = value; }
-        public HideFlags hideFlags { get; set; }
 
         public static bool operator ==(Object a, Object b)
         {
@@ -44,7 +43,6 @@ namespace UnityEngine
         internal static T EndFrame<T>(T result) { var d = Doomed.ToArray(); Doomed.Clear(); foreach (var o in d) o.OnDestroyObject(); return result; }
         public static void Destroy(Object obj, float delay) => Destroy(obj);
         public static void DestroyImmediate(Object obj) { if (!ReferenceEquals(obj, null)) obj.OnDestroyObject(); }
-        public static void DontDestroyOnLoad(Object obj) { }
         internal virtual void OnDestroyObject() { destroyed = true; }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
@@ -70,7 +68,6 @@ namespace UnityEngine
         internal static Object MemberwiseCopy(Object o) => (Object)o.MemberwiseClone();
     }
 
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
 
     public class GameObject : Object
     {
@@ -135,7 +132,6 @@ namespace UnityEngine
                 .FirstOrDefault(t => t != null && t.gameObject.activeInHierarchy)?.gameObject
             ?? Live.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 
-        public void SendMessage(string method) { foreach (var b in GetComponents<MonoBehaviour>()) b.SendMessageIfExists(method); }
 
         internal GameObject CopyTree(Dictionary<object, object> map)
         {
@@ -222,9 +218,6 @@ namespace UnityEngine
             return new Coroutine();
         }
         public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Call(methodName));
-        public void StopCoroutine(Coroutine routine) { }
-        public void StopCoroutine(IEnumerator routine) { }
-        public void StopAllCoroutines() { }
 
         // Steps the coroutine to its end on the calling thread; nested routines run in place.
         static void Run(IEnumerator routine)
@@ -234,10 +227,6 @@ namespace UnityEngine
         }
 
         public void Invoke(string methodName, float time) => Call(methodName);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Call(methodName);
-        public void CancelInvoke() { }
-        public void CancelInvoke(string methodName) { }
-        public bool IsInvoking(string methodName) => false;
 
         object Call(string methodName) =>
             GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(this, null);
@@ -274,9 +263,7 @@ namespace UnityEngine
         public Transform root => _parent == null ? this : _parent.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => _parent?.children.IndexOf(this) ?? 0;
         public void SetSiblingIndex(int i) { if (_parent == null) return; _parent.children.Remove(this); _parent.children.Insert(Math.Min(i, _parent.children.Count), this); }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
@@ -297,7 +284,6 @@ namespace UnityEngine
             set => localRotation = _parent == null ? value : Inverse(_parent.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => _parent == null ? localScale : Mul(_parent.lossyScale, localScale);
         public Vector3 position
         {
@@ -317,7 +303,6 @@ namespace UnityEngine
         }
         public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(euler);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Translate(Vector3 t) => localPosition += t;
 
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
         static Vector3 Mul(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
@@ -386,14 +371,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            var pr = ParentRect;
-            var s = sizeDelta;
-            if (axis == Axis.Horizontal) s.x = size - pr.width * (anchorMax.x - anchorMin.x);
-            else s.y = size - pr.height * (anchorMax.y - anchorMin.y);
-            sizeDelta = s;
-        }
 
         public void GetWorldCorners(Vector3[] corners)
         {
@@ -403,14 +380,6 @@ namespace UnityEngine
             corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0));
             corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0));
         }
-        public void GetLocalCorners(Vector3[] corners)
-        {
-            var r = rect;
-            corners[0] = new Vector3(r.xMin, r.yMin, 0);
-            corners[1] = new Vector3(r.xMin, r.yMax, 0);
-            corners[2] = new Vector3(r.xMax, r.yMax, 0);
-            corners[3] = new Vector3(r.xMax, r.yMin, 0);
-        }
 
         internal void CopyValuesTo(RectTransform t)
         {
@@ -419,6 +388,5 @@ namespace UnityEngine
         }
 
         static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
-        public enum Axis { Horizontal, Vertical }
     }
 }

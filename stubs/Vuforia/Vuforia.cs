@@ -12,17 +12,13 @@ namespace Vuforia
     {
         public static VuforiaARController Instance { get; } = new VuforiaARController();
         readonly List<Action> _started = new List<Action>();
-        readonly List<Action<bool>> _paused = new List<Action<bool>>();
         public bool HasStarted { get; private set; }
 
         public void RegisterVuforiaStartedCallback(Action callback) { _started.Add(callback); if (HasStarted) callback(); }
-        public void UnregisterVuforiaStartedCallback(Action callback) => _started.Remove(callback);
-        public void RegisterOnPauseCallback(Action<bool> callback) => _paused.Add(callback);
-        public void UnregisterOnPauseCallback(Action<bool> callback) => _paused.Remove(callback);
+        // The app is never paused here.
+        public void RegisterOnPauseCallback(Action<bool> callback) { }
 
         internal void Start() { HasStarted = true; foreach (var c in _started.ToArray()) c(); }
-        // The host's part pauses or resumes the app.
-        public void SetPaused(bool paused) { foreach (var c in _paused.ToArray()) c(paused); }
     }
 
     public class VuforiaRuntime
@@ -74,7 +70,6 @@ namespace Vuforia
 
         // The image file the host's part shows the camera.
         public string FramePath { get; set; }
-        public FocusMode CurrentFocusMode { get; private set; }
         bool _inited, _active;
         readonly HashSet<Image.PIXEL_FORMAT> _formats = new HashSet<Image.PIXEL_FORMAT>();
 
@@ -84,7 +79,7 @@ namespace Vuforia
         public bool Stop() { _active = false; return true; }
         public bool IsActive() => _active;
         public bool SetFrameFormat(Image.PIXEL_FORMAT format, bool enabled) { if (enabled) _formats.Add(format); else _formats.Remove(format); return true; }
-        public bool SetFocusMode(FocusMode mode) { CurrentFocusMode = mode; return true; }
+        public bool SetFocusMode(FocusMode mode) => true;
 
         public Image GetCameraImage(Image.PIXEL_FORMAT format)
         {
@@ -115,7 +110,6 @@ namespace Vuforia
         public Status CurrentStatus { get; private set; } = Status.NO_POSE;
 
         public void RegisterTrackableEventHandler(ITrackableEventHandler handler) => _handlers.Add(handler);
-        public bool UnregisterTrackableEventHandler(ITrackableEventHandler handler) => _handlers.Remove(handler);
 
         // The host's part reports the target found or lost.
         public void SetStatus(Status status)
