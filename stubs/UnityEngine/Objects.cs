@@ -32,7 +32,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type) => EndFrame(Live).ToList().Where(g => g.activeInHierarchy)
+        public static Object[] FindObjectsOfType(Type type) => FrameEnded().Where(g => g.activeInHierarchy)
             .SelectMany(g => type == typeof(GameObject) ? new Object[] { g } : g.components.Where(type.IsInstanceOfType).Cast<Object>())
             .ToArray();
 
@@ -40,7 +40,9 @@ namespace UnityEngine
         // loop over childCount can destroy every child; the next tree query or Instantiate ends the frame.
         static readonly List<Object> Doomed = new List<Object>();
         public static void Destroy(Object obj) { if (obj is GameObject g && g.transform.parent != null) { if (!Doomed.Contains(g)) Doomed.Add(g); } else DestroyImmediate(obj); }
-        internal static T EndFrame<T>(T result) { var d = Doomed.ToArray(); Doomed.Clear(); foreach (var o in d) o.OnDestroyObject(); return result; }
+        internal static void EndFrame() { var d = Doomed.ToArray(); Doomed.Clear(); foreach (var o in d) o.OnDestroyObject(); }
+        // The live objects once the frame's pending destroys are done.
+        internal static List<GameObject> FrameEnded() { EndFrame(); return Live.ToList(); }
         public static void Destroy(Object obj, float delay) => Destroy(obj);
         public static void DestroyImmediate(Object obj) { if (!ReferenceEquals(obj, null)) obj.OnDestroyObject(); }
         internal virtual void OnDestroyObject() { destroyed = true; }
@@ -52,7 +54,8 @@ namespace UnityEngine
 
         static Object Clone(Object original, Transform parent)
         {
-            if (EndFrame(original) is null) throw new ArgumentException("The Object you want to instantiate is null.");
+            EndFrame();
+            if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
             var go = original as GameObject ?? (original as Component)?.gameObject;
             if (go == null) return original;
             var map = new Dictionary<object, object>();
@@ -116,7 +119,8 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            if (!EndFrame(includeInactive) && !activeInHierarchy) return new T[0];
+            EndFrame();
+            if (!includeInactive && !activeInHierarchy) return new T[0];
             var list = new List<T>(GetComponents<T>());
             foreach (var child in transform.children) list.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
             return list.ToArray();
@@ -128,7 +132,7 @@ namespace UnityEngine
         }
 
         public static GameObject Find(string name) =>
-            EndFrame(Live).Where(g => g.activeInHierarchy && g.transform.parent == null).Select(g => g.name == name ? g.transform : g.transform.Find(name))
+            FrameEnded().Where(g => g.activeInHierarchy && g.transform.parent == null).Select(g => g.name == name ? g.transform : g.transform.Find(name))
                 .FirstOrDefault(t => t != null && t.gameObject.activeInHierarchy)?.gameObject
             ?? Live.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 
@@ -231,16 +235,10 @@ namespace UnityEngine
         object Call(string methodName) =>
             GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(this, null);
 
-        internal void SendMessageIfExists(string method)
-        {
-            var m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            m?.Invoke(this, null);
-        }
+        internal void SendMessageIfExists(string method) => Call(method);
 
-        public static void print(object message) => Debug.Log(message);
     }
 
-    public enum Space { World, Self }
 
     public class Transform : Component, IEnumerable
     {
@@ -260,7 +258,6 @@ namespace UnityEngine
             p?.children.Add(this);
             if (worldPositionStays) position = world;
         }
-        public Transform root => _parent == null ? this : _parent.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public void SetSiblingIndex(int i) { if (_parent == null) return; _parent.children.Remove(this); _parent.children.Insert(Math.Min(i, _parent.children.Count), this); }
@@ -269,7 +266,8 @@ namespace UnityEngine
 
         public Transform Find(string path)
         {
-            var t = EndFrame(this);
+            EndFrame();
+            var t = this;
             foreach (var part in path.Split('/'))
             {
                 t = t.children.FirstOrDefault(c => c.name == part);
