@@ -161,6 +161,20 @@ public class AutoDetectTests
     }
 
     [Fact]
+    public void A100FrontFoundByItsOwnDetectorShowsItsNameImagesAndAudio()
+    {
+        NewRun();
+        var (c, t) = DetectScene(Nominal.Bnk100, Modification.Unknown, CameraFrame("v")); // vertical stripes: the 1997 cascade
+        Show(t);
+        Assert.True(Until(() => c.ResultUI.activeSelf));
+        var r = c.DetectResultSceneController;
+        Assert.Equal(("100", "1997", "100 рублей 1997"), (TransferObject.Nominal, TransferObject.Modification, Name(c)));
+        Assert.Equal((72, 72), (r.FrontImage.GetComponent<RawImage>().texture.width, r.BottomImage.GetComponent<RawImage>().texture.width));
+        Assert.True(Until(() => AudioSource.Played.Count == 2, 2000));
+        Assert.Equal(new[] { "found", "s31" }, AudioSource.Played.Select(a => a.name));
+    }
+
+    [Fact]
     public void ResultPanelButtonsFlipPlayAndOpenSignsOrSignCheck()
     {
         NewRun();

@@ -177,7 +177,7 @@ public class BrowsingTests
         Open("2000", "2017");
         Assert.Equal("2000 рублей | 2017 | 2000 рублей 2017 | 2017* | 90,130,190 | 130,170,230 | 72,72 | 13,14", Shown(AllSigns()));
         Open("1000", "2010");
-        Assert.Equal("1000 рублей | 2010 | 1000 рублей 2010 | 2010* | 110,170,120 | 150,210,160 | , | 23,24", Shown(AllSigns()));
+        Assert.Equal("1000 рублей | 2010 | 1000 рублей 2010 | 1997,2004,2010* | 110,170,120 | 150,210,160 | , | 23,24", Shown(AllSigns()));
 
         var db = DbConnection.GetDbConnection().DataSource;   // the copy in persistentDataPath
         Assert.StartsWith(Path.GetTempPath(), db);
