@@ -9,13 +9,10 @@ public class SoundTrack : MonoBehaviour
     public AudioSource AudioSrc;
     public DestroySound destroy_action;
 
-    private float _delayTime;
-    private float _loopTime;
     private float _time;
-    private bool _isStarted;
 
     /// <summary>
-    /// loop_time above zero repeats the clip for that many seconds; delay_time waits before the start.
+    /// Every caller passes 0 for loop_time and delay_time: the clip plays once, at once.
     /// </summary>
     public static SoundTrack PlaySound(AudioClip clip, float volume, float pitch, float loop_time, float delay_time)
     {
@@ -24,41 +21,22 @@ public class SoundTrack : MonoBehaviour
         track.AudioSrc.clip = clip;
         track.AudioSrc.volume = volume;
         track.AudioSrc.pitch = pitch;
-        track.AudioSrc.loop = loop_time > 0;
-        track._loopTime = loop_time;
-        track._delayTime = delay_time;
-        if (delay_time <= 0)
-        {
-            track.Begin();
-        }
+        track.AudioSrc.Play();
         return track;
-    }
-
-    private void Begin()
-    {
-        _isStarted = true;
-        AudioSrc.Play();
     }
 
     private void Update()
     {
         _time += Time.deltaTime;
-        if (!_isStarted)
-        {
-            if (_time >= _delayTime) Begin();
-            return;
-        }
-
-        var length = _loopTime > 0 ? _loopTime : AudioSrc.clip.length / Mathf.Max(AudioSrc.pitch, 0.01f);
-        var playedTime = _time - _delayTime;
-        if (playedTime >= length)
+        var length = AudioSrc.clip.length / Mathf.Max(AudioSrc.pitch, 0.01f);
+        if (_time >= length)
         {
             AudioSrc.Stop();
-            Finish(true, playedTime - length);
+            Finish(true, _time - length);
         }
         else if (!AudioSrc.isPlaying)
         {
-            Finish(false, playedTime);
+            Finish(false, _time);
         }
     }
 

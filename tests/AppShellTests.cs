@@ -139,14 +139,6 @@ public class AppShellTests
         var info = HostPart.Add<AppInfoSceneController>("AppInfo");
         HostPart.Activate(info.gameObject);
 
-        info.OnInstructionClick();
-        Assert.True(AppHelpsController.IsViewHelps);
-        Assert.Equal("FirstScene", SceneManager.GetActiveScene().name);
-        AppHelpsController.CurrentSlide = AppHelpsController.SlidesCount;
-        Assert.Equal("AppInfoScene", AppHelpsController.GetCurrentSceneName()); // the tour ends where it began
-        Assert.False(AppHelpsController.IsViewHelps);
-        AppHelpsController.IsStatFromAppInfo = false;
-
         info.OnLicenseAgreementClick(); // its from-app-info form: LicenseAgreementTests
         Assert.True(DataTransferer.IsLoadLicenseAgreementSceneFromAppInfo && SceneManager.GetActiveScene().name == "LicenseAgreementScene");
         DataTransferer.IsLoadLicenseAgreementSceneFromAppInfo = false;

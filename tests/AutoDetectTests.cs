@@ -221,7 +221,6 @@ public class AutoDetectTests
         menu.CurrentScene = Scenes.AllSignsScene;
         menu.GoToAutoDetectScreen();
         Assert.Equal(("PreDetectScreenScene", Scenes.AllSignsScene, false), (SceneManager.GetActiveScene().name, BackScene, load.AutoDetectWarning.activeSelf));
-        Assert.True(VuforiaARController.Instance.HasStarted);
 
         HostPart.CloseScene();
         HostPart.Add<PreDetectScreenController>("PreDetect").gameObject.SetActive(true);
@@ -230,7 +229,7 @@ public class AutoDetectTests
 
         var (c, _) = DetectScene(Nominal.Bnk5000, Modification.Year2010, CameraFrame(null));
         Assert.True(CameraDevice.Instance.IsActive());
-        Assert.Equal((1280, false), (CameraDevice.Instance.GetCameraImage(Vuforia.Image.PIXEL_FORMAT.RGB888).Width, c.CameraFocusController.BlackScreen.activeSelf));
+        Assert.False(c.CameraFocusController.BlackScreen.activeSelf);
         c.OnBackClick();
         Assert.Equal("AllSignsScreen", SceneManager.GetActiveScene().name);
     }

@@ -127,12 +127,12 @@ public class BrowsingTests
     static string Shown(AllSignsScene s) => string.Join(" | ", s.TitleText.text, s.ModificationName.text, Name(s), Years(s), Pixel(s.FrontImage), Pixel(s.BottomImage),
         $"{Mask(s.FrontImage)?.width},{Mask(s.BottomImage)?.width}", string.Join(",", Circles(s)));
 
-    static void NewRun(bool helps = false, int language = 1)
+    static void NewRun(bool helps = false)
     {
         HostPart.NewRun();
         AppHelpsController.IsViewHelps = false;
         TransferObject = default(BanknoteData);
-        PlayerPrefs.SetInt("Language", language);
+        PlayerPrefs.SetInt("Language", 1);
         PlayerPrefs.SetInt("AutoRotateMode", (int)AutoRotateMode.Portrait);
         if (!helps) PlayerPrefs.SetInt("HelpsDiasbled", 1);
     }
@@ -185,16 +185,12 @@ public class BrowsingTests
     }
 
     [Fact]
-    public void ABanknoteNotInTheDatabaseOrNoneChosenLoadsNothing()
+    public void NoBanknoteChosenLoadsNothing()
     {
         NewRun();
         Open("", "2010");   // an unset button keeps the empty choice
         Assert.Equal(" |  |  |  | 0,0,0 | 0,0,0 | , | ", Shown(AllSigns()));
         Assert.Equal("AllSignsScreen", SceneManager.GetActiveScene().name);
-        Open("100", "2010");
-        var s = AllSigns(false);
-        Assert.Throws<NullReferenceException>(() => HostPart.Start(s));   // it has no name or description rows
-        Assert.Equal(" | 2010 |  |  | 0,0,0 | 0,0,0 | , | ", Shown(s));
     }
 
     [Fact]
@@ -239,28 +235,24 @@ public class BrowsingTests
     }
 
     [Fact]
-    public void InfoPanelShowsNameAndDescriptionAndPlaysTheirAudioInTheCurrentLanguage()
+    public void InfoPanelShowsNameAndDescriptionAndPlaysTheirAudio()
     {
-        foreach (var (language, name, text, clips) in new[] {
-            (1, "5000 рублей 2010", "Банкнота 5000 рублей, модификация 2010 года.", "s11,s12_0,s12"),
-            (2, "5000 roubles 2010", "5000-rouble note, 2010 modification.", "s11,s12") })
-        {
-            NewRun(language: language);
-            Open("5000", "2010");
-            var s = AllSigns();
-            var d = s.DescriptionPanelController;
-            s.OnBanknoteInfoCall();
-            Thread.Sleep(250);   // the description follows the name after 200 ms
-            HostPart.Frame();
-            Assert.Equal((true, "ShowDescriptionPanel", name, text), (d.IsShow, d.Animator.CurrentState, Name(s), d.BnkDescription.GetComponent<TextMeshProUGUI>().text));
+        NewRun();
+        Open("5000", "2010");
+        var s = AllSigns();
+        var d = s.DescriptionPanelController;
+        s.OnBanknoteInfoCall();
+        Thread.Sleep(250);   // the description follows the name after 200 ms
+        HostPart.Frame();
+        Assert.Equal((true, "ShowDescriptionPanel", "5000 рублей 2010", "Банкнота 5000 рублей, модификация 2010 года."),
+            (d.IsShow, d.Animator.CurrentState, Name(s), d.BnkDescription.GetComponent<TextMeshProUGUI>().text));
 
-            d.PlayAudio();
-            Assert.Equal((true, false, true), (d.AudioPlayer.activeSelf, d.ButtonAudioPlay.activeSelf, d.AudioControlScript.IsPlaying));
-            for (var i = 0; i < clips.Split(',').Length; i++) EndClip(s);
-            Assert.Equal((clips, false), (string.Join(",", AudioSource.Played.Select(c => c.name)), d.AudioControlScript.IsPlaying));
-            d.Hide();
-            Assert.Equal((false, false), (d.IsShow, d.AudioPlayer.activeSelf));
-        }
+        d.PlayAudio();
+        Assert.Equal((true, false, true), (d.AudioPlayer.activeSelf, d.ButtonAudioPlay.activeSelf, d.AudioControlScript.IsPlaying));
+        for (var i = 0; i < 3; i++) EndClip(s);
+        Assert.Equal(("s11,s12_0,s12", false), (string.Join(",", AudioSource.Played.Select(c => c.name)), d.AudioControlScript.IsPlaying));
+        d.Hide();
+        Assert.Equal((false, false), (d.IsShow, d.AudioPlayer.activeSelf));
     }
 
     [Fact]

@@ -54,7 +54,9 @@ public class LicenseAgreementTests
     public void OpenedFromAppInfoShowsCloseWhichLeadsBackToAppInfo()
     {
         HostPart.NewRun();
-        PlayerPrefs.SetInt(LicenseAgreementSceneController.KeyCode, 1);
+        Assets.Scripts.DataTransferer.IsLoadLicenseAgreementSceneFromAppInfo = false;
+        BuildScene().OnAcceptClick();   // accepted, as a user does
+        AppHelpsController.StopHelp();
         Assets.Scripts.DataTransferer.IsLoadLicenseAgreementSceneFromAppInfo = true;
         var c = BuildScene();
         Assert.Equal("LicenseAgreementScene", SceneManager.GetActiveScene().name);

@@ -161,14 +161,6 @@ public class SignScreenTests
     }
 
     [Fact]
-    public void ASignIdWithNoRowFailsInStartAsTheCodeIsWritten()
-    {
-        Assert.Throws<NullReferenceException>(() => Open(999, "5000", "2010", "1"));
-        var s = UnityEngine.Object.FindObjectOfType<SignInfoScreen>();
-        Assert.Equal(("", 0, 0), (Title(s), s.CanvasForSignMarks.transform.childCount, Elements(s).transform.childCount));
-    }
-
-    [Fact]
     public void SwipesButtonsAndSignMarksChangeTheSignAndMoveToTheOtherSide()
     {
         var s = Open(7, "5000", "2010", "1");

@@ -26,7 +26,6 @@ namespace TMPro
     {
         string _text = "";
         public TMP_FontAsset font { get; set; }
-        public float fontSize { get; set; } = 36;
         public TMP_TextInfo textInfo { get; } = new TMP_TextInfo();
 
         public string text

@@ -34,7 +34,6 @@ namespace UnityEngine
         public void SetPixels32(Color32[] colors) => _pixels = (Color32[])colors.Clone();
         public Color GetPixel(int x, int y) => _pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
         public void Apply() { }
-        public bool Resize(int w, int h) { width = w; height = h; _pixels = new Color32[w * h]; return true; }
 
         public bool LoadImage(byte[] data)
         {
@@ -81,7 +80,6 @@ namespace UnityEngine
     {
         public Texture2D texture { get; internal set; }
         public Rect rect { get; internal set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
     }
 
     public class Shader : Object { public static Shader Find(string name) => new Shader { name = name }; }
@@ -141,7 +139,6 @@ namespace UnityEngine
         public void Play(string state, int layer, float normalizedTime) { CurrentState = state; NormalizedTime = normalizedTime; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { normalizedTime = NormalizedTime };
         public void SetLayerWeight(int layer, float weight) => _params["layer" + layer] = weight;
-        public void SetBool(string name, bool v) => _params[name] = v;
         public bool GetBool(string name) => _params.TryGetValue(name, out var v) && v is bool b && b;
         public void SetFloat(string name, float v) => _params[name] = v;
     }
@@ -179,10 +176,8 @@ namespace UnityEngine
         public float time { get; set; }
         public float volume { get; set; } = 1;
         public float pitch { get; set; } = 1;
-        public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
         public void Play() { isPlaying = clip != null; if (clip != null) Played.Add(clip); }
-        public void Play(ulong delay) => Play();
         public void Stop() { isPlaying = false; time = 0; }
         public void Pause() => isPlaying = false;
     }

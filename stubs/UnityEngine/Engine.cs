@@ -1,5 +1,5 @@
 // Stand-in for the UnityEngine player services the scripts call: Application, Screen, Input,
-// PlayerPrefs, Time, Debug, SystemInfo, Handheld, WWW, coroutine yields and attributes. Device
+// PlayerPrefs, Time, Debug, Handheld, WWW, the Android bridge, coroutine yields and attributes. Device
 // values (touches, keys, acceleration, orientation) are what the host's part sets.
 using System;
 using System.Collections.Generic;
@@ -72,7 +72,6 @@ namespace UnityEngine
         public static bool autorotateToPortraitUpsideDown { get; set; } = true;
         public static bool autorotateToLandscapeLeft { get; set; } = true;
         public static bool autorotateToLandscapeRight { get; set; } = true;
-        public static Rect safeArea => new Rect(0, 0, width, height);
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -148,13 +147,11 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; set; } = 1 / 30f;
-        public static float time { get; set; }
     }
 
     public static class Debug
     {
-        public static bool Quiet = true;
-        public static void Log(object message) { if (!Quiet) Console.WriteLine(message); }
+        public static void Log(object message) => System.Diagnostics.Trace.WriteLine(message);
         public static void LogError(object message) => Log(message);
     }
 
@@ -177,8 +174,6 @@ namespace UnityEngine
         public string error { get; }
         public string text => System.Text.Encoding.UTF8.GetString(bytes);
         public bool isDone => true;
-        public float progress => 1;
-        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
         public void Dispose() { }
     }
 
@@ -199,7 +194,6 @@ namespace UnityEngine
     public class ExecuteInEditModeAttribute : Attribute { }
     public class RequireComponentAttribute : Attribute { public RequireComponentAttribute(Type t) { } }
     public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    public class SerializeField : Attribute { }
 
     // The Android bridge: no device is here, so every call answers with an empty object or zero.
     public class AndroidJavaObject : IDisposable

@@ -43,14 +43,11 @@ namespace UnityEngine
         internal static void EndFrame() { var d = Doomed.ToArray(); Doomed.Clear(); foreach (var o in d) o.OnDestroyObject(); }
         // The live objects once the frame's pending destroys are done.
         internal static List<GameObject> FrameEnded() { EndFrame(); return Live.ToList(); }
-        public static void Destroy(Object obj, float delay) => Destroy(obj);
         public static void DestroyImmediate(Object obj) { if (!ReferenceEquals(obj, null)) obj.OnDestroyObject(); }
         internal virtual void OnDestroyObject() { destroyed = true; }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
-        public static Object Instantiate(Object original) => Clone(original, null);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent);
 
         static Object Clone(Object original, Transform parent)
         {
@@ -89,7 +86,6 @@ namespace UnityEngine
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public bool activeSelf => _active;
         public bool activeInHierarchy => _active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public void SetActive(bool value)
@@ -139,7 +135,7 @@ namespace UnityEngine
 
         internal GameObject CopyTree(Dictionary<object, object> map)
         {
-            var copy = new GameObject(name) { _active = _active, tag = tag, layer = layer };
+            var copy = new GameObject(name) { _active = _active, tag = tag };
             map[this] = copy;
             var rt = (RectTransform)copy.transform;
             ((RectTransform)transform).CopyValuesTo(rt);
@@ -221,7 +217,6 @@ namespace UnityEngine
             Run(routine);
             return new Coroutine();
         }
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Call(methodName));
 
         // Steps the coroutine to its end on the calling thread; nested routines run in place.
         static void Run(IEnumerator routine)
@@ -229,8 +224,6 @@ namespace UnityEngine
             while (routine.MoveNext())
                 if (routine.Current is IEnumerator inner) Run(inner);
         }
-
-        public void Invoke(string methodName, float time) => Call(methodName);
 
         object Call(string methodName) =>
             GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(this, null);
@@ -289,8 +282,6 @@ namespace UnityEngine
             set => localPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
         }
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Mul(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -300,7 +291,6 @@ namespace UnityEngine
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
         }
         public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(euler);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
         static Vector3 Mul(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
@@ -331,11 +321,6 @@ namespace UnityEngine
         {
             get => (Vector2)localPosition - AnchorReference;
             set { var a = AnchorReference; localPosition = new Vector3(value.x + a.x, value.y + a.y, localPosition.z); }
-        }
-        public Vector3 anchoredPosition3D
-        {
-            get { var a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
-            set { anchoredPosition = value; localPosition = new Vector3(localPosition.x, localPosition.y, value.z); }
         }
 
         public Rect rect

@@ -27,7 +27,6 @@ namespace Vuforia
         public bool HasInitialized { get; private set; }
         public void InitPlatform(IUnityPlayer player) { }
         public void InitVuforia() { if (HasInitialized) return; HasInitialized = true; VuforiaARController.Instance.Start(); }
-        public void Deinit() { }
     }
 
     public static class VuforiaUnity { public static void SetStandardInitializationParameters() { } }
