@@ -60,7 +60,7 @@ public class BrowsingTests
     }
 
     // AllSignsScreen for the banknote in TransferObject, as the scene holds it.
-    internal static AllSignsScene AllSigns(bool start = true)
+    internal static AllSignsScene AllSigns()
     {
         HostPart.CloseScene();
         Screen.orientation = ScreenOrientation.Portrait;
@@ -106,7 +106,7 @@ public class BrowsingTests
 
         HostPart.Activate(root);
         SceneManager.LoadScene("AllSignsScreen");
-        if (start) HostPart.Frame();
+        HostPart.Frame();
         return s;
     }
 

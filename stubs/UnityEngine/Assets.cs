@@ -139,8 +139,6 @@ namespace UnityEngine
         public void Play(string state, int layer, float normalizedTime) { CurrentState = state; NormalizedTime = normalizedTime; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { normalizedTime = NormalizedTime };
         public void SetLayerWeight(int layer, float weight) => _params["layer" + layer] = weight;
-        public bool GetBool(string name) => _params.TryGetValue(name, out var v) && v is bool b && b;
-        public void SetFloat(string name, float v) => _params[name] = v;
     }
 
     public class AudioClip : Object

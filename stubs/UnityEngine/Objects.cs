@@ -225,10 +225,8 @@ namespace UnityEngine
                 if (routine.Current is IEnumerator inner) Run(inner);
         }
 
-        object Call(string methodName) =>
-            GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(this, null);
-
-        internal void SendMessageIfExists(string method) => Call(method);
+        internal void SendMessageIfExists(string method) =>
+            GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(this, null);
 
     }
 
