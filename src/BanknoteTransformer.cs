@@ -183,7 +183,9 @@ public class BanknoteTransformer : MonoBehaviour
 
     public void Update()
     {
-        if (IsFreezeMovement)
+        // Frozen, the note stays as it is; in move-by-X mode the target pivot is still worked out
+        // below for the changer to read.
+        if (IsFreezeMovement && (!IsMoveByX || IsImageStatic))
         {
             return;
         }
@@ -218,9 +220,9 @@ public class BanknoteTransformer : MonoBehaviour
         }
         else
         {
-            if (Math.Abs(cmpSignPictureRectTransform.eulerAngles.x - RotationX) > 0.00001 ||
+            if (!IsFreezeMovement && (Math.Abs(cmpSignPictureRectTransform.eulerAngles.x - RotationX) > 0.00001 ||
                 Math.Abs(cmpSignPictureRectTransform.eulerAngles.y - RotationY) > 0.00001 ||
-                Math.Abs(cmpSignPictureRectTransform.eulerAngles.z - ShiftedRotZ) > 0.00001)
+                Math.Abs(cmpSignPictureRectTransform.eulerAngles.z - ShiftedRotZ) > 0.00001))
             {
                 cmpSignPictureRectTransform.eulerAngles = new Vector3(RotationX, RotationY, ShiftedRotZ);
             }
@@ -231,7 +233,6 @@ public class BanknoteTransformer : MonoBehaviour
                 var pivotX = MoveXMinValue + (MoveXMaxValue - MoveXMinValue)*MoveXValue;
                 var newPivot = new Vector2(pivotX, cmpSignPictureRectTransform.pivot.y);
 
-                // IsFreezeMovement already returned early above, so this test is always true here.
                 if (!IsFreezeMovement)
                 {
                     cmpSignPictureRectTransform.pivot = new Vector2(pivotX, cmpSignPictureRectTransform.pivot.y);
