@@ -8,9 +8,9 @@ using UnityEngine;
 public class AndroidCompassProvider : MonoBehaviour
 {
     /// <summary>
-    /// Static, so every subscriber from any instance receives every reading.
+    /// Per instance, so a reading reaches only the subscribers of the object the plugin messages.
     /// </summary>
-    public static event Action<string> CompassCallbackEvent;
+    public event Action<string> CompassCallbackEvent;
     private AndroidJavaClass _request;
 
     public AndroidJavaClass Request
@@ -29,12 +29,12 @@ public class AndroidCompassProvider : MonoBehaviour
     }
 
     /// <summary>
-    /// Each call adds the handler again, so repeated starts make the same handler fire several
-    /// times per reading.
+    /// A handler already added is not added again, so repeated starts fire it once per reading.
     /// </summary>
     public void RequestCompass(Action<string> action)
     {
-        CompassCallbackEvent += action;       
+        CompassCallbackEvent -= action;
+        CompassCallbackEvent += action;
         // The 1101 request id must match the check in CompassCallback, or every reading is
         // dropped.
         Request.CallStatic("startGetCompassValues", gameObject.name, 1101);

@@ -225,6 +225,32 @@ public class SignScreenTests
     }
 
     [Fact]
+    public void CompassReadingsReachOnlyTheOpenScreenAndEachHandlerOnce()
+    {
+        var before = Open(7, "5000", "2010", "1").CompassInput.CompassHelper;
+        var s = Open(7, "5000", "2010", "1");   // back to the signs and into a sign again
+        var provider = s.CompassInput.CompassHelper.AndroidCompassProvider;
+        var calls = 0;
+        Action<string> count = v => calls++;
+        provider.RequestCompass(count);
+        provider.RequestCompass(count);   // as a pause and resume request it again
+        provider.CompassCallback("1101;77");
+        Assert.Equal((77f, null, 1), (s.CompassInput.CompassHelper.GetCompassValue(), before.GetCompassValue(), calls));
+    }
+
+    // The move-by-X clip freezes the note while the side changes; the changer then slides the pivot to the clip's X.
+    [Fact]
+    public void WhileFrozenInMoveByXTheChangerSlidesThePivotToTheClipsX()
+    {
+        var s = Open(21, "2000", "2017", "2");
+        var (t, changer) = (s.BanknoteTransformer, s.ContentCanvas.GetComponent<BanknoteSignChanger>());
+        (t.IsMoveByX, t.MoveXMinValue, t.MoveXMaxValue, t.MoveXValue, t.IsFreezeMovement) = (true, 0.2f, 0.8f, 1, true);
+        (changer.IsMove, changer.MoveValue) = (true, 1);
+        Frames(2);
+        Assert.Equal(0.8f, s.SignPictureCanvas.GetComponent<RectTransform>().pivot.x, 3);
+    }
+
+    [Fact]
     public void TheLoupeFollowsADragAndTheTouchSignVibratesOnTheWhitePartOfItsMask()
     {
         var s = Open(3, "5000", "2010", "1");
