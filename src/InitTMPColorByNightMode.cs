@@ -28,6 +28,7 @@ public class InitTMPColorByNightMode : MonoBehaviour
 
         if (TMP_Font != null)
         {
+            TextEl.font = TMP_Font;
             TextEl.UpdateFontAsset();
             TextEl.UpdateMeshPadding();
         }

@@ -37,7 +37,8 @@ public class AppShellTests
         var bg = HostPart.Add<InitColorByNightMode>("Bg", root); bg.RawImage = bg.gameObject.AddComponent<RawImage>();
         var img = HostPart.Add<InitImageColorByNightMode>("Img", root); img.Image = img.gameObject.AddComponent<Image>();
         var txt = HostPart.Add<InitTextColorByNightMode>("Txt", root); txt.TextEl = txt.gameObject.AddComponent<Text>();
-        foreach (var go in new[] { s.gameObject, s.CurrentLangString, s.CurrentAutoRotateString, bg.gameObject, img.gameObject, txt.gameObject })
+        var tmp = HostPart.Add<InitTMPColorByNightMode>("Tmp", root); tmp.TextEl = tmp.gameObject.AddComponent<TextMeshProUGUI>(); tmp.TMP_Font = new TMP_FontAsset { name = "Inspector font" };
+        foreach (var go in new[] { s.gameObject, s.CurrentLangString, s.CurrentAutoRotateString, bg.gameObject, img.gameObject, txt.gameObject, tmp.gameObject })
             go.SetActive(true);
         HostPart.Activate(root);
         HostPart.Frame();
@@ -45,6 +46,7 @@ public class AppShellTests
         Assert.Equal(new[] { false, false, true, false }, new[] { s.HelpsToggle.isOn, s.DebugToggle.isOn, s.AudioToggle.isOn, s.NightModeToggle.isOn });
         Assert.Equal(("English", "Landscape"), (s.CurrentLangString.GetComponent<Text>().text, s.CurrentAutoRotateString.GetComponent<Text>().text));
         Assert.Equal((Color.white, Color.black), (bg.RawImage.color, txt.TextEl.color));
+        Assert.Equal((Color.black, tmp.TMP_Font), (tmp.TextEl.color, tmp.TextEl.font));   // the font set in the inspector
 
         s.HelpsToggle.isOn = true;
         Assert.Equal(0, PlayerPrefs.GetInt("HelpsDiasbled"));
