@@ -243,6 +243,11 @@ public class PinchZoom : MonoBehaviour
         // The pivot is reset as well, so any pivot change made elsewhere does not survive a double
         // tap.
         transform.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 0.5f);
+        // The markers take the counter-scale Rescale gives at scale 1.
+        foreach (Transform child in transform.Find("Canvas [Signs on banknote]").transform)
+        {
+            child.localScale = new Vector3(1.3f, 1.3f);
+        }
         UnhideAlmostAll();
     }
 }

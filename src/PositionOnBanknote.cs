@@ -35,9 +35,9 @@ public class PositionOnBanknote : MonoBehaviour
         float heightContainer = rectContainer.rect.height;
 
         // VericalProportion 0 puts the element at the top inner edge and 1 at the bottom. For
-        // example, a height of 1000, a margin of 50 and a proportion of 0.5 give y = 500 + 50 -
-        // 450 = 100.
-        y = heightContainer / 2 + VericalMargin - (heightContainer - VericalMargin * 2) * VericalProportion;
+        // example, a height of 1000, a margin of 50 and a proportion of 0 give y = 500 - 50 - 0 =
+        // 450.
+        y = heightContainer / 2 - VericalMargin - (heightContainer - VericalMargin * 2) * VericalProportion;
 
         //Canvas объект квдрат, по этой отношению ширины к высоте нужно определить верхные отступы коте=орые проявили себя в кадре с банкнотой
         var canvasRect = (RectTransform)CanvasContainer.transform;

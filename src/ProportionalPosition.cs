@@ -45,7 +45,7 @@ public class ProportionalPosition : MonoBehaviour
         float widthContainer  = rectContainer.rect.width;
         float heightContainer  = rectContainer.rect.height;
 
-        float y = heightContainer/2 + VericalMargin - (heightContainer-VericalMargin*2)*VericalProportion;
+        float y = heightContainer/2 - VericalMargin - (heightContainer-VericalMargin*2)*VericalProportion;
         float x;
 
         if (IndentSide == IndentSide.Left)

@@ -40,13 +40,12 @@ public class SmartFit : MonoBehaviour
 	    }
 	    else if (FillHeight && !FillWidth)// Фиксируем высоту и меняем шрину относительно фактора
 	    {
-	        // With FillHeight, width = height / AspectRatio. An AspectRatio of 0 here divides by
-	        // zero.
-	        rect.sizeDelta = new Vector2(height/AspectRatio, height);
+	        // With FillHeight, width = height / AspectRatio; at 0 the width stays as it is.
+	        rect.sizeDelta = new Vector2(AspectRatio == 0 ? width : height/AspectRatio, height);
 	    }
 	    else if (!FillHeight && FillWidth)
 	    {
-	        rect.sizeDelta = new Vector2(width, width*AspectRatio);
+	        rect.sizeDelta = new Vector2(width, AspectRatio == 0 ? height : width*AspectRatio);
 	    }
 	    else //Оба не заполняем
 	    {

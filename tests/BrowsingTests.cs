@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -253,6 +254,53 @@ public class BrowsingTests
         Assert.Equal(("s11,s12_0,s12", false), (string.Join(",", AudioSource.Played.Select(c => c.name)), d.AudioControlScript.IsPlaying));
         d.Hide();
         Assert.Equal((false, false), (d.IsShow, d.AudioPlayer.activeSelf));
+    }
+
+    [Fact]
+    public void ADoubleTapAfterAPinchGivesTheMarkersBackTheirUnzoomedSize()
+    {
+        NewRun();
+        var root = HostPart.Go("Banknote");
+        var zoom = root.AddComponent<PinchZoom>();
+        zoom.ModificationsCanvas = R("Modifications", root, typeof(Canvas), typeof(Animator)).GetComponent<Canvas>();
+        foreach (var name in new[] { "Canvas [Sign buttons]", "Canvas [Loupe]", "Canvas [Rotate]" }) R(name, root, typeof(Animator));
+        var marker = R("Mark", R("Canvas [Signs on banknote]", root, typeof(Animator))).transform;
+        // Unity steps the input loop once a frame; the stand-in would run it to no end.
+        var loop = (IEnumerator)HostPart.Send(zoom, "InputListener");
+        Input.Touches.AddRange(new[] { new Touch(), new Touch { position = new Vector2(2000, 0), deltaPosition = new Vector2(2000, 0) } });
+        loop.MoveNext();   // spread by 2000: scale 3
+        Input.Touches.Clear();
+        Input.Touches.Add(new Touch { phase = TouchPhase.Began, tapCount = 1 });
+        loop.MoveNext();
+        var tap = (IEnumerator)loop.Current;
+        tap.MoveNext();
+        Input.Touches[0] = new Touch { phase = TouchPhase.Began, tapCount = 2 };
+        tap.MoveNext();
+        Assert.Equal((Vector3.one, new Vector3(1.3f, 1.3f)), (root.transform.localScale, marker.localScale));
+    }
+
+    // Labels, marks and frames on the banknote keep their margin inside their parent.
+    [Fact]
+    public void LabelsMarksAndFramesKeepTheirMarginInsideTheParent()
+    {
+        NewRun();
+        var root = HostPart.Go("Banknote");
+        Stretch(root, 1000, 1000).gameObject.AddComponent<Canvas>();
+        var mark = R("Mark", root, typeof(PositionOnBanknote)).GetComponent<PositionOnBanknote>();
+        var label = R("Label", root, typeof(ProportionalPosition), typeof(Animator)).GetComponent<ProportionalPosition>();
+        R("Image", label.gameObject, typeof(RawImage));
+        Resources.RegisterPrefab("Prefabs/RawImage [Line]", new GameObject("RawImage [Line]", typeof(RawImage)));
+        var frame = R("Frame", R("Area", root), typeof(SmartFit)).GetComponent<SmartFit>();
+        Stretch(frame.transform.parent.gameObject, 600, 400);
+        (mark.VericalMargin, mark.VericalProportion, label.VericalMargin, label.VericalProportion) = (50, 0, 50, 1);
+        (frame.FillHeight, frame.AspectRatio, frame.Margin) = (true, 0, 10);
+        HostPart.Activate(root);
+        HostPart.Frame();
+        HostPart.Send(label, "OnGUI");
+        Assert.Equal((450f, -450f, new Vector2(100, 380)), (mark.transform.localPosition.y, label.transform.localPosition.y, ((RectTransform)frame.transform).sizeDelta));
+        (frame.FillHeight, frame.FillWidth) = (false, true);
+        HostPart.Frame();
+        Assert.Equal(new Vector2(580, 380), ((RectTransform)frame.transform).sizeDelta);
     }
 
     [Fact]
