@@ -47,6 +47,7 @@ public class CameraFocusController : MonoBehaviour
     public void Update()
     {
         var vuforiaStarted = Vuforia.VuforiaARController.Instance != null && Vuforia.VuforiaARController.Instance.HasStarted;
+        mVuforiaStarted = vuforiaStarted;
         var isBlackScreenActive = BlackScreen.gameObject.activeSelf;
 
         // The black screen is shown while Vuforia has neither started nor been paused. It is
