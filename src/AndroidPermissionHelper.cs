@@ -21,6 +21,8 @@ public static class AndroidPermissionHelper
         // A permission with no constants requests nothing and never calls resultAction.
         if (androidPermissionConstants.Length > 0)
         {
+            // GetPermissionState reads this to tell "never asked" from "asked, do not ask again".
+            PlayerPrefs.SetInt("IsPermissionRequested" + androidPermission, 1);
             permissionProvider.VerifyPermission(resultAction, androidPermissionConstants);
             return;
         }
@@ -62,8 +64,9 @@ public static class AndroidPermissionHelper
                 if (isPermissionGranted)
                     return PermissionState.Accepted;
 
-                // The result is NotAccepted only when every constant has the rationale flag set.
-                // If any flag is false, the result is NotPossible.
+                // The result is NotAccepted when every constant has the rationale flag set, or when
+                // the permission was never requested (the flag is false before the first request).
+                // Otherwise a false flag means "do not ask again", and the result is NotPossible.
                 var isPermissionCanBeGranted = true;
                 foreach (var androidPermissionConstant in permissionConstants)
                 {
@@ -75,7 +78,7 @@ public static class AndroidPermissionHelper
                     }
                 }
 
-                if (isPermissionCanBeGranted)
+                if (isPermissionCanBeGranted || !PlayerPrefs.HasKey("IsPermissionRequested" + androidPermission))
                     return PermissionState.NotAccepted;
 
                 return PermissionState.NotPossible;
