@@ -110,13 +110,6 @@ public class AllSignsScene : MonoBehaviour
             BanknoteCanvas.GetComponent<Animator>().Play("OnA");
         }
 
-        // With no sign type selected, one sign at a time is shown as a cycling dynamic button
-        // instead of the full set.
-        if (CurrentSignType == SignType.NULL)
-        {
-            CreateDynamicSignButton();
-        }
-
         // Gestures are not registered while the help overlay is shown, so help taps cannot pan,
         // zoom or flip the note. Update checks the same flag for the back key.
         if (!AppHelpsController.IsViewHelps)
@@ -830,7 +823,6 @@ public class AllSignsScene : MonoBehaviour
         // dynamic" state.
         _dynamicSign = null;
         UpdateSignTypesButtons();
-        CreateSignsButtons();
 
         if (CurrentSignType == SignType.NULL) 
         {
