@@ -99,7 +99,7 @@ public class AllSignsSceneImposer : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // Setting -2 keeps the screen from dimming while this scene is open.
+        // -2 is SleepTimeout.SystemSetting: the screen dims as the device's own setting says.
         Screen.sleepTimeout = -2;
         AutoRotateInitier.InitAutoRotate();
     }
