@@ -288,6 +288,7 @@ public class GalleryInputController : MonoBehaviour
                 InitAnimSpeed();
                 Animator.Play("ShiftAnimation", 0, 0f);
             }
+            _startPositionValue = null;
             return;
         }
         else
@@ -348,10 +349,9 @@ public class GalleryInputController : MonoBehaviour
         if (Input.touchCount == 1)
         {
             Touch touch = Input.GetTouch(0);
-            if (!IsTouchInRectTransform(touch.position, SwipeAreaTransform))
-                return;
-
-            OnPanning(touch.position, touch.phase, touch.deltaPosition);
+            // A finger outside the swipe area is ignored; the settle animation below still runs.
+            if (IsTouchInRectTransform(touch.position, SwipeAreaTransform))
+                OnPanning(touch.position, touch.phase, touch.deltaPosition);
         }
 
         // The tap fires only when all fingers have lifted and the touch never became a drag.
