@@ -41,10 +41,16 @@ public class AudioControlScript : MonoBehaviour
             var audioObject = this.gameObject.AddComponent<AudioSource>();
             var resource = Resources.Load(sounds[i]);
 
-            // If any name does not load as an AudioClip, the array is emptied and the method
-            // stops. The slider range and current index are then left as they were.
+            // If any name does not load as an AudioClip, the sources added so far are destroyed, the
+            // array is emptied and the method stops. The slider range and current index are then
+            // left as they were.
             if (resource == null || !(resource is AudioClip))
             {
+                for (int j = 0; j < i; j++)
+                {
+                    Destroy(this._soundArray[j]);
+                }
+                Destroy(audioObject);
                 this._soundArray = new AudioSource[0];
                 return;
             }
@@ -65,7 +71,7 @@ public class AudioControlScript : MonoBehaviour
 
     public void RePlay()
     {
-        if (_soundArray.Length == 0)
+        if (_soundArray == null || _soundArray.Length == 0)
         {
             return;
         }
