@@ -13,20 +13,21 @@ public static class AndroidSensorsHelper
         
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         using (AndroidJavaObject mainActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+        using (var jo = new AndroidJavaClass("android.content.Context"))
         {
-            var jo = new AndroidJavaClass("android.content.Context");
             string context_serv = jo.GetStatic<string>("SENSOR_SERVICE");
             using (AndroidJavaObject sensorManager = mainActivity.Call<AndroidJavaObject>("getSystemService", context_serv))
+            using (var jo2 = new AndroidJavaClass("android.hardware.Sensor"))
             {
-                var jo2 = new AndroidJavaClass("android.hardware.Sensor");
                 // The Sensor field name resolves to the type constant; getDefaultSensor returns
                 // null when the device lacks that sensor.
                 int magneticField = jo2.GetStatic<int>(sensorStr);
-                AndroidJavaObject javaObj = sensorManager.Call<AndroidJavaObject>("getDefaultSensor", magneticField);
-
-                if (javaObj == null)
+                using (AndroidJavaObject javaObj = sensorManager.Call<AndroidJavaObject>("getDefaultSensor", magneticField))
                 {
-                    res = false;
+                    if (javaObj == null)
+                    {
+                        res = false;
+                    }
                 }
             }
         }
