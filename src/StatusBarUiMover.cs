@@ -135,23 +135,23 @@ public class StatusBarUiMover : MonoBehaviour
         }
 
         // first generation ipad, ipad2, ipad mini
-        if (screenWidth == 1024 && screenHeight == 768)
+        if (screenWidth == 768 && screenHeight == 1024)
         {
             return oldIpadCf;
         }
 
         // ipad 3, ipad4, ipad air, 12itaming ipad
-        if (screenWidth == 2048 && screenHeight == 1536)
+        if (screenWidth == 1536 && screenHeight == 2048)
         {
             return oldIpadCf * 2;
         }
 
-        if (screenWidth == 2224 && screenHeight == 1668)
+        if (screenWidth == 1668 && screenHeight == 2224)
         {
             return oldIpadCf * 2;
         }
 
-        if (screenWidth == 2732 && screenHeight == 2048)
+        if (screenWidth == 2048 && screenHeight == 2732)
         {
             return oldIpadCf * 2;
         }
