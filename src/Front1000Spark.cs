@@ -520,7 +520,7 @@ public class Front1000Spark
         var blurSerpMat = OpenCvUtils.GetBlureMat(resizedSerpMat, 11);
         AddDisposeMat(blurSerpMat);
 
-        var serpResult = pos1_Serp.FindOnlyOne(blurSerpMat);
+        var serpResult = pos2_Serp.FindOnlyOne(blurSerpMat);
 
         if (serpResult == null)
         {

@@ -472,7 +472,7 @@ public static class OpenCvUtils
     public static float BytesToFloat(byte[] bytes)
     {
         float[] asFloat = new float[1];
-        Buffer.BlockCopy(bytes, 0, asFloat, 0, bytes.Length);
+        Buffer.BlockCopy(bytes, 0, asFloat, 0, sizeof(float));
         var floatValue = BitConverter.ToSingle(bytes, 0);
         return floatValue;
     }
@@ -480,7 +480,7 @@ public static class OpenCvUtils
     public static int BytesToInt(byte[] bytes)
     {
         float[] asFloat = new float[1];
-        Buffer.BlockCopy(bytes, 0, asFloat, 0, bytes.Length);
+        Buffer.BlockCopy(bytes, 0, asFloat, 0, sizeof(float));
         var floatValue = BitConverter.ToInt32(bytes, 0);
         return floatValue;
     }
@@ -594,8 +594,9 @@ public static class OpenCvUtils
 
     /// <summary>
     /// Finds where the profile crosses a level set a fraction of the way between the mean of its
-    /// lowest 10% and the mean of its highest 10%. Example: means 10 and 50 with minmaxValue 0.25
-    /// give a level of 20. Returns -1 for an empty array or when no crossing is found.
+    /// lowest 10% and the mean of its highest 10% (at least one value each). Example: means 10 and
+    /// 50 with minmaxValue 0.25 give a level of 20. Returns -1 for an empty array or when no
+    /// crossing is found.
     /// </summary>
     internal static int GetValueIndexFromHistogram(float[] numbers, double minmaxValue, bool reverceScan)
     {
@@ -604,8 +605,8 @@ public static class OpenCvUtils
             return -1;
         }
 
-        var avgMin = numbers.OrderBy(item => item).Take(Convert.ToInt32(numbers.Length * 0.1)).Average();
-        var avgMax = numbers.OrderByDescending(item => item).Take(Convert.ToInt32(numbers.Length * 0.1)).Average();
+        var avgMin = numbers.OrderBy(item => item).Take(Math.Max(1, Convert.ToInt32(numbers.Length * 0.1))).Average();
+        var avgMax = numbers.OrderByDescending(item => item).Take(Math.Max(1, Convert.ToInt32(numbers.Length * 0.1))).Average();
 
         var a = avgMin;
         var b = avgMax - avgMin;

@@ -224,4 +224,37 @@ public class SignCheckTests
         Assert.Equal("PreSignCheckScene", SceneManager.GetActiveScene().name);
         Assert.True(SignCheckTransferObject.IsBackActionForSignCheck);
     }
+
+    // The 1000 note held at an angle (the second position): "/" diagonals over the note, the one
+    // direction its placeholder detectors respond to.
+    [Fact]
+    public void TheSecondPositionOfThe1000NoteIsSearchedWithTheSecondPositionDetectors()
+    {
+        HostPart.NewRun();
+        var checker = HostPart.Add<SignChecker>("SignChecker", HostPart.Go("SignCheckScene"));
+        using (var m = new Mat(720, 1280, MatType.CV_8UC3, new Scalar(230, 232, 235)))
+        using (var note = new Mat(m, new OpenCvSharp.Rect(200, 100, 880, 520)))
+        {
+            for (int x = -520; x < 880; x += 8) Cv2.Line(note, new OpenCvSharp.Point(x, 520), new OpenCvSharp.Point(x + 520, 0), new Scalar(35, 35, 35), 3);
+            Cv2.ImWrite(NatCam.PhotoPath = Path.Combine(Path.GetTempPath(), "bnk-photo-1000-angle.png"), m);
+        }
+        NatCam.CapturePhoto((photo, _) => checker.SparkSolver.Front1000Spark.FindSparkPos2(photo));
+        var found = (System.Collections.Generic.List<PedestrianDetection.HogDetectorResultItem>)typeof(BnkAnalyser)
+            .GetField("DebugDetectorResults", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(checker.BnkCropper.Bnk1000Front);
+        Assert.Equal(new[] { "pos2_FullBnk", "pos2_FullSpark", "pos2_Serp", "pos2_Bottom" }, found.Select(r => r.DetectorName));
+    }
+
+    [Fact]
+    public void AShortProfileStillHasItsLevelCrossingFound()
+    {
+        var find = typeof(OpenCvUtils).GetMethod("GetValueIndexFromHistogram", BindingFlags.NonPublic | BindingFlags.Static);
+        Assert.Equal(2, find.Invoke(null, new object[] { new float[] { 10, 10, 50, 50 }, 0.5, false }));
+    }
+
+    [Fact]
+    public void BytesAreReadFromTheFirstFourOfALongerArray()
+    {
+        Assert.Equal(1.5f, OpenCvUtils.BytesToFloat(OpenCvUtils.FloatToBytes(1.5f).Concat(OpenCvUtils.FloatToBytes(2f)).ToArray()));
+        Assert.Equal(7, OpenCvUtils.BytesToInt(BitConverter.GetBytes(7).Concat(BitConverter.GetBytes(9)).ToArray()));
+    }
 }
