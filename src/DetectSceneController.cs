@@ -489,6 +489,7 @@ public class DetectSceneController : MonoBehaviour
             return mmm;
         }
 
+        mmm.Dispose();
         return img;
     }
 

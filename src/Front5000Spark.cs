@@ -133,8 +133,8 @@ public class Front5000Spark
         var resizedMatForKoronaHog = OpenCvUtils.GetResizeMatByWidth(croppedMat, 315);
         _bnkAnalyser._matsForDispose.Add(resizedMatForKoronaHog);
 
-        // The blurred Mat is not registered for disposal here, unlike in the corner helpers.
         var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForKoronaHog, 21);
+        _bnkAnalyser._matsForDispose.Add(resizedBlureMat);
 
 
         var KoronaTopHogFind = KoronaTopHogFinder.FindOnlyOne(resizedBlureMat);
@@ -168,6 +168,7 @@ public class Front5000Spark
         _bnkAnalyser._matsForDispose.Add(resizedMatForKoronaHog);
 
         var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForKoronaHog, 21);
+        _bnkAnalyser._matsForDispose.Add(resizedBlureMat);
 
 
         var KoronaTopHogFind = KoronaAngleHogFinder.FindOnlyOne(resizedBlureMat);

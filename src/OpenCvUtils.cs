@@ -31,6 +31,7 @@ public static class OpenCvUtils
         var copyTexture = GetTextureFromMat(dst);
 
         mat.Dispose();
+        dst.Dispose();
 
         return copyTexture;
     }
@@ -71,6 +72,8 @@ public static class OpenCvUtils
         Imgproc.resize(mat, dst, new Size(w, h), 0, 0, Imgproc.INTER_CUBIC);
 
         var copyTexture = GetTextureFromMat(dst);
+        mat.Dispose();
+        dst.Dispose();
 
         return copyTexture;
     }
@@ -549,6 +552,7 @@ public static class OpenCvUtils
         var texture = GetTextureFromMat(mat);
         SaveTexture2DToFile(true, subfolder, fileAddName, texture);
         texture.LoadImage(new byte[0]);
+        UnityEngine.Object.Destroy(texture);
     }
 
     /// <summary>

@@ -310,6 +310,7 @@ public class SignCheckerUI : MonoBehaviour {
                     if (rawImage.texture is Texture2D)
                     {
                         (rawImage.texture as Texture2D).LoadImage(new byte[0]);
+                        Destroy(rawImage.texture);
                     }
                 }
                 rawImage.texture = null;
@@ -362,6 +363,7 @@ public class SignCheckerUI : MonoBehaviour {
             if (SparkPos1Texture != null)
             {
                 SparkPos1Texture.LoadImage(new byte[0]);
+                Destroy(SparkPos1Texture);
             }
 			SparkPos1Texture = OpenCvUtils.GetTextureFromMat(findResult.SparkValuePos1.DebugSparkMat);
 			SparkPos1Image.texture = SparkPos1Texture;
@@ -378,6 +380,7 @@ public class SignCheckerUI : MonoBehaviour {
             if (SparkPos2Texture != null)
             {
                 SparkPos2Texture.LoadImage(new byte[0]);
+                Destroy(SparkPos2Texture);
             }
 			SparkPos2Texture = OpenCvUtils.GetTextureFromMat(findResult.SparkValuePos2.DebugSparkMat);
 			SparkPos2Image.texture = SparkPos2Texture;

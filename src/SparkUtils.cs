@@ -122,9 +122,6 @@ public static class SparkUtils
         string logLine = string.Format("maxminDiff;{0};valuesLessCenter;{1}\r\n", maxMinDiff, valuesLessCenter);
         System.Console.WriteLine(logLine);
 
-        // This early return skips the Dispose calls below.
-        if (maxMinDiff < 35 || valuesLessCenter < 0.45) return null;
-
         var diapasons = OpenCvUtils.GetDiapasonsIndexesBetween(
             historgam,
             min + (max - min) * 0.85,
@@ -141,6 +138,7 @@ public static class SparkUtils
         greenFilterMat.Dispose();
         redFilterMat.Dispose();
 
+        if (maxMinDiff < 35 || valuesLessCenter < 0.45) return null;
         if (redDiff < 18 || diapasons.Count != 1 || max - min < 18) return null;
 
         var centerRows = diapasons[0].Obj1 + ((diapasons[0].Obj2 - diapasons[0].Obj1)) / 2f;
