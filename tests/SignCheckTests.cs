@@ -224,4 +224,41 @@ public class SignCheckTests
         Assert.Equal("PreSignCheckScene", SceneManager.GetActiveScene().name);
         Assert.True(SignCheckTransferObject.IsBackActionForSignCheck);
     }
+
+    // The checking code under the sign check, fed plain values: its matrices, transform, scoring,
+    // detector and network files.
+    static PedestrianDetection.Atom.WaveAtomCode.Matrix M(int n, int m, params object[] values)
+    {
+        var matrix = new PedestrianDetection.Atom.WaveAtomCode.Matrix(n, m);
+        for (int i = 0; i < values.Length; i++) matrix.InitValue(i / m + 1, i % m + 1, values[i]);
+        return matrix;
+    }
+
+    static (double, double) C(object value) => (((PedestrianDetection.Atom.WaveAtomCode.ComplexValue)value).Real, ((PedestrianDetection.Atom.WaveAtomCode.ComplexValue)value).Complex);
+
+    [Fact]
+    public void TheWaveAtomMatricesAndVectorsTakeIntFloatAndFractionalValues()
+    {
+        var ints = M(2, 2, 1, 2, 3, 4);
+        var i = M(1, 1, new PedestrianDetection.Atom.WaveAtomCode.ComplexValue(1, 1));
+        Assert.Equal(new object[] { 7, 10, 15, 22 }, PedestrianDetection.Atom.WaveAtomCode.Matrix.GetMatrixMultFor2Matrix(ints, ints).Values.SelectMany(r => r));
+        Assert.Equal((2.0, 2.0), C(PedestrianDetection.Atom.WaveAtomCode.Matrix.GetMatrixMultFor2Matrix(i, M(1, 1, 2f)).Value(1, 1)));
+        Assert.Equal(new object[] { 1, 4, 9, 16 }, PedestrianDetection.Atom.WaveAtomCode.Matrix.GetElementsMultFor2Matrix(ints, ints).Values.SelectMany(r => r));
+        Assert.Equal((3.0, 3.0), C(PedestrianDetection.Atom.WaveAtomCode.Matrix.GetElementsMultFor2Matrix(i, M(1, 1, 3)).Value(1, 1)));
+        Assert.Equal(new object[] { 2, 4, 6, 8 }, PedestrianDetection.Atom.WaveAtomCode.Matrix.GetMatrixAddFor2Matrix(ints, ints).Values.SelectMany(r => r));
+        Assert.Equal((3.0, 1.0), C(PedestrianDetection.Atom.WaveAtomCode.Matrix.GetMatrixAddFor2Matrix(i, M(1, 1, 2f)).Value(1, 1)));
+        Assert.Equal((object)1.5, M(1, 1, 1.5).GetConjMatrix().Value(1, 1));
+
+        object Divide(object x, double by) => x.GetType().GetMethod(x is PedestrianDetection.Atom.WaveAtomCode.Matrix ? "GetDivideMatrix" : "GetDivideVector", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(x, new object[] { by });
+        Assert.Equal(new object[] { 0.4, 0.8, 1.2, 1.6 }, ((PedestrianDetection.Atom.WaveAtomCode.Matrix)Divide(ints, 2.5)).Values.SelectMany(r => r));
+        Assert.Equal(new object[] { 2.0, 4.0 }, ((PedestrianDetection.Atom.WaveAtomCode.Vector)Divide(PedestrianDetection.Atom.WaveAtomCode.MatLabFuncs.GetNumericVector(1, 2), 0.5)).Values);
+    }
+
+    [Fact]
+    public void TheWaveAtomTransformTakesAWideImageAndReturnsNothingForAPatternItLacks()
+    {
+        var spectrum = PedestrianDetection.Atom.WaveAtomCode.Furie.GetFFT2(M(2, 3, 1.0, 2.0, 3.0, 4.0, 5.0, 6.0));
+        Assert.Equal(new[] { 21.0, -3, -3, -9, 0, 0 }, spectrum.Values.SelectMany(r => r).Select(v => Math.Round(C(v).Item1, 3)));
+        Assert.Null(PedestrianDetection.Atom.WaveAtomCode.FWA2.fwa2(PedestrianDetection.Atom.WaveAtomCode.MatLabFuncs.Zeros(128, 128), "directional", "q"));
+    }
 }

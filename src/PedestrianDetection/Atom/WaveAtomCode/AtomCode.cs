@@ -87,6 +87,7 @@ namespace PedestrianDetection.Atom.WaveAtomCode
             }
             else
             {
+                squareMat.Dispose();
                 squareMat = GetSquareMat(newGoodMat, normSize);
                 runTimeProfiler.TickTime("GetSquareMat");
             }

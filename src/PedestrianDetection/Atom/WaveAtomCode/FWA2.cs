@@ -5,13 +5,13 @@ namespace PedestrianDetection.Atom.WaveAtomCode
     public static class FWA2
     {
         /// <summary>
-        /// Returns null unless tp is "directional" and pat is "p", "q" or "u". The result is a
-        /// Vector of two Vectors (j0, j1) indexed by level; each level holds an nCount by nCount
-        /// grid of complex blocks, with null for skipped cells.
+        /// Returns null unless tp is "directional" and pat is "p", the one pattern freq_pat builds.
+        /// The result is a Vector of two Vectors (j0, j1) indexed by level; each level holds an
+        /// nCount by nCount grid of complex blocks, with null for skipped cells.
         /// </summary>
         public static Vector fwa2(Matrix x, string tp, string pat)
         {
-            if (tp != "directional" || (pat != "p" && pat != "q" && pat != "u"))
+            if (tp != "directional" || pat != "p")
             {
                 return null;
             }

@@ -19,7 +19,7 @@ namespace PedestrianDetection.Atom.WaveAtomCode
 
             var width = System.Convert.ToInt32(matrixMat.size().width);
             var height = System.Convert.ToInt32(matrixMat.size().height);
-            Mat scalOnes = new Mat(width, height, CvType.CV_32FC1, new Scalar(1));
+            Mat scalOnes = new Mat(height, width, CvType.CV_32FC1, new Scalar(1));
             var listfloats = new float[width*height];
             Utils.copyToMat(listfloats, scalOnes);
 
@@ -54,6 +54,7 @@ namespace PedestrianDetection.Atom.WaveAtomCode
 
             matrixMat.Dispose();
             scalOnes.Dispose();
+            merged.Dispose();
             resChannel.Dispose();
             return resMatrix;
         }

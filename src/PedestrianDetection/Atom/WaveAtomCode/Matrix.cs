@@ -80,7 +80,7 @@ namespace PedestrianDetection.Atom.WaveAtomCode
                     }
                     if (valueobj is int)
                     {
-                        matrix.InitValue(i, j, ((int)valueobj) / (double)Convert.ToInt32(divideCf));
+                        matrix.InitValue(i, j, ((int)valueobj) / divideCf);
                     }
                 }
             }
@@ -189,6 +189,8 @@ namespace PedestrianDetection.Atom.WaveAtomCode
             // Merging the two single-channel Mats produces the interleaved two-channel layout that
             // OpenCV uses for complex data.
             OpenCVForUnity.Core.merge(listMat, mat);
+            matReals.Dispose();
+            matComplexs.Dispose();
             return mat;
         } 
 
@@ -240,8 +242,9 @@ namespace PedestrianDetection.Atom.WaveAtomCode
                     var value = this.Value(i, j);
                     if (value is ComplexValue)
                     {
-                        matrix.InitValue(i, j, ((ComplexValue)value).GetConjValue());
+                        value = ((ComplexValue)value).GetConjValue();
                     }
+                    matrix.InitValue(i, j, value);
                 }
             }
             return matrix;
@@ -283,7 +286,7 @@ namespace PedestrianDetection.Atom.WaveAtomCode
                             {
                                 // A non-complex entry becomes a complex value with a zero
                                 // imaginary part before multiplying.
-                                return new ComplexValue((double)item, 0);
+                                return new ComplexValue(Convert.ToDouble(item), 0);
                             }
                         }).ToList();
 
@@ -295,7 +298,7 @@ namespace PedestrianDetection.Atom.WaveAtomCode
                             }
                             else
                             {
-                                return new ComplexValue((double)item, 0);
+                                return new ComplexValue(Convert.ToDouble(item), 0);
                             }
                         }).ToList();
 
@@ -318,12 +321,12 @@ namespace PedestrianDetection.Atom.WaveAtomCode
                     {
                         var rowDoubles = rowValue.Select(item =>
                         {
-                            return (double)item;
+                            return Convert.ToDouble(item);
                         }).ToList();
 
                         var colDoubles = colValue.Select(item =>
                         {
-                            return (double)item;
+                            return Convert.ToDouble(item);
                         }).ToList();
 
                         var sum = 0.0;
@@ -376,8 +379,8 @@ namespace PedestrianDetection.Atom.WaveAtomCode
                     // complex.
                     if (val1 is ComplexValue || val2 is ComplexValue)
                     {
-                        var val1Complex = val1 is ComplexValue ? (ComplexValue)val1 : new ComplexValue((double)val1, 0);
-                        var val2Complex = val2 is ComplexValue ? (ComplexValue)val2 : new ComplexValue((double)val2, 0);
+                        var val1Complex = val1 is ComplexValue ? (ComplexValue)val1 : new ComplexValue(Convert.ToDouble(val1), 0);
+                        var val2Complex = val2 is ComplexValue ? (ComplexValue)val2 : new ComplexValue(Convert.ToDouble(val2), 0);
 
                         var multComplexVal = val1Complex.GetMultValue(val2Complex);
                         resultMatrix.InitValue(i, j, multComplexVal);
@@ -385,8 +388,8 @@ namespace PedestrianDetection.Atom.WaveAtomCode
                     }
                     else
                     {
-                        var value1 = (double)val1;
-                        var value2 = (double)val2;
+                        var value1 = Convert.ToDouble(val1);
+                        var value2 = Convert.ToDouble(val2);
 
                         var multVal = value1 * value2;
                         // The result type follows the wider operand, in the order double, then
@@ -432,8 +435,8 @@ namespace PedestrianDetection.Atom.WaveAtomCode
 
                     if (val1 is ComplexValue || val2 is ComplexValue)
                     {
-                        var val1Complex = val1 is ComplexValue ? (ComplexValue)val1 : new ComplexValue((double)val1, 0);
-                        var val2Complex = val2 is ComplexValue ? (ComplexValue)val2 : new ComplexValue((double)val2, 0);
+                        var val1Complex = val1 is ComplexValue ? (ComplexValue)val1 : new ComplexValue(Convert.ToDouble(val1), 0);
+                        var val2Complex = val2 is ComplexValue ? (ComplexValue)val2 : new ComplexValue(Convert.ToDouble(val2), 0);
 
                         var multComplexVal = val1Complex.GetAddValue(val2Complex);
                         resultMatrix.InitValue(i, j, multComplexVal);
@@ -441,8 +444,8 @@ namespace PedestrianDetection.Atom.WaveAtomCode
                     }
                     else
                     {
-                        var value1 = (double)val1;
-                        var value2 = (double)val2;
+                        var value1 = Convert.ToDouble(val1);
+                        var value2 = Convert.ToDouble(val2);
 
                         var multVal = value1 + value2;
 

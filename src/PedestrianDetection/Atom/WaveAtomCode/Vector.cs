@@ -106,7 +106,7 @@ namespace PedestrianDetection.Atom.WaveAtomCode
                 if (value is double)
                     result.SetValue(i, ((double)value) / divideCf);
                 if (value is int)
-                    result.SetValue(i, Convert.ToDouble(value) / Convert.ToInt32(divideCf));
+                    result.SetValue(i, Convert.ToDouble(value) / divideCf);
             }
             return result;
         }
