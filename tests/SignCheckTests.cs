@@ -261,4 +261,11 @@ public class SignCheckTests
         Assert.Equal(new[] { 21.0, -3, -3, -9, 0, 0 }, spectrum.Values.SelectMany(r => r).Select(v => Math.Round(C(v).Item1, 3)));
         Assert.Null(PedestrianDetection.Atom.WaveAtomCode.FWA2.fwa2(PedestrianDetection.Atom.WaveAtomCode.MatLabFuncs.Zeros(128, 128), "directional", "q"));
     }
+
+    [Fact]
+    public void AnAtomOnlyResultInColourWithAGoodAtomScoreIsOriginal()
+    {
+        var result = new PedestrianDetection.FindResult { BlackWhiteCf = 30, WaveAtomResult = 1 };
+        Assert.Equal((SignCheckResult.Original, "2/2"), (result.SignCheckResultEnum, result.SignCheckResultPartialString));
+    }
 }

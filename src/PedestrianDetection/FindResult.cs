@@ -342,7 +342,8 @@ namespace PedestrianDetection
     }
     /// <summary>
     /// A partial score under 3 means imitation (0), 4 or more means original (1), and exactly 3
-    /// gives null, which means try again.
+    /// gives null, which means try again. In atom-only mode the score is out of 2: 2 means
+    /// original and less means imitation.
     /// </summary>
     public int? SignCheckResultInt
     {
@@ -350,7 +351,7 @@ namespace PedestrianDetection
       {
         var num = SignCheckResultPatialValue;
 
-        if (num < 3)
+        if (num < (OnlyAtomCalc ? 2 : 3))
         {
           return 0;
         }
