@@ -107,7 +107,7 @@ namespace PedestrianDetection
                 string[] hogValues = hogSVM.Split(' ');
                 foreach (var hogValue in hogValues)
                 {
-                    var singleValue = Convert.ToDouble(hogValue);
+                    var singleValue = Convert.ToDouble(hogValue, System.Globalization.CultureInfo.InvariantCulture);
                     hogStrValues.Add((Single)singleValue);
                 }
                 var matOfFloat = new MatOfFloat();
