@@ -283,4 +283,16 @@ public class SignCheckTests
         try { Assert.Equal(invariant, Score()); }
         finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
     }
+
+    [Fact]
+    public void AHiddenLayerWithoutItsOwnActivationTakesTheSharedOne()
+    {
+        const string network = "SignCheck/WaveAtom/2000_front_waveatom.nn";
+        var shared = Path.Combine(Path.GetTempPath(), "bnk-shared-activation.nn");
+        File.WriteAllText(shared, File.ReadAllText(Path.Combine(Application.streamingAssetsPath, network)).Replace("<FuncAct Type=\"ActivationTANH\" /></Layer>", "</Layer>"));
+        Assert.DoesNotContain("ActivationTANH\" /></Layer>", File.ReadAllText(shared));
+        var input = Enumerable.Range(1, 15).Select(k => k * 1.5).ToList();
+        Assert.Equal(new PedestrianDetection.NeuralNetwork.NeuralNetwork(network).GetResult(input),
+                     new PedestrianDetection.NeuralNetwork.NeuralNetwork(Path.GetRelativePath(Application.streamingAssetsPath, shared)).GetResult(input));
+    }
 }

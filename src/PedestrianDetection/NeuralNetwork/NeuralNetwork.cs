@@ -47,8 +47,9 @@ namespace PedestrianDetection.NeuralNetwork
                 List<Neiron> hiden = new List<Neiron>();
                 for (int i = 0; i < hiddenLayer.SizeValue; i++)
                 {
-                    // All hidden layers share the activation function set on HiddenLayers.
-                    hiden.Add(new Neiron(hiddenLayer.FuncAct.EnumActivationFuction));
+                    // A hidden layer without its own activation function takes the one set on
+                    // HiddenLayers.
+                    hiden.Add(new Neiron((hiddenLayer.FuncAct ?? networkStruct.HiddenLayers.FuncAct).EnumActivationFuction));
                 }
                 Network.Add(hiden);
             }
