@@ -340,7 +340,7 @@ namespace PedestrianDetection
 				var bnkRect = FindBnkRect(inputMat, outMat);
 				if (bnkRect == null) {
 					DisposeMats();
-					return new FindResult("bnkRect null");
+					return new FindResult("bnkRect null") { DebugMat = outMat };
 				}
 				profiler.TickTime("fields find bnk");
 
@@ -350,35 +350,35 @@ namespace PedestrianDetection
 				var windowRect = FindWindow(inputMat, outMat, bnkRect);
 				if (windowRect == null) {
 					DisposeMats();
-					return new FindResult("windowRect null");
+					return new FindResult("windowRect null") { DebugMat = outMat };
 				}
 				profiler.TickTime("fields find window");
 
 				var bottomWindowRect = FindBottomWindowRect(inputMat, outMat, windowRect);
 				if (bottomWindowRect == null) {
 					DisposeMats();
-					return new FindResult("bottomWindowRect null");
+					return new FindResult("bottomWindowRect null") { DebugMat = outMat };
 				}
 				profiler.TickTime("fields find bot window");
 
 				var rightWindowRect = FindRightWindowRect(inputMat, outMat, windowRect);
 				if (rightWindowRect == null) {
 					DisposeMats();
-					return new FindResult("rightWindowRectSmall null");
+					return new FindResult("rightWindowRectSmall null") { DebugMat = outMat };
 				}
 				profiler.TickTime("fields find right window");
 
 				var chapelRect = FindChapelRect(inputMat, outMat, bnkRect);
 				if (chapelRect == null) {
 					DisposeMats();
-					return new FindResult("chapelRect null");
+					return new FindResult("chapelRect null") { DebugMat = outMat };
 				}
 				profiler.TickTime("fields find chapel");
 
 				var bottomChapelRect = FindBottomChapelRect(inputMat, outMat, chapelRect);
 				if (bottomChapelRect == null) {
 					DisposeMats();
-					return new FindResult("bottomChapelRectSmall null");
+					return new FindResult("bottomChapelRectSmall null") { DebugMat = outMat };
 				}
 				profiler.TickTime("fields find bottom chapel");
 

@@ -235,8 +235,8 @@ namespace PedestrianDetection
             var fortRect2 = OpenCvUtils.ResizeRectByMat(fortRect, gerbMat, gerbMatBlure);
 
             var fortMat = OpenCvUtils.GetCropMat(gerbMat, fortRect2);
-            if (isViewImages) OpenCvUtils.DrawRectOnMat(fortRect200, gerbMat200);
-            if (isViewImages) OpenCvUtils.DrawRectOnMat(fortRect2, gerbMat200);
+            if (isViewImages) OpenCvUtils.DrawRectOnMat(fortRectHogResult.Rect, gerbMat200);
+            if (isViewImages) OpenCvUtils.DrawRectOnMat(fortRect, gerbMat200);
             if (isViewImages) OpenCvUtils.DrawRectOnMat(fortRect200, gerbMat);
             if (isViewImages) OpenCvUtils.DrawRectOnMat(fortRect2, gerbMat);
 

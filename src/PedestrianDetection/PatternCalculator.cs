@@ -114,6 +114,7 @@ namespace PedestrianDetection
                 // fitEllipse needs at least five points, so shorter contours get a fixed 2x2 size
                 // instead.
                 var rotatedRect = contour.rows() > 5 ? Imgproc.fitEllipse(m2f) : new RotatedRect(new Point(), new Size(2, 2), 0);
+                m2f.Dispose();
                 var size = GetCircleSize(rotatedRect);
                 areass.Add(area);
                 perimetrss.Add(perimetrs);
