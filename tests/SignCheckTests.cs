@@ -257,4 +257,75 @@ public class SignCheckTests
         Assert.Equal(1.5f, OpenCvUtils.BytesToFloat(OpenCvUtils.FloatToBytes(1.5f).Concat(OpenCvUtils.FloatToBytes(2f)).ToArray()));
         Assert.Equal(7, OpenCvUtils.BytesToInt(BitConverter.GetBytes(7).Concat(BitConverter.GetBytes(9)).ToArray()));
     }
+
+    // The checking code under the sign check, fed plain values: its matrices, transform, scoring,
+    // detector and network files.
+    static PedestrianDetection.Atom.WaveAtomCode.Matrix M(int n, int m, params object[] values)
+    {
+        var matrix = new PedestrianDetection.Atom.WaveAtomCode.Matrix(n, m);
+        for (int i = 0; i < values.Length; i++) matrix.InitValue(i / m + 1, i % m + 1, values[i]);
+        return matrix;
+    }
+
+    static (double, double) C(object value) => (((PedestrianDetection.Atom.WaveAtomCode.ComplexValue)value).Real, ((PedestrianDetection.Atom.WaveAtomCode.ComplexValue)value).Complex);
+
+    [Fact]
+    public void TheWaveAtomMatricesAndVectorsTakeIntFloatAndFractionalValues()
+    {
+        var ints = M(2, 2, 1, 2, 3, 4);
+        var i = M(1, 1, new PedestrianDetection.Atom.WaveAtomCode.ComplexValue(1, 1));
+        Assert.Equal(new object[] { 7, 10, 15, 22 }, PedestrianDetection.Atom.WaveAtomCode.Matrix.GetMatrixMultFor2Matrix(ints, ints).Values.SelectMany(r => r));
+        Assert.Equal((2.0, 2.0), C(PedestrianDetection.Atom.WaveAtomCode.Matrix.GetMatrixMultFor2Matrix(i, M(1, 1, 2f)).Value(1, 1)));
+        Assert.Equal(new object[] { 1, 4, 9, 16 }, PedestrianDetection.Atom.WaveAtomCode.Matrix.GetElementsMultFor2Matrix(ints, ints).Values.SelectMany(r => r));
+        Assert.Equal((3.0, 3.0), C(PedestrianDetection.Atom.WaveAtomCode.Matrix.GetElementsMultFor2Matrix(i, M(1, 1, 3)).Value(1, 1)));
+        Assert.Equal(new object[] { 2, 4, 6, 8 }, PedestrianDetection.Atom.WaveAtomCode.Matrix.GetMatrixAddFor2Matrix(ints, ints).Values.SelectMany(r => r));
+        Assert.Equal((3.0, 1.0), C(PedestrianDetection.Atom.WaveAtomCode.Matrix.GetMatrixAddFor2Matrix(i, M(1, 1, 2f)).Value(1, 1)));
+        Assert.Equal((object)1.5, M(1, 1, 1.5).GetConjMatrix().Value(1, 1));
+
+        object Divide(object x, double by) => x.GetType().GetMethod(x is PedestrianDetection.Atom.WaveAtomCode.Matrix ? "GetDivideMatrix" : "GetDivideVector", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(x, new object[] { by });
+        Assert.Equal(new object[] { 0.4, 0.8, 1.2, 1.6 }, ((PedestrianDetection.Atom.WaveAtomCode.Matrix)Divide(ints, 2.5)).Values.SelectMany(r => r));
+        Assert.Equal(new object[] { 2.0, 4.0 }, ((PedestrianDetection.Atom.WaveAtomCode.Vector)Divide(PedestrianDetection.Atom.WaveAtomCode.MatLabFuncs.GetNumericVector(1, 2), 0.5)).Values);
+    }
+
+    [Fact]
+    public void TheWaveAtomTransformTakesAWideImageAndReturnsNothingForAPatternItLacks()
+    {
+        var spectrum = PedestrianDetection.Atom.WaveAtomCode.Furie.GetFFT2(M(2, 3, 1.0, 2.0, 3.0, 4.0, 5.0, 6.0));
+        Assert.Equal(new[] { 21.0, -3, -3, -9, 0, 0 }, spectrum.Values.SelectMany(r => r).Select(v => Math.Round(C(v).Item1, 3)));
+        Assert.Null(PedestrianDetection.Atom.WaveAtomCode.FWA2.fwa2(PedestrianDetection.Atom.WaveAtomCode.MatLabFuncs.Zeros(128, 128), "directional", "q"));
+    }
+
+    [Fact]
+    public void AnAtomOnlyResultInColourWithAGoodAtomScoreIsOriginal()
+    {
+        var result = new PedestrianDetection.FindResult { BlackWhiteCf = 30, WaveAtomResult = 1 };
+        Assert.Equal((SignCheckResult.Original, "2/2"), (result.SignCheckResultEnum, result.SignCheckResultPartialString));
+    }
+
+    [Fact]
+    public void ADetectorReadsItsDecimalWeightsAlikeUnderARussianCulture()
+    {
+        var vect = Path.Combine(Path.GetTempPath(), "bnk-decimal-16-16.vect");
+        File.WriteAllText(vect, string.Join(" ", Enumerable.Repeat("0.5", 81)) + " -0.5");
+        using var stripes = new OpenCVForUnity.Mat(new Mat(40, 40, MatType.CV_8UC1, new Scalar(230)));
+        for (int x = 2; x < 40; x += 6) Cv2.Line(stripes.Native, new OpenCvSharp.Point(x, 0), new OpenCvSharp.Point(x, 40), new Scalar(30), 2);
+        double Score() => new PedestrianDetection.HogFinder { CascadePath = Path.GetRelativePath(Application.streamingAssetsPath, vect), Width = 16, Height = 16 }.FindOnlyOne(stripes).Score;
+        var invariant = Score();
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");
+        try { Assert.Equal(invariant, Score()); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+    }
+
+    [Fact]
+    public void AHiddenLayerWithoutItsOwnActivationTakesTheSharedOne()
+    {
+        const string network = "SignCheck/WaveAtom/2000_front_waveatom.nn";
+        var shared = Path.Combine(Path.GetTempPath(), "bnk-shared-activation.nn");
+        File.WriteAllText(shared, File.ReadAllText(Path.Combine(Application.streamingAssetsPath, network)).Replace("<FuncAct Type=\"ActivationTANH\" /></Layer>", "</Layer>"));
+        Assert.DoesNotContain("ActivationTANH\" /></Layer>", File.ReadAllText(shared));
+        var input = Enumerable.Range(1, 15).Select(k => k * 1.5).ToList();
+        Assert.Equal(new PedestrianDetection.NeuralNetwork.NeuralNetwork(network).GetResult(input),
+                     new PedestrianDetection.NeuralNetwork.NeuralNetwork(Path.GetRelativePath(Application.streamingAssetsPath, shared)).GetResult(input));
+    }
 }
