@@ -328,4 +328,21 @@ public class SignCheckTests
         Assert.Equal(new PedestrianDetection.NeuralNetwork.NeuralNetwork(network).GetResult(input),
                      new PedestrianDetection.NeuralNetwork.NeuralNetwork(Path.GetRelativePath(Application.streamingAssetsPath, shared)).GetResult(input));
     }
+
+    [Fact]
+    public void TheWaveAtomStatisticsAreThoseOfTheCoefficients()
+    {
+        // Scale 1: both outputs hold a 2x2 grid of 2x2 blocks, each block 1, 3, 1, 3.
+        var atomRez = new PedestrianDetection.Atom.WaveAtomCode.Vector(2);
+        for (int output = 1; output <= 2; output++)
+        {
+            var grid = M(2, 2);
+            for (int cell = 0; cell < 4; cell++) grid.InitValue(cell / 2 + 1, cell % 2 + 1, M(2, 2, new[] { 1, 3, 1, 3 }.Select(v => (object)new PedestrianDetection.Atom.WaveAtomCode.ComplexValue(v, 0)).ToArray()));
+            var scales = new PedestrianDetection.Atom.WaveAtomCode.Vector(1);
+            scales.SetValue(1, grid);
+            atomRez.SetValue(output, scales);
+        }
+        var mean = (double)typeof(PedestrianDetection.Atom.WaveAtom).GetMethod("GetMeanForAtomRezNative", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { atomRez, 1 });
+        Assert.Equal(new[] { 2.0, 1, 0, -2, 2 }, PedestrianDetection.Atom.WaveAtom.GetStatisticFieldsNative(atomRez, mean, 1).Prepend(mean));
+    }
 }

@@ -149,9 +149,9 @@ namespace PedestrianDetection.Atom
                             continue;
                         }
 
-                        // count goes up once per cell, not once per value, so the result is the
-                        // sum of a cell's values divided by the number of cells.
-                        count++;
+                        // count goes up by the cell's N x N values, so the result is the mean
+                        // of all values.
+                        count += N * N;
 
                         for (int i = 1; i <= N; i++)
                         {
@@ -200,7 +200,7 @@ namespace PedestrianDetection.Atom
                             continue;
                         }
 
-                        count++;
+                        count += N * N;
 
                         for (int i = 1; i <= N; i++)
                         {
