@@ -174,6 +174,37 @@ public class AutoDetectTests
         Assert.Equal(new[] { "found", "s31" }, AudioSource.Played.Select(a => a.name));
     }
 
+    // A frame source for a detector on its own: the scene's controller with camera image framePath.
+    static DetectSceneController FrameSource(string framePath)
+    {
+        var cam = CameraDevice.Instance;
+        cam.FramePath = framePath;
+        cam.Init(CameraDevice.CameraDirection.CAMERA_DEFAULT);
+        cam.SetFrameFormat(Vuforia.Image.PIXEL_FORMAT.RGB888, true);
+        cam.Start();
+        var c = HostPart.Add<DetectSceneController>("Controller");
+        c.VuforiaImage = cam.GetCameraImage(Vuforia.Image.PIXEL_FORMAT.RGB888);
+        return c;
+    }
+
+    [Fact]
+    public void APassStillRunningWhenTheSearchStartsAgainDoesNotOverwriteTheNewPass()
+    {
+        NewRun();
+        var detector = new Assets.Scenes.DetectScene.Banknote.Front5.Front5Detector();
+        var (striped, blank) = (FrameSource(CameraFrame("h")), FrameSource(CameraFrame(null)));
+        striped.VuforiaImageMutex.WaitOne(); // the first pass waits for its frame
+        detector.Find5Modification(striped);
+        Thread.Sleep(1000);
+        detector.Clear(); // the note is lost, found again, and a pass starts on a blank frame
+        detector.Find5Modification(blank);
+        Thread.Sleep(1500);
+        striped.VuforiaImageMutex.ReleaseMutex(); // the first pass goes on with the striped frame
+        Assert.True(Until(() => detector.Get5Modification() != Modification.NotComplete));
+        Thread.Sleep(5000);
+        Assert.Equal((Modification.Unknown, "Bnk is NULL"), (detector.Get5Modification(), detector.Get5ModificationDebugInfo()));
+    }
+
     [Fact]
     public void ResultPanelButtonsFlipPlayAndOpenSignsOrSignCheck()
     {

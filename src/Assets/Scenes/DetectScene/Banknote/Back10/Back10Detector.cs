@@ -26,13 +26,13 @@ namespace Assets.Scenes.DetectScene.Banknote.Back10
         #region Tracking
 
         /// <summary>
-        /// Each call starts a new thread and replaces the reference; a thread already running is
-        /// not joined and may still write the result fields.
+        /// Each call starts a new thread and replaces the reference; a thread already running
+        /// still writes the result fields, but ends before the new one begins.
         /// </summary>
         public void Find10Modification(DetectSceneController detectSceneController)
         {
             _detectSceneController = detectSceneController;
-            _hogThread = new Thread(FindModificationThread);
+            _hogThread = new Thread(() => { lock (this) { if (_hogThread == Thread.CurrentThread) FindModificationThread(); } });
             _hogThread.Start();
         }
 

@@ -25,9 +25,9 @@ namespace Assets.Scenes.DetectScene.Banknote.Back5
         public void Find5Modification(DetectSceneController detectSceneController)
         {
             _detectSceneController = detectSceneController;
-            // A new thread is started on every call; an earlier one is not stopped, and both write
-            // the same result fields.
-            _hogThread = new Thread(FindModificationThread);
+            // A new thread is started on every call; an earlier one is not stopped, but it ends
+            // before the new one begins, and one replaced before it began is skipped.
+            _hogThread = new Thread(() => { lock (this) { if (_hogThread == Thread.CurrentThread) FindModificationThread(); } });
             _hogThread.Start();
         }
 

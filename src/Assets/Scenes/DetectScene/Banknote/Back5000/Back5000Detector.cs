@@ -22,13 +22,14 @@ namespace Assets.Scenes.DetectScene.Banknote.Back5000
         public void Find5000Modification(DetectSceneController detectSceneController)
         {
             _detectSceneController = detectSceneController;
-            _hogThread = new Thread(FindModificationThread);
+            // One pass at a time; a pass replaced before it begins is skipped.
+            _hogThread = new Thread(() => { lock (this) { if (_hogThread == Thread.CurrentThread) FindModificationThread(); } });
             _hogThread.Start();
         }
 
         /// <summary>
-        /// Runs on the worker thread. Results are written to plain fields with no lock, so readers
-        /// rely on IsAlive turning false before they read them.
+        /// Runs on the worker thread. Results are written to plain fields that readers do not lock,
+        /// so readers rely on IsAlive turning false before they read them.
         /// </summary>
         private void FindModificationThread()
         {

@@ -22,13 +22,14 @@ namespace Assets.Scenes.DetectScene.Banknote.Front10
         public void Find10Modification(DetectSceneController detectSceneController)
         {
             _detectSceneController = detectSceneController;
-            _hogThread = new Thread(FindModificationThread);
+            // One pass at a time; a pass replaced before it begins is skipped.
+            _hogThread = new Thread(() => { lock (this) { if (_hogThread == Thread.CurrentThread) FindModificationThread(); } });
             _hogThread.Start();
         }
 
         /// <summary>
-        /// Same thread and field rules as Back5000Detector: no lock, and results are read only
-        /// after the thread ends.
+        /// Same thread and field rules as Back5000Detector: readers take no lock, and results are
+        /// read only after the thread ends.
         /// </summary>
         private void FindModificationThread()
         {

@@ -31,7 +31,8 @@ namespace Assets.Scenes.DetectScene.Banknote.Front100
         public void Find100Modification(DetectSceneController detectSceneController)
         {
             _detectSceneController = detectSceneController;
-            _hogThread = new Thread(FindModificationThread);
+            // One pass at a time; a pass replaced before it begins is skipped.
+            _hogThread = new Thread(() => { lock (this) { if (_hogThread == Thread.CurrentThread) FindModificationThread(); } });
             _hogThread.Start();
         }
 

@@ -26,7 +26,8 @@ namespace Assets.Scenes.DetectScene.Banknote.Front5
         public void Find5Modification(DetectSceneController detectSceneController)
         {
             _detectSceneController = detectSceneController;
-            _hogThread = new Thread(FindModificationThread);
+            // One pass at a time; a pass replaced before it begins is skipped.
+            _hogThread = new Thread(() => { lock (this) { if (_hogThread == Thread.CurrentThread) FindModificationThread(); } });
             _hogThread.Start();
         }
 

@@ -27,7 +27,8 @@ namespace Assets.Scenes.DetectScene.Banknote.Front500
         {
             _detectSceneController = detectSceneController;
             // Each call starts a new thread, and the getters only look at the thread started last.
-            _hogThread = new System.Threading.Thread(FindModificationThread);
+            // One pass at a time; a pass replaced before it begins is skipped.
+            _hogThread = new System.Threading.Thread(() => { lock (this) { if (_hogThread == System.Threading.Thread.CurrentThread) FindModificationThread(); } });
             _hogThread.Start();
         }
 

@@ -23,7 +23,8 @@ namespace Assets.Scenes.DetectScene.Banknote.Front5000
         public void Find5000Modification(DetectSceneController detectSceneController)
         {
             _detectSceneController = detectSceneController;
-            _hogThread = new System.Threading.Thread(FindModificationThread);
+            // One pass at a time; a pass replaced before it begins is skipped.
+            _hogThread = new System.Threading.Thread(() => { lock (this) { if (_hogThread == System.Threading.Thread.CurrentThread) FindModificationThread(); } });
             _hogThread.Start();
         }
 
