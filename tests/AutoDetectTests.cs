@@ -206,6 +206,19 @@ public class AutoDetectTests
     }
 
     [Fact]
+    public void AHitInAFieldAwayFromTheOriginKeepsItsPlaceWithItsBorders()
+    {
+        var cascade = Assets.Scenes.DetectScene.Banknote.Front5.CascadesFront5.Get5_Num_Cascade(); // no borders
+        Assets.Scenes.DetectScene.Utils.CascadeUtils.InitHogCascade(cascade);
+        using var frame = new Mat(720, 1280, MatType.CV_8UC3, new Scalar(160, 160, 160));
+        for (int y = 200; y < 400; y += 20) Cv2.Rectangle(frame, new OpenCvSharp.Rect(880, y, 100, 10), Scalar.Black, -1);
+        var found = cascade.FindHogCascade(new OpenCVForUnity.Mat(frame), new OpenCVForUnity.Rect(600, 100, 400, 400), null);
+        var (hit, inner) = (found.Rects.Single(), found.RectsWithBorder.Single());
+        Assert.InRange(hit.x, 800, 1000);
+        Assert.Equal((hit.x, hit.y, hit.width, hit.height), (inner.x, inner.y, inner.width, inner.height));
+    }
+
+    [Fact]
     public void ResultPanelButtonsFlipPlayAndOpenSignsOrSignCheck()
     {
         NewRun();

@@ -203,14 +203,15 @@ namespace Assets.Scenes.DetectScene.Cascades
                 int innY = Convert.ToInt32(visY + BorderTop * stepH);
                 int innW = Convert.ToInt32(visW - BorderLeft * stepW - BorderRight * stepW);
                 int innH = Convert.ToInt32(visH - BorderTop * stepH - BorderBottom * stepH);
-                // The inner rect is clamped to the field size measured before scaling. A start
-                // that lies past the edge is reset to 0, and the width is cut to end at width-1.
+                // A start below 0 is moved to 0. The far edges are clamped to the field, which lies
+                // at fieldRect with the size measured before scaling: a start past its edge is reset
+                // to the field's start, and the width is cut to end at the field's width-1.
                 if (innX < 0) innX = 0;
                 if (innY < 0) innY = 0;
-                if (innX >= Convert.ToInt32(size.width - 1)) innX = 0;
-                if (innY >= Convert.ToInt32(size.height - 1)) innY = 0;
-                if (innX + innW >= Convert.ToInt32(size.width - 1)) innW = Convert.ToInt32(size.width - 1 - innX);
-                if (innY + innH >= Convert.ToInt32(size.height - 1)) innH = Convert.ToInt32(size.height - 1 - innY);
+                if (innX >= Convert.ToInt32(fieldRect.x + size.width - 1)) innX = fieldRect.x;
+                if (innY >= Convert.ToInt32(fieldRect.y + size.height - 1)) innY = fieldRect.y;
+                if (innX + innW >= Convert.ToInt32(fieldRect.x + size.width - 1)) innW = Convert.ToInt32(fieldRect.x + size.width - 1 - innX);
+                if (innY + innH >= Convert.ToInt32(fieldRect.y + size.height - 1)) innH = Convert.ToInt32(fieldRect.y + size.height - 1 - innY);
 
                 // Rects holds the full match, and RectsWithBorder holds the same match inset by
                 // the borders.
@@ -223,6 +224,8 @@ namespace Assets.Scenes.DetectScene.Cascades
 
             filterMap.Dispose();
             grayMat.Dispose();
+            foundLocations.Dispose();
+            weights.Dispose();
 
             var areaRects = new List<Rect>();
             areaRects.Add(fieldRect);
