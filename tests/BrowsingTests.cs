@@ -256,6 +256,36 @@ public class BrowsingTests
     }
 
     [Fact]
+    public void AnAudioLinkWithoutItsAudioRowIsSkipped()
+    {
+        NewRun();
+        void Sql(string text)
+        {
+            using var cmd = DbConnection.GetDbConnection().CreateCommand();
+            cmd.CommandText = text;
+            cmd.Parameters.AddWithValue("$string", 12L);   // the 5000 (2010) description
+            cmd.Parameters.AddWithValue("$audio", 999L);   // no such audio row
+            cmd.ExecuteNonQuery();
+        }
+        // A temporary copy of the link table, with the extra link, shadows the file's one.
+        Sql("CREATE TEMP TABLE string_to_audio AS SELECT * FROM main.string_to_audio; INSERT INTO string_to_audio VALUES($audio,$string,$audio,2,'Rus')");
+        try
+        {
+            Open("5000", "2010");
+            var s = AllSigns();
+            var d = s.DescriptionPanelController;
+            s.OnBanknoteInfoCall();
+            Thread.Sleep(250);
+            HostPart.Frame();
+            Assert.Equal("Банкнота 5000 рублей, модификация 2010 года.", d.BnkDescription.GetComponent<TextMeshProUGUI>().text);
+            d.PlayAudio();
+            for (var i = 0; i < 3; i++) EndClip(s);
+            Assert.Equal(("s11,s12_0,s12", false), (string.Join(",", AudioSource.Played.Select(c => c.name)), d.AudioControlScript.IsPlaying));
+        }
+        finally { Sql("DROP TABLE temp.string_to_audio"); }
+    }
+
+    [Fact]
     public void SwipeOnTheBanknoteFlipsItPinchZoomsAndPanMovesIt()
     {
         NewRun();

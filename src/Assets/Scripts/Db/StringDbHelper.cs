@@ -107,7 +107,8 @@ WHERE {0}", ids);
                         item.Order = reader.GetInt64(3);
                         item.Language = reader.GetString(4);
                         // The audio table is outer-joined, so a link to a missing audio row gives
-                        // a null path column here.
+                        // a null path column here; such a link is skipped.
+                        if (reader.IsDBNull(5)) continue;
                         item.AudioPath = reader.GetString(5);
                         resultList.Add(item);
                     }
