@@ -138,8 +138,8 @@ namespace Assets.SignCheck
         internal void CheckSign(Mat photoPos1, Mat photoPos2, int nominal, int modif, int side)
 	    {
             _currentOpenCVMatPos1 = photoPos1;
-			// When no second photo is given the earlier Mat stays in the field, and the worker
-			// disposes it again.
+			// When no second photo is given the field stays null: the worker clears it once it has
+			// disposed the earlier Mat.
 			if (photoPos2 != null)
 			{
 				_currentOpenCVMatPos2 = photoPos2;
@@ -209,6 +209,7 @@ namespace Assets.SignCheck
             if (_currentOpenCVMatPos2 != null)
             {
                 _currentOpenCVMatPos2.Dispose();
+                _currentOpenCVMatPos2 = null;
             }
         }
 
