@@ -72,8 +72,8 @@ namespace Assets.Utils
                     return filtered;
                 case Filter.RGB_R:
                     channels = new List<Mat>();
-                    // Splitting an RGBA Mat yields four channels; only indices 0 to 2 are disposed
-                    // or returned, so the alpha channel at index 3 is left undisposed here.
+                    // Splitting an RGBA Mat yields four channels; the alpha channel at index 3 is
+                    // disposed along with the other channels not returned.
                     Core.split(rgbaMat, channels);
                     if (isNeedDispose)
                     {
@@ -83,6 +83,7 @@ namespace Assets.Utils
                     // the caller never sees.
                     channels[1].Dispose();
                     channels[2].Dispose();
+                    if (channels.Count > 3) channels[3].Dispose();
                     return channels[0];
                 case Filter.RGB_G:
                     channels = new List<Mat>();
@@ -93,6 +94,7 @@ namespace Assets.Utils
                     }
                     channels[0].Dispose();
                     channels[2].Dispose();
+                    if (channels.Count > 3) channels[3].Dispose();
                     return channels[1];
                 case Filter.RGB_B:
                     channels = new List<Mat>();
@@ -103,6 +105,7 @@ namespace Assets.Utils
                     }
                     channels[0].Dispose();
                     channels[1].Dispose();
+                    if (channels.Count > 3) channels[3].Dispose();
                     return channels[2];
                 case Filter.HSV_H:
                     channels = new List<Mat>();

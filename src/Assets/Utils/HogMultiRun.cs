@@ -75,6 +75,10 @@ namespace Assets.Utils
                 // does not accumulate across passes.
                 Imgproc.resize(mat, resized, newSize, 0, 0, Imgproc.INTER_CUBIC);
             }
+            locations.Dispose();
+            weights.Dispose();
+            foundLocations.Dispose();
+            resized.Dispose();
 
             // Scale is the found box width over the base window width, which equals the currScale
             // at which the best hit was found, up to rounding.

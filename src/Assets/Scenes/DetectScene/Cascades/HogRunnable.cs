@@ -53,7 +53,7 @@ namespace Assets.Scenes.DetectScene.Cascades
 
                 var hdMat = MatUtils.GetNormHDMat(rgbaMat);
 
-                if (detector.HogCascade == null) return;
+                if (detector.HogCascade == null) { hdMat.Dispose(); return; }
                 // Earlier per-cascade results are cleared before the search, so stale nested
                 // results are not collected.
                 CascadeUtils.ClearCascade(detector.HogCascade);

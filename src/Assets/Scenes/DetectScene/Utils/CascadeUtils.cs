@@ -71,6 +71,7 @@ namespace Assets.Scenes.DetectScene.Utils
             var mat = new MatOfFloat();
             mat.fromArray(floatArray.ToArray());
             hogDescriptor.setSVMDetector(mat);
+            mat.Dispose();
 
             hogCascade.HogDescriptor = hogDescriptor;
 

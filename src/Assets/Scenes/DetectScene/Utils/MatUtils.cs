@@ -108,16 +108,17 @@ namespace Assets.Scenes.DetectScene.Utils
                 height = Convert.ToInt32(Convert.ToDouble(recvalculateRect.height) / scale)
             };
 
-            // A negative x or y is moved to 0, and the width or height grows by the same amount.
+            // A negative x or y is moved to 0, and the width or height shrinks by the same amount,
+            // so the right or bottom edge stays where it was.
             if (scaledRect.x < 0)
             {
-                scaledRect.width -= scaledRect.x;
+                scaledRect.width += scaledRect.x;
                 scaledRect.x = 0;
             }
 
             if (scaledRect.y < 0)
             {
-                scaledRect.height -= scaledRect.y;
+                scaledRect.height += scaledRect.y;
                 scaledRect.y = 0;
             }
 

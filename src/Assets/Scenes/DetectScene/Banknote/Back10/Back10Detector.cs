@@ -138,6 +138,7 @@ namespace Assets.Scenes.DetectScene.Banknote.Back10
         public void Clear()
         {
             _findedModification = Modification.Unknown;
+            _findedModificationDebugInfo = string.Empty;
             _hogThread = null;
         }
 
