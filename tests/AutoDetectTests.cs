@@ -1,8 +1,11 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Assets.Scenes.DetectScene.Banknote.Front5;
+using Assets.Scenes.DetectScene.Utils;
 using Assets.Scripts;
 using OpenCvSharp;
 using TMPro;
@@ -191,7 +194,7 @@ public class AutoDetectTests
     public void APassStillRunningWhenTheSearchStartsAgainDoesNotOverwriteTheNewPass()
     {
         NewRun();
-        var detector = new Assets.Scenes.DetectScene.Banknote.Front5.Front5Detector();
+        var detector = new Front5Detector();
         var (striped, blank) = (FrameSource(CameraFrame("h")), FrameSource(CameraFrame(null)));
         striped.VuforiaImageMutex.WaitOne(); // the first pass waits for its frame
         detector.Find5Modification(striped);
@@ -205,17 +208,43 @@ public class AutoDetectTests
         Assert.Equal((Modification.Unknown, "Bnk is NULL"), (detector.Get5Modification(), detector.Get5ModificationDebugInfo()));
     }
 
+    // A grey frame with a patch of stripes near the right side of a field that lies away from the origin.
+    static (OpenCVForUnity.Mat, OpenCVForUnity.Rect) StripedField()
+    {
+        var frame = new Mat(720, 1280, MatType.CV_8UC3, new Scalar(160, 160, 160));
+        for (int y = 200; y < 400; y += 20) Cv2.Rectangle(frame, new OpenCvSharp.Rect(880, y, 100, 10), Scalar.Black, -1);
+        return (new OpenCVForUnity.Mat(frame), new OpenCVForUnity.Rect(600, 100, 400, 400));
+    }
+
     [Fact]
     public void AHitInAFieldAwayFromTheOriginKeepsItsPlaceWithItsBorders()
     {
-        var cascade = Assets.Scenes.DetectScene.Banknote.Front5.CascadesFront5.Get5_Num_Cascade(); // no borders
-        Assets.Scenes.DetectScene.Utils.CascadeUtils.InitHogCascade(cascade);
-        using var frame = new Mat(720, 1280, MatType.CV_8UC3, new Scalar(160, 160, 160));
-        for (int y = 200; y < 400; y += 20) Cv2.Rectangle(frame, new OpenCvSharp.Rect(880, y, 100, 10), Scalar.Black, -1);
-        var found = cascade.FindHogCascade(new OpenCVForUnity.Mat(frame), new OpenCVForUnity.Rect(600, 100, 400, 400), null);
+        var cascade = CascadesFront5.Get5_Num_Cascade(); // no borders
+        CascadeUtils.InitHogCascade(cascade);
+        var (frame, field) = StripedField();
+        var found = cascade.FindHogCascade(frame, field, null);
         var (hit, inner) = (found.Rects.Single(), found.RectsWithBorder.Single());
         Assert.InRange(hit.x, 800, 1000);
         Assert.Equal((hit.x, hit.y, hit.width, hit.height), (inner.x, inner.y, inner.width, inner.height));
+    }
+
+    [Fact]
+    public void ACascadeFileWithDecimalPointsAndATrailingSpaceLoadsAlikeUnderACommaCulture()
+    {
+        var (shipped, written) = (CascadesFront5.Get5_Num_Cascade(), CascadesFront5.Get5_Num_Cascade());
+        written.CascadePath = "Cascades/decimal-points.vect";
+        var file = Path.Combine(Application.streamingAssetsPath, written.CascadePath);
+        File.WriteAllText(file, string.Join(" ", File.ReadAllText(Path.Combine(Application.streamingAssetsPath, shipped.CascadePath)).Split(' ').Select(w => w + ".0")) + " ");
+        var culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+            CascadeUtils.InitHogCascade(shipped);
+            CascadeUtils.InitHogCascade(written);
+        }
+        finally { CultureInfo.CurrentCulture = culture; File.Delete(file); }
+        var (frame, field) = StripedField();
+        Assert.Equal(shipped.FindHogCascade(frame, field, null).Weights.Single(), written.FindHogCascade(frame, field, null).Weights.Single());
     }
 
     [Fact]

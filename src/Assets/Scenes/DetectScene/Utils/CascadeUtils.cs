@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Assets.Scripts;
 using OpenCVForUnity;
 using Assets.Scenes.DetectScene.Cascades;
@@ -61,10 +62,10 @@ namespace Assets.Scenes.DetectScene.Utils
             var hogProto = AssetPath.GetFileText(hogCascade.CascadePath);
 
             var floatArray = new List<float>();
-            var hogProtoStrings = hogProto.Split(' ');
+            var hogProtoStrings = hogProto.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (var protoString in hogProtoStrings)
             {
-                var proto = Convert.ToDouble(protoString);
+                var proto = Convert.ToDouble(protoString, CultureInfo.InvariantCulture);
                 floatArray.Add((float)proto);
             }
 
