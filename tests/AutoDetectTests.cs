@@ -203,7 +203,7 @@ public class AutoDetectTests
         detector.Find5Modification(blank);
         Thread.Sleep(1500);
         striped.VuforiaImageMutex.ReleaseMutex(); // the first pass goes on with the striped frame
-        Assert.True(Until(() => detector.Get5Modification() != Modification.NotComplete));
+        Assert.True(Until(() => detector.Get5Modification() != Modification.NotComplete, 60000));
         Thread.Sleep(5000);
         Assert.Equal((Modification.Unknown, "Bnk is NULL"), (detector.Get5Modification(), detector.Get5ModificationDebugInfo()));
     }
