@@ -303,10 +303,10 @@ public class SignCheckTests
     }
 
     [Fact]
-    public void ADetectorReadsItsDecimalWeightsAlikeUnderARussianCulture()
+    public void ADetectorFileWithDecimalPointsAndATrailingSpaceReadsAlikeUnderARussianCulture()
     {
         var vect = Path.Combine(Path.GetTempPath(), "bnk-decimal-16-16.vect");
-        File.WriteAllText(vect, string.Join(" ", Enumerable.Repeat("0.5", 81)) + " -0.5");
+        File.WriteAllText(vect, string.Join(" ", Enumerable.Repeat("0.5", 81)) + " -0.5 ");
         using var stripes = new OpenCVForUnity.Mat(new Mat(40, 40, MatType.CV_8UC1, new Scalar(230)));
         for (int x = 2; x < 40; x += 6) Cv2.Line(stripes.Native, new OpenCvSharp.Point(x, 0), new OpenCvSharp.Point(x, 40), new Scalar(30), 2);
         double Score() => new PedestrianDetection.HogFinder { CascadePath = Path.GetRelativePath(Application.streamingAssetsPath, vect), Width = 16, Height = 16 }.FindOnlyOne(stripes).Score;

@@ -104,7 +104,7 @@ namespace PedestrianDetection
                 // was trained on.
                 HOGDescriptor = new OpenCVForUnity.HOGDescriptor(new Size(Width, Height), new Size(8, 8), new Size(4, 4), new Size(8, 8), 9);
                 List<Single> hogStrValues = new List<Single>();
-                string[] hogValues = hogSVM.Split(' ');
+                string[] hogValues = hogSVM.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 foreach (var hogValue in hogValues)
                 {
                     var singleValue = Convert.ToDouble(hogValue, System.Globalization.CultureInfo.InvariantCulture);
