@@ -19,7 +19,7 @@ public class AboutAppScene : MonoBehaviour, IPointerClickHandler
     {
         FullScreenMode.SetStatusBarTextColor(true);
         // Restores the system sleep timeout, which other screens may override.
-        Screen.sleepTimeout = (int) SleepTimeout.SystemSetting;
+        Screen.sleepTimeout = SleepTimeout.SystemSetting;
         AboutAppText.text = Assets.Scripts.StringResourcesHelper.GetResource(Assets.Resources.StringResources.StringResources.AboutAppDescription);
     }
 	

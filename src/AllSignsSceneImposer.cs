@@ -99,8 +99,8 @@ public class AllSignsSceneImposer : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // -2 is SleepTimeout.SystemSetting: the screen dims as the device's own setting says.
-        Screen.sleepTimeout = -2;
+        // The screen dims as the device's own setting says.
+        Screen.sleepTimeout = SleepTimeout.SystemSetting;
         AutoRotateInitier.InitAutoRotate();
     }
 

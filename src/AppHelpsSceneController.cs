@@ -129,7 +129,7 @@ public class AppHelpsSceneController : MonoBehaviour
     {
         // The counter is 1-based against a fixed total of 12. For example, global slide 0 reads as
         // step 1 of 12.
-        var slideQty = 12;
+        var slideQty = AppHelpsController.SlidesCount;
         var stepNum = AppHelpsController.CurrentSlide + 1;
         var stepText = StringResourcesHelper.GetResource(Assets.Resources.StringResources.StringResources.StepOf);
         StepTextEl.GetComponent<Text>().text = string.Format(stepText, stepNum, slideQty);

@@ -23,7 +23,7 @@ public class AutoRotateSettings : MonoBehaviour
     {
         var mode = (AutoRotateMode)(PlayerPrefs.HasKey("AutoRotateMode")
            ? PlayerPrefs.GetInt("AutoRotateMode")
-           : 100);
+           : (int)AutoRotateMode.Auto);
 
         switch (mode)
         {

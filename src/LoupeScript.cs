@@ -35,7 +35,7 @@ public class LoupeScript : MonoBehaviour
 
             // At ScaleValue.x = 3, or when unset, the speed is MoveSpeed; at 6 it is halved, so
             // higher zoom moves slower.
-            float scaledToScalex = beginScaleValue / (ScaleValue?.x ?? 3);
+            float scaledToScalex = beginScaleValue / (ScaleValue?.x ?? beginScaleValue);
             return MoveSpeed * scaledToScalex;
         }
     }
