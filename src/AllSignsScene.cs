@@ -203,8 +203,7 @@ public class AllSignsScene : MonoBehaviour
         var screenCanvas = UnityEngine.Object.FindObjectsOfType<RectTransform>().FirstOrDefault(item => item.gameObject.name == "CanvasScreen");
         var bnkCanvas = AllSignsSceneImposer.CanvasTouchContent.GetComponent<RectTransform>();
 
-        var posInBnk = UiUtils.GetPositionOnUi(posInScreen, screenCanvas, bnkCanvas);
-        return posInBnk;
+        return UiUtils.GetPositionOnUi(posInScreen, screenCanvas, bnkCanvas);
     }
 
     public void CallbackPinching(GestureInfoZoom zoom)

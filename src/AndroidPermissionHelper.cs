@@ -32,8 +32,7 @@ public static class AndroidPermissionHelper
     {
         IntPtr clazz = AndroidJNI.FindClass("android.os.Build$VERSION");
         IntPtr fieldID = AndroidJNI.GetStaticFieldID(clazz, "SDK_INT", "I");
-        int sdkLevel = AndroidJNI.GetStaticIntField(clazz, fieldID);
-        return sdkLevel;
+        return AndroidJNI.GetStaticIntField(clazz, fieldID);
     }
 
     public static PermissionState GetPermissionState(AndroidPermission androidPermission)

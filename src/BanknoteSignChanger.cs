@@ -41,9 +41,7 @@ public class BanknoteSignChanger : MonoBehaviour
         var dy = Math.Abs(NewPivot.Value.y - LastPivot.Value.y);
         
         // Both differences are squared, so taking Abs first does not change the result.
-        var distance = (float)Math.Sqrt(dx*dx + dy*dy);
-
-        return distance;
+        return (float)Math.Sqrt(dx*dx + dy*dy);
     }
 
     public void InitSignResources()

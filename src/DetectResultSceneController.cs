@@ -179,8 +179,7 @@ public class DetectResultSceneController : MonoBehaviour
     {
         // The spoken sequence is a fixed nominal clip in the app language, followed by the clip
         // for this modification.
-        var clip = Resources.Load<AudioClip>(banknoteData.modification_fullname.AudioPaths[0]);
-        var modificationClip = clip;
+        var modificationClip = Resources.Load<AudioClip>(banknoteData.modification_fullname.AudioPaths[0]);
 
         var currentAppLang = AppResources.GetCurrentLanguage();
         var nominalClip = currentAppLang == Language.Rus ? NominalFoundAudioRus : NominalFoundAudioEng;

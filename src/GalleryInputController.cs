@@ -213,8 +213,7 @@ public class GalleryInputController : MonoBehaviour
             }
 
             var resultVelocity = x * _aspectRatioCf * SlowdownCf;
-            var result = resultVelocity / Gallery.ScaledStepBetweenItems;
-            return result;
+            return resultVelocity / Gallery.ScaledStepBetweenItems;
         }
         else
         {
@@ -224,8 +223,7 @@ public class GalleryInputController : MonoBehaviour
             }
 
             var resultVelocity = y * _aspectRatioCf * SlowdownCf;
-            var result = resultVelocity / Gallery.ScaledStepBetweenItems;
-            return result;
+            return resultVelocity / Gallery.ScaledStepBetweenItems;
         }
         
     }

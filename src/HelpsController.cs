@@ -157,7 +157,6 @@ public class HelpsController : MonoBehaviour
         }
 
         HelpsContainer.gameObject.SetActive(true);
-        var cmp = HelpsContainer.activeSelf;
         _currentFrame = 1;
         IsShow = true;
 
