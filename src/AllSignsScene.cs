@@ -619,9 +619,9 @@ public class AllSignsScene : MonoBehaviour
     private SignButton CreateSignsButton(Sign sign) 
     {
         //Генерируем круг
-        GameObject prefab = (GameObject) Instantiate(Resources.Load("Prefabs/AllSignsScreen/SignRoundButton"), SignButtonsObject.transform);
+        GameObject signButtonGameObject = (GameObject) Instantiate(Resources.Load("Prefabs/AllSignsScreen/SignRoundButton"), SignButtonsObject.transform);
         //Находим и передаем скрипту нужный тип круга
-        var signButtonScript = prefab.GetComponent<SignButton>();
+        var signButtonScript = signButtonGameObject.GetComponent<SignButton>();
         signButtonScript.SignType = CurrentSignType;
         signButtonScript.AllSignsScene = this;
         signButtonScript.sign_id = sign.Id;
@@ -782,19 +782,19 @@ public class AllSignsScene : MonoBehaviour
         DescriptionPanelController.Show();
     }
 
-    public void OnSignTypeButtonClick(SignTypeButton signType)
+    public void OnSignTypeButtonClick(SignTypeButton signTypeButton)
     {
-        if (signType == null) 
+        if (signTypeButton == null) 
         {
             return;
         }
 
-        if (!signType.IsAvailable) 
+        if (!signTypeButton.IsAvailable) 
         {
             return;
         }
 
-        OnSignTypeClick(signType.SignType);
+        OnSignTypeClick(signTypeButton.SignType);
     }
 
     public void OnSignTypeClick(SignType signType)
@@ -845,9 +845,9 @@ public class AllSignsScene : MonoBehaviour
             SignTypes.transform.Find("LumenSign").gameObject
         };
 
-        foreach (var signType in signTypeButtons) 
+        foreach (var signTypeButton in signTypeButtons) 
         {
-            var stbScript = signType.GetComponent<SignTypeButton>();
+            var stbScript = signTypeButton.GetComponent<SignTypeButton>();
             // Types with no signs on the current side are made unavailable and skip the activation
             // state. OnSignTypeButtonClick ignores clicks on them.
             var isSignTypeAvailabe = _signs != null && _signs.Any(item => item.SignType == stbScript.SignType);

@@ -164,11 +164,11 @@ public class AllSignsSceneImposer : MonoBehaviour
     /// </summary>
     private void NormalizeDeltaXY(bool isHorisontal)
     {
-        float minCf = ZoomCf / maxZoomCf;
-        float minX = (isHorisontal ? minDeltaY : minDeltaX) * minCf;
-        float maxX = (isHorisontal ? maxDeltaY : maxDeltaX) * minCf;
-        float minY = (isHorisontal ? minDeltaX : minDeltaY) * minCf;
-        float maxY = (isHorisontal ? maxDeltaX : maxDeltaY) * minCf;
+        float zoomRatio = ZoomCf / maxZoomCf;
+        float minX = (isHorisontal ? minDeltaY : minDeltaX) * zoomRatio;
+        float maxX = (isHorisontal ? maxDeltaY : maxDeltaX) * zoomRatio;
+        float minY = (isHorisontal ? minDeltaX : minDeltaY) * zoomRatio;
+        float maxY = (isHorisontal ? maxDeltaX : maxDeltaY) * zoomRatio;
         if (deltaX <= minX) deltaX = minX;
         if (deltaX >= maxX) deltaX = maxX;
         if (deltaY <= minY) deltaY = minY;

@@ -37,18 +37,18 @@ public class InitColorBySignType : MonoBehaviour
         // The two flags decide whether the nominal and the sign type are used to pick the colour.
         var color = Assets.Resources.AppResources.GetColorBySignTypeForBanknote(TransferObject.Nominal, this.IsInitByNominal, TransferObject.SelectedSignType, IsInitBySignType);
 
-        foreach (var setColor in this.Images)
+        foreach (var image in this.Images)
         {
-            var testRaw = setColor.GetComponent<RawImage>();
-            if (testRaw != null)
+            var rawImage = image.GetComponent<RawImage>();
+            if (rawImage != null)
             {
-                testRaw.color = color;
+                rawImage.color = color;
             }
 
-            var testText = setColor.GetComponent<Text>();
-            if (testText != null)
+            var text = image.GetComponent<Text>();
+            if (text != null)
             {
-                testText.color = color;
+                text.color = color;
             }
         }
     }

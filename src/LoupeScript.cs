@@ -137,10 +137,10 @@ public class LoupeScript : MonoBehaviour
 
             // Swaps ScreenWidth and ScreenHeight in landscape so the design resolution matches the
             // screen's axes before it is scaled to real pixels.
-            var isPortREAlScreenOrientation = Screen.orientation == ScreenOrientation.LandscapeLeft ||
+            var isLandscapeScreenOrientation = Screen.orientation == ScreenOrientation.LandscapeLeft ||
                                               Screen.orientation == ScreenOrientation.LandscapeRight;
-            var projectWidth = isPortREAlScreenOrientation ? ScreenHeight : ScreenWidth;
-            var projectHeight = isPortREAlScreenOrientation ? ScreenWidth : ScreenHeight;
+            var projectWidth = isLandscapeScreenOrientation ? ScreenHeight : ScreenWidth;
+            var projectHeight = isLandscapeScreenOrientation ? ScreenWidth : ScreenHeight;
 
             targetPosition.x = (float)(targetPosition.x * (Convert.ToDouble(projectWidth) / Convert.ToDouble(Screen.width)));
             targetPosition.y = (float)(targetPosition.y * (Convert.ToDouble(projectHeight) / Convert.ToDouble(Screen.height)));
