@@ -127,10 +127,9 @@ public static class AndroidPermissionHelper
         {
             using (AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
             {
-                using (AndroidJavaObject jo = activity.Call<AndroidJavaObject>("getPackageManager"))
+                using (AndroidJavaObject packageManager = activity.Call<AndroidJavaObject>("getPackageManager"))
                 {
-                    var hasSystemFeature = jo.Call<bool>("hasSystemFeature", constant);
-                    return hasSystemFeature;
+                    return packageManager.Call<bool>("hasSystemFeature", constant);
                 }
             }
         }

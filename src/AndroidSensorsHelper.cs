@@ -11,20 +11,20 @@ public static class AndroidSensorsHelper
         
         string sensorStr = GetSensorCode(sensor);
         
-        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
-        using (AndroidJavaObject mainActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
-        using (var jo = new AndroidJavaClass("android.content.Context"))
+        using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject mainActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+        using (var contextClass = new AndroidJavaClass("android.content.Context"))
         {
-            string context_serv = jo.GetStatic<string>("SENSOR_SERVICE");
-            using (AndroidJavaObject sensorManager = mainActivity.Call<AndroidJavaObject>("getSystemService", context_serv))
-            using (var jo2 = new AndroidJavaClass("android.hardware.Sensor"))
+            string sensorService = contextClass.GetStatic<string>("SENSOR_SERVICE");
+            using (AndroidJavaObject sensorManager = mainActivity.Call<AndroidJavaObject>("getSystemService", sensorService))
+            using (var sensorClass = new AndroidJavaClass("android.hardware.Sensor"))
             {
                 // The Sensor field name resolves to the type constant; getDefaultSensor returns
                 // null when the device lacks that sensor.
-                int magneticField = jo2.GetStatic<int>(sensorStr);
-                using (AndroidJavaObject javaObj = sensorManager.Call<AndroidJavaObject>("getDefaultSensor", magneticField))
+                int sensorType = sensorClass.GetStatic<int>(sensorStr);
+                using (AndroidJavaObject defaultSensor = sensorManager.Call<AndroidJavaObject>("getDefaultSensor", sensorType))
                 {
-                    if (javaObj == null)
+                    if (defaultSensor == null)
                     {
                         res = false;
                     }

@@ -93,26 +93,26 @@ public class DescriptionPanelController : MonoBehaviour
         var containersTopOffset = 40f;
         var containersBottomOffset = 40f;
 
-        float topOffFset = containersTopOffset + BnkName.GetComponent<RectTransform>().rect.height + containersBottomOffset + 5;
+        float topOffset = containersTopOffset + BnkName.GetComponent<RectTransform>().rect.height + containersBottomOffset + 5;
 
         if (this.AudioPlayer.gameObject.activeSelf)
         {
-            topOffFset += this.AudioPlayer.GetComponent<RectTransform>().sizeDelta.y;
-            topOffFset += 5;
+            topOffset += this.AudioPlayer.GetComponent<RectTransform>().sizeDelta.y;
+            topOffset += 5;
         }
 
         // Skips the layout write when the offset already matches, because this runs every frame
         // from Update.
-        if (Mathf.Abs((- this.CanvasContent.GetComponent<RectTransform>().offsetMax.y) - topOffFset) < 0.0001)
+        if (Mathf.Abs((- this.CanvasContent.GetComponent<RectTransform>().offsetMax.y) - topOffset) < 0.0001)
         {
             return;
         }
 
-        this.CanvasContent.GetComponent<RectTransform>().offsetMax = new Vector2(0, -topOffFset);
+        this.CanvasContent.GetComponent<RectTransform>().offsetMax = new Vector2(0, -topOffset);
 
         if(this.AppHelpPanelBg != null)
         {
-            AppHelpPanelBg.sizeDelta = new Vector2(AppHelpPanelBg.sizeDelta.x, topOffFset);
+            AppHelpPanelBg.sizeDelta = new Vector2(AppHelpPanelBg.sizeDelta.x, topOffset);
         }
     }
 

@@ -82,20 +82,19 @@ public class GalleryInputController : MonoBehaviour
     {
         float sx = 1440f / Screen.width;
         float sy = 2560f / Screen.height;
-        float multiplier1, multiplier2;
+        float smallerMultiplier, largerMultiplier;
         if (sx < sy)
         {
-            multiplier1 = sx;
-            multiplier2 = sy;
+            smallerMultiplier = sx;
+            largerMultiplier = sy;
         }
         else
         {
-            multiplier1 = sy;
-            multiplier2 = sx;
+            smallerMultiplier = sy;
+            largerMultiplier = sx;
         }
 
-        var resultMultiplier = multiplier1 + ((multiplier2 - multiplier1) * ((float)(1080 * 1080) / (1920 * 1080)));
-        return resultMultiplier;
+        return smallerMultiplier + ((largerMultiplier - smallerMultiplier) * ((float)(1080 * 1080) / (1920 * 1080)));
     }
 
     private void OnTap()
@@ -292,17 +291,17 @@ public class GalleryInputController : MonoBehaviour
         else
         {
             _positionValueBeforeAnim = Gallery.CurrentPosition;
-            float dop = Gallery.GetNumberDrobPart(Gallery.CurrentPosition);
+            float fractionalPart = Gallery.GetNumberDrobPart(Gallery.CurrentPosition);
             int nextPosition;
             // Snaps to the nearest whole position: a fractional part below 0.5 goes down,
             // otherwise up.
-            if (dop < 0.5)
+            if (fractionalPart < 0.5)
             {
-                nextPosition = Convert.ToInt32(_positionValueBeforeAnim - dop);
+                nextPosition = Convert.ToInt32(_positionValueBeforeAnim - fractionalPart);
             }
             else
             {
-                nextPosition = Convert.ToInt32(_positionValueBeforeAnim + (1 - dop));
+                nextPosition = Convert.ToInt32(_positionValueBeforeAnim + (1 - fractionalPart));
             }
             _positionValueAfterAnim = nextPosition;
             InitAnimSpeed();
