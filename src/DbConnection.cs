@@ -12,18 +12,18 @@ public static class DbConnection
 {
     static string _dbName = "mscdbv110.bytes";
 
-    static SqliteConnection _initializeDbConnection;
+    static SqliteConnection _connection;
 
     public static SqliteConnection GetDbConnection()
     {
         // Reuses the cached connection and reopens it if something closed it.
-        if (_initializeDbConnection != null)
+        if (_connection != null)
         {
-            if (_initializeDbConnection.State != ConnectionState.Open)
+            if (_connection.State != ConnectionState.Open)
             {
-                _initializeDbConnection.Open();
+                _connection.Open();
             }
-            return _initializeDbConnection;
+            return _connection;
         }
 
         var path = string.Empty;
@@ -36,8 +36,8 @@ public static class DbConnection
 
         var dbConnection = new SqliteConnection(connectionString);
         // Cached before opening, so the next call reuses it even if Open throws here.
-        _initializeDbConnection = dbConnection;
-        _initializeDbConnection.Open();
+        _connection = dbConnection;
+        _connection.Open();
         return dbConnection;
     }
 
