@@ -131,8 +131,8 @@ public class AllSignsScene : MonoBehaviour
     {
         get 
         {
-            var aspectRatio = AllSignsSceneImposer.IsHorisontal ? 2560.0f : 1440.0f;
-            return aspectRatio / Screen.width; 
+            var referenceWidth = AllSignsSceneImposer.IsHorisontal ? 2560.0f : 1440.0f;
+            return referenceWidth / Screen.width; 
         } 
     }
 
@@ -140,8 +140,8 @@ public class AllSignsScene : MonoBehaviour
     {
         get 
         {
-            var aspectRatio = AllSignsSceneImposer.IsHorisontal ? 1440.0f : 2560.0f;
-            return aspectRatio / Screen.height; 
+            var referenceHeight = AllSignsSceneImposer.IsHorisontal ? 1440.0f : 2560.0f;
+            return referenceHeight / Screen.height; 
         } 
     }
 
