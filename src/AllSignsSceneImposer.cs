@@ -91,7 +91,7 @@ public class AllSignsSceneImposer : MonoBehaviour
     {
         get
         {
-            return true && BnkSize.x < BnkSize.y;
+            return BnkSize.x < BnkSize.y;
         }
 
     }
