@@ -173,13 +173,13 @@ namespace Assets.Scenes.DetectScene.Cascades
                 {
                     if (Math.Abs(listWeights[i] - maxWeight) < 0.0001)
                     {
-                        var maxWeights = new List<Rect>();
-                        maxWeights.Add(listRects[i]);
-                        listRects = maxWeights;
+                        var maxRects = new List<Rect>();
+                        maxRects.Add(listRects[i]);
+                        listRects = maxRects;
 
-                        var maxRects = new List<double>();
-                        maxRects.Add(listWeights[i]);
-                        listWeights = maxRects;
+                        var maxWeights = new List<double>();
+                        maxWeights.Add(listWeights[i]);
+                        listWeights = maxWeights;
                     }
                 }
             }
