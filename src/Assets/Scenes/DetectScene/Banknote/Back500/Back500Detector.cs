@@ -115,8 +115,8 @@ namespace Assets.Scenes.DetectScene.Banknote.Back500
             var filedByBnkSize = normHDMat.GetInsideMat(back9704BnkRect);
             // Resized to width 700 so digit and word positions are measured at one scale.
             var resFieldByBnk = filedByBnkSize.GetResizeMat(700);
-            var num50Rez = numCascade.FindHogCascade(resFieldByBnk);
-            if (num50Rez.Rects.Count == 0)
+            var num500Rez = numCascade.FindHogCascade(resFieldByBnk);
+            if (num500Rez.Rects.Count == 0)
             {
                 _findedModification = Modification.Unknown;
                 _findedModificationDebugInfo = $"bnk={_9704bnkweight}; num is NULL";
@@ -127,14 +127,14 @@ namespace Assets.Scenes.DetectScene.Banknote.Back500
                 resFieldByBnk.Dispose();
                 return;
             }
-            var num50Rect = num50Rez.Rects.FirstOrDefault();
-            var num50Weight = num50Rez.Weights.FirstOrDefault();
+            var num500Rect = num500Rez.Rects.FirstOrDefault();
+            var num500Weight = num500Rez.Weights.FirstOrDefault();
 
             var rubWordRez = rubWordCascade.FindHogCascade(resFieldByBnk);
             if (rubWordRez.Rects.Count == 0)
             {
                 _findedModification = Modification.Unknown;
-                _findedModificationDebugInfo = $"bnk={_9704bnkweight}; num={num50Weight}; rub is null";
+                _findedModificationDebugInfo = $"bnk={_9704bnkweight}; num={num500Weight}; rub is null";
 
                 mat.Dispose();
                 normHDMat.Dispose();
@@ -147,17 +147,17 @@ namespace Assets.Scenes.DetectScene.Banknote.Back500
             var rubWordWeight = rubWordRez.Weights.FirstOrDefault();
 
 
-            var num50BnkXPosScale = ((float)num50Rect.x + num50Rect.width / 2f) / resFieldByBnk.width();
+            var num500BnkXPosScale = ((float)num500Rect.x + num500Rect.width / 2f) / resFieldByBnk.width();
             var rubXPosScale = ((float)rubWordRect.x + rubWordRect.width / 2f) / resFieldByBnk.width();
 
 
-            var deltaNumRubbXPosScale = num50BnkXPosScale - rubXPosScale;
+            var deltaNumRubbXPosScale = num500BnkXPosScale - rubXPosScale;
             // Digits less than 0.1 of the width right of the word count as the 1995 layout and
             // give Unknown.
             if (deltaNumRubbXPosScale < 0.1)
             {
                 _findedModification = Modification.Unknown;
-                _findedModificationDebugInfo = $"1995! bnk={_9704bnkweight}; num={num50Weight}; rub={rubWordWeight}; deltaNR={deltaNumRubbXPosScale}";
+                _findedModificationDebugInfo = $"1995! bnk={_9704bnkweight}; num={num500Weight}; rub={rubWordWeight}; deltaNR={deltaNumRubbXPosScale}";
 
                 mat.Dispose();
                 normHDMat.Dispose();
