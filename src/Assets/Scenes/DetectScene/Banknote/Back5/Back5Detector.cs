@@ -48,15 +48,15 @@ namespace Assets.Scenes.DetectScene.Banknote.Back5
 
             var hdMat = mat.GetNormHDMat();
 
-            var bliztBnkCascade = CascadesBack5.Get5_Bnk_Cascade();
+            var bnkCascade = CascadesBack5.Get5_Bnk_Cascade();
             var numCascade = CascadesBack5.Get5_Num_Cascade();
             var rubWordCascade = CascadesBack5.Get5_RubWord_Cascade();
 
             // The cascade getters build new objects on every call, so this descriptor is expected
             // to be null here and init runs on every check.
-            if (bliztBnkCascade.HogDescriptor == null)
+            if (bnkCascade.HogDescriptor == null)
             {
-                bliztBnkCascade.InitHogCascade();
+                bnkCascade.InitHogCascade();
             }
 
             if (numCascade.HogDescriptor == null)
@@ -69,7 +69,7 @@ namespace Assets.Scenes.DetectScene.Banknote.Back5
                 rubWordCascade.InitHogCascade();
             }
 
-            var bnkPartRez = bliztBnkCascade.FindHogCascade(hdMat);
+            var bnkPartRez = bnkCascade.FindHogCascade(hdMat);
             if (bnkPartRez.IsEmptyRez)
             {
                 mat.Dispose();
