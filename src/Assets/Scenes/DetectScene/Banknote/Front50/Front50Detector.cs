@@ -83,7 +83,7 @@ namespace Assets.Scenes.DetectScene.Banknote.Front50
                 return;
             }
 
-            var numRez2 = numRez.Weights.FirstOrDefault();
+            var numWeight = numRez.Weights.FirstOrDefault();
 
             Mat insideCutBnkMat = src.GetInsideMat(hogFullRez);
             // Resized to 288x192 so both issue cascades score at the same scale.
@@ -104,7 +104,7 @@ namespace Assets.Scenes.DetectScene.Banknote.Front50
             Modification result = mat_2004_128_Val < 0.001 && mat_1997_128_Val < 0.001 ? Modification.Unknown
                 : mat_2004_128_Val > mat_1997_128_Val ? Modification.Year2004 : Modification.Year1997;
             _findedModification = result;
-            _findedModificationDebugInfo = $"9704={valF}; num={numRez2}; 04={mat_2004_128_Val}; 97={mat_1997_128_Val}";
+            _findedModificationDebugInfo = $"9704={valF}; num={numWeight}; 04={mat_2004_128_Val}; 97={mat_1997_128_Val}";
         }
 
 
