@@ -120,13 +120,13 @@ namespace Assets.Scenes.DetectScene.Banknote.Back1000
 
                 // Scale factor from the original crop to the resized one, used to bring the year
                 // centre back to unscaled pixels.
-                double XOfModification = bnkNumBigmatBilin.width() / (double)bnkNumBigmat.width();
+                double resizeScale = bnkNumBigmatBilin.width() / (double)bnkNumBigmat.width();
                 double XOfYear = bankYearRect.x + bankYearRect.width / 2.0;
 
-                double XOfYearInNominal = XOfYear / XOfModification;
+                double XOfYearInNominal = XOfYear / resizeScale;
                 // Number width over the year's unscaled centre. Example: width 120, year centre 60
                 // gives 2.0, under 2.6, so 2010.
-                double tmp = bankNumRect.width / XOfYearInNominal;
+                double numToYearRatio = bankNumRect.width / XOfYearInNominal;
 
                 srcMat.Dispose();
                 bankFullMat.Dispose();
@@ -134,11 +134,11 @@ namespace Assets.Scenes.DetectScene.Banknote.Back1000
                 bnkNumBigmatBilin.Dispose();
 
                 // 2010
-                if (tmp < 2.6)
+                if (numToYearRatio < 2.6)
                 {
                     normMat.Dispose();
                     _findedModification = Modification.Year2010;
-                    _findedModificationDebugInfo = $"full={bankFullWeight}; num={bankNumWeight}; year={bankYearWeight}; [{bankNumRect.width} / {XOfYearInNominal} = {tmp}] < 2.6 => 2010";
+                    _findedModificationDebugInfo = $"full={bankFullWeight}; num={bankNumWeight}; year={bankYearWeight}; [{bankNumRect.width} / {XOfYearInNominal} = {numToYearRatio}] < 2.6 => 2010";
                 }
                 // 97 or 04
                 else
@@ -165,7 +165,7 @@ namespace Assets.Scenes.DetectScene.Banknote.Back1000
                     
                     _findedModification = modification;
 
-                    _findedModificationDebugInfo = $"full={bankFullWeight}; num={bankNumWeight}; year={bankYearWeight}; [{bankNumRect.width} / {XOfYearInNominal} = {tmp}] > 2.6 => 97={max_1997_Weights}; 04={max_2004_Weights}";
+                    _findedModificationDebugInfo = $"full={bankFullWeight}; num={bankNumWeight}; year={bankYearWeight}; [{bankNumRect.width} / {XOfYearInNominal} = {numToYearRatio}] > 2.6 => 97={max_1997_Weights}; 04={max_2004_Weights}";
                 }
             }
             catch (Exception)
