@@ -79,8 +79,7 @@ namespace Assets.Scenes.DetectScene.Cascades
                 wStr.Add(w.ToString());
             }
 
-            var debugStr = string.Join(", ", wStr.ToArray());
-            return debugStr;
+            return string.Join(", ", wStr.ToArray());
         }
 
         internal bool IsEmptyRez

@@ -26,9 +26,7 @@ namespace Assets.Scenes.DetectScene.Utils
             if (newX + newWidth >= 1279) { newX = 0; newWidth = 1278; }
             if (newY + newHeight >= 718) { newY = 0; newHeight = 718; }
 
-            var newRect = new Rect(newX,  newY,  newWidth,  newHeight);
-
-            return newRect;
+            return new Rect(newX,  newY,  newWidth,  newHeight);
         }
 
         /// <summary>
@@ -79,8 +77,7 @@ namespace Assets.Scenes.DetectScene.Utils
         public static Mat GetInsideMat(Mat rgbaMat, Rect rect)
         {
             // The result is a view into rgbaMat, not a copy; the rect must lie inside the image.
-            var resultMat = new Mat(rgbaMat, rect);
-            return resultMat;
+            return new Mat(rgbaMat, rect);
         }
 
         /// <summary>
@@ -149,8 +146,7 @@ namespace Assets.Scenes.DetectScene.Utils
                 scaledRect.height = 1;
             }
 
-            var resultMat = new Mat(rgbaMat, scaledRect);
-            return resultMat;
+            return new Mat(rgbaMat, scaledRect);
         }
 
         public static Mat GetResizeMat(Mat rgbaMat, int newWidth, int newHeight)
