@@ -118,8 +118,8 @@ namespace Assets.Scenes.DetectScene.Banknote.Back5
 
             // Horizontal centre as a share of the bordered note width: x 100, width 40 over a 280
             // wide note gives (100 + 20) / 280 ≈ 0.43.
-            var numXPosScale = ((float)numRect.x + numRect.width / 2f) / bnkRawRect.width;
-            var rubXPosScale = ((float)rubWordRect.x + rubWordRect.width / 2f) / bnkRawRect.width;
+            var numXPosScale = (numRect.x + numRect.width / 2f) / bnkRawRect.width;
+            var rubXPosScale = (rubWordRect.x + rubWordRect.width / 2f) / bnkRawRect.width;
 
             var deltaNumRubbXPosScale = numXPosScale - rubXPosScale;
             // The digits must sit more than 0.3 of the note width to the right of the currency

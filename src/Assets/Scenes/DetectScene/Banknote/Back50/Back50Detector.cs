@@ -156,11 +156,11 @@ namespace Assets.Scenes.DetectScene.Banknote.Back50
             var rubWordWeight = rubWordRez.Weights.FirstOrDefault();
 
 
-            var num50BnkXPos = ((float)num50Rect.x + num50Rect.width / 2f);
+            var num50BnkXPos = (num50Rect.x + num50Rect.width / 2f);
             // Maps the digit centre into the 600 wide word field: centre 0.5 of the digit field
             // gives (0.5 * 408 + 192) / 600 = 0.66.
             var num50BnkXPosScale = (num50BnkXPos / filedForNum.width() * 408f + 192f) / 600f;
-            var rubXPosScale = ((float)rubWordRect.x + rubWordRect.width / 2f) / resFieldForRubWord.width();
+            var rubXPosScale = (rubWordRect.x + rubWordRect.width / 2f) / resFieldForRubWord.width();
 
             var deltaNumRubbXPosScale = num50BnkXPosScale - rubXPosScale;
             // A gap below 0.15 between digit and word is reported as the 1995 layout with an

@@ -147,8 +147,8 @@ namespace Assets.Scenes.DetectScene.Banknote.Back500
             var rubWordWeight = rubWordRez.Weights.FirstOrDefault();
 
 
-            var num500BnkXPosScale = ((float)num500Rect.x + num500Rect.width / 2f) / resFieldByBnk.width();
-            var rubXPosScale = ((float)rubWordRect.x + rubWordRect.width / 2f) / resFieldByBnk.width();
+            var num500BnkXPosScale = (num500Rect.x + num500Rect.width / 2f) / resFieldByBnk.width();
+            var rubXPosScale = (rubWordRect.x + rubWordRect.width / 2f) / resFieldByBnk.width();
 
 
             var deltaNumRubbXPosScale = num500BnkXPosScale - rubXPosScale;
