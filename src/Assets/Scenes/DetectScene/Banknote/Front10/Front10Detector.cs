@@ -63,11 +63,11 @@ namespace Assets.Scenes.DetectScene.Banknote.Front10
                 _findedModificationDebugInfo = string.Format("Bnk is NULL");
                 return;
             }
-            Rect r = bnkRez.Rects.First();
+            Rect bnkRect = bnkRez.Rects.First();
             double bnkWeight = bnkRez.Weights.First();
 
             // The number is searched in the rect with the borders applied, but the tower is
-            // searched in the plain rect r.
+            // searched in the plain rect bnkRect.
             Mat _bnkMat = MatUtils.GetInsideMat(normMat, bnkRez.RectsWithBorder.First());
             DetectorResult _numRez = numCascade.FindHogCascade(_bnkMat);
             // With no number found the result is Unknown, and the debug text notes "1995".
@@ -87,7 +87,7 @@ namespace Assets.Scenes.DetectScene.Banknote.Front10
             }
             // There is at least one rect here, so FirstOrDefault only gives 0 if Weights is empty.
             double _numWeight = _numRez.Weights.FirstOrDefault();
-            Mat _resMat = MatUtils.GetInsideMat(normMat, r);
+            Mat _resMat = MatUtils.GetInsideMat(normMat, bnkRect);
             DetectorResult towerRez = towerCascade.FindHogCascade(_resMat);
             if(towerRez.Rects.Count < 1)
             {
