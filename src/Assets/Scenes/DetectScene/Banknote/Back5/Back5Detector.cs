@@ -48,15 +48,15 @@ namespace Assets.Scenes.DetectScene.Banknote.Back5
 
             var hdMat = mat.GetNormHDMat();
 
-            var bliztBnkCascade = CascadesBack5.Get5_Bnk_Cascade();
+            var bnkCascade = CascadesBack5.Get5_Bnk_Cascade();
             var numCascade = CascadesBack5.Get5_Num_Cascade();
             var rubWordCascade = CascadesBack5.Get5_RubWord_Cascade();
 
             // The cascade getters build new objects on every call, so this descriptor is expected
             // to be null here and init runs on every check.
-            if (bliztBnkCascade.HogDescriptor == null)
+            if (bnkCascade.HogDescriptor == null)
             {
-                bliztBnkCascade.InitHogCascade();
+                bnkCascade.InitHogCascade();
             }
 
             if (numCascade.HogDescriptor == null)
@@ -69,7 +69,7 @@ namespace Assets.Scenes.DetectScene.Banknote.Back5
                 rubWordCascade.InitHogCascade();
             }
 
-            var bnkPartRez = bliztBnkCascade.FindHogCascade(hdMat);
+            var bnkPartRez = bnkCascade.FindHogCascade(hdMat);
             if (bnkPartRez.IsEmptyRez)
             {
                 mat.Dispose();
@@ -118,8 +118,8 @@ namespace Assets.Scenes.DetectScene.Banknote.Back5
 
             // Horizontal centre as a share of the bordered note width: x 100, width 40 over a 280
             // wide note gives (100 + 20) / 280 ≈ 0.43.
-            var numXPosScale = ((float)numRect.x + numRect.width / 2f) / bnkRawRect.width;
-            var rubXPosScale = ((float)rubWordRect.x + rubWordRect.width / 2f) / bnkRawRect.width;
+            var numXPosScale = (numRect.x + numRect.width / 2f) / bnkRawRect.width;
+            var rubXPosScale = (rubWordRect.x + rubWordRect.width / 2f) / bnkRawRect.width;
 
             var deltaNumRubbXPosScale = numXPosScale - rubXPosScale;
             // The digits must sit more than 0.3 of the note width to the right of the currency
