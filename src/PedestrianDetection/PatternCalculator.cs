@@ -75,18 +75,18 @@ namespace PedestrianDetection
             Mat fieldThreshold = new Mat();
             // The block size must be odd and greater than 1 for adaptiveThreshold; 27 and 59 both
             // satisfy this.
-            Imgproc.adaptiveThreshold(resizedFieldMat, fieldThreshold, 255, Imgproc.ADAPTIVE_THRESH_MEAN_C, 0, thresholdBlockSize, 4);
+            Imgproc.adaptiveThreshold(resizedFieldMat, fieldThreshold, 255, Imgproc.ADAPTIVE_THRESH_MEAN_C, Imgproc.THRESH_BINARY, thresholdBlockSize, 4);
             List<MatOfPoint> contours = new List<MatOfPoint>();
             Mat hierarchy = new Mat();
             Imgproc.findContours(fieldThreshold, contours, hierarchy, 3, 2);
-            Mat asd = fieldThreshold.clone();
-            Mat asd1 = new Mat();
-            Imgproc.cvtColor(asd, asd1, 8);
-            Imgproc.drawContours(asd1, contours, -1, new Scalar(255,0,0));
-            List<double> areass = new List<double>();
-            List<double> perimetrss = new List<double>();
-            List<double> wwi = new List<double>();
-            List<double> hhi = new List<double>();
+            Mat thresholdCopy = fieldThreshold.clone();
+            Mat contoursDebugMat = new Mat();
+            Imgproc.cvtColor(thresholdCopy, contoursDebugMat, Imgproc.COLOR_GRAY2RGB);
+            Imgproc.drawContours(contoursDebugMat, contours, -1, new Scalar(255,0,0));
+            List<double> areas = new List<double>();
+            List<double> perimeters = new List<double>();
+            List<double> widths = new List<double>();
+            List<double> heights = new List<double>();
             List<int> next = new List<int>();
             List<int> previous = new List<int>();
             List<int> child = new List<int>();
@@ -116,21 +116,21 @@ namespace PedestrianDetection
                 var rotatedRect = contour.rows() > 5 ? Imgproc.fitEllipse(m2f) : new RotatedRect(new Point(), new Size(2, 2), 0);
                 m2f.Dispose();
                 var size = GetCircleSize(rotatedRect);
-                areass.Add(area);
-                perimetrss.Add(perimetrs);
-                wwi.Add(size.width);
-                hhi.Add(size.height);
+                areas.Add(area);
+                perimeters.Add(perimetrs);
+                widths.Add(size.width);
+                heights.Add(size.height);
             }
 
             // Depth counts parent links until the index drops to 0 or below, capped at 100 steps;
             // a contour whose parent is -1 gets level 0.
             for (int i = 0; i < contours.Count; i++)
             {
-                var tt = parent[i];
+                var ancestor = parent[i];
                 int depth = 0;
-                while (tt > 0 && depth < 100)
+                while (ancestor > 0 && depth < 100)
                 {
-                    tt = parent[tt];
+                    ancestor = parent[ancestor];
                     depth++;
                 }
                 levels.Add(depth);
@@ -144,18 +144,18 @@ namespace PedestrianDetection
             int lev3width = levels.Count(item => item == 3);
 
             // метрики контуров независимо от уровня
-            var averageArea = areass.Average();
+            var averageArea = areas.Average();
             // If no contour was measured, Average throws on the empty list and the exception
             // reaches the caller.
-            var deltaArea = GetDelta(areass);
-            var averagePerim = perimetrss.Average();
-            var deltaPerim = GetDelta(perimetrss);
-            var averageWidth = wwi.Average();
-            var deltaWidth = GetDelta(wwi);
-            var averageHeig = hhi.Average();
-            var deltaHigh = GetDelta(hhi);
+            var deltaArea = GetDelta(areas);
+            var averagePerim = perimeters.Average();
+            var deltaPerim = GetDelta(perimeters);
+            var averageWidth = widths.Average();
+            var deltaWidth = GetDelta(widths);
+            var averageHeig = heights.Average();
+            var deltaHigh = GetDelta(heights);
 
-            var totalPerimet = perimetrss.Sum();
+            var totalPerimet = perimeters.Sum();
 
             // This is the share of nonzero pixels in the thresholded image; since both sides are
             // 512, the denominator is 262144.
@@ -171,8 +171,8 @@ namespace PedestrianDetection
                 contour.Dispose();
             }
             hierarchy.Dispose();
-            asd.Dispose();
-            asd1.Dispose();
+            thresholdCopy.Dispose();
+            contoursDebugMat.Dispose();
             var vector = new List<double>
             {
                 totalWidth , lev0width, lev1width, lev2width, lev3width, averageArea, deltaArea,
