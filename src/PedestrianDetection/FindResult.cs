@@ -95,19 +95,19 @@ namespace PedestrianDetection
     public FindResult(List<FindResult> list)
     {
       var mats = new Mat[list.Count];
-      var mats2 = new Mat[list.Count];
+      var squareMats = new Mat[list.Count];
 
       for (int i = 0; i < list.Count; i++)
       {
         if (list[i].FieldMats.Count > 0)
         {
           mats[i] = list[i].FieldMats[0];
-          mats2[i] = AtomCode.GetMatForAtom(list[i].FieldMats[0]);
+          squareMats[i] = AtomCode.GetMatForAtom(list[i].FieldMats[0]);
         }
       }
 
       FieldMats = mats.ToList();
-      FieldMatsSquare = mats2.ToList();
+      FieldMatsSquare = squareMats.ToList();
 
       // Null slots print as "[-:-]" so the position of the missing field is still visible.
       FieldMatsDebugStr = string.Join(", ", FieldMats.Select(item =>
@@ -285,13 +285,13 @@ namespace PedestrianDetection
     {
       get
       {
-        var r1 = !IsBlackWhiteImage ? 1 : 0;
+        var color = !IsBlackWhiteImage ? 1 : 0;
         var atom = WaveAtomResult > 0.75 && WaveAtomResult < 1.25 ? 1 : 0;
-        var r2 = PatternResult > 0.75 && PatternResult < 1.25 ? 1 : 0;
+        var pattern = PatternResult > 0.75 && PatternResult < 1.25 ? 1 : 0;
         // Missing microelement counts pass. Otherwise the found count must reach the available
         // count.
-        var r3 = MicroelementsCount == null || MicroelementsAvailableCount == null || MicroelementsCount >= MicroelementsAvailableCount ? 1 : 0;
-        var r4 = SparkResult ? 1 : 0;
+        var microelements = MicroelementsCount == null || MicroelementsAvailableCount == null || MicroelementsCount >= MicroelementsAvailableCount ? 1 : 0;
+        var spark = SparkResult ? 1 : 0;
 
         if (IsError)
         {
@@ -301,10 +301,10 @@ namespace PedestrianDetection
         // In atom-only mode only colour and atom count, so the score ranges from 0 to 2.
         if (OnlyAtomCalc)
         {
-          return r1 + atom;
+          return color + atom;
         }
 
-        return r1 + atom + r2 + r3 + r4;
+        return color + atom + pattern + microelements + spark;
       }
     }
 
@@ -349,14 +349,14 @@ namespace PedestrianDetection
     {
       get
       {
-        var num = SignCheckResultPatialValue;
+        var partialValue = SignCheckResultPatialValue;
 
-        if (num < (OnlyAtomCalc ? 2 : 3))
+        if (partialValue < (OnlyAtomCalc ? 2 : 3))
         {
           return 0;
         }
 
-        if (num >= (OnlyAtomCalc ? 2 : 4))
+        if (partialValue >= (OnlyAtomCalc ? 2 : 4))
         {
           return 1;
         }
