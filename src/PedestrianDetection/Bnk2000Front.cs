@@ -229,8 +229,8 @@ namespace PedestrianDetection
 
 			// The rect is clipped to the image bounds, and the same clipped rect is used as the
 			// offset origin below so that the mapping back stays consistent.
-			var bnkMatS = OpenCvUtils.GetCropRect(inputMat, bnkRectS);
-			var bnkMatSMat = OpenCvUtils.GetCropMat(inputMat, bnkMatS);
+			var bnkRectSClipped = OpenCvUtils.GetCropRect(inputMat, bnkRectS);
+			var bnkMatSMat = OpenCvUtils.GetCropMat(inputMat, bnkRectSClipped);
 			_matsForDispose.Add(bnkMatSMat);
 			var bnkMatSMatB = OpenCvUtils.GetResizeMatByWidth(bnkMatSMat, 400);
 			_matsForDispose.Add(bnkMatSMatB);
@@ -244,7 +244,7 @@ namespace PedestrianDetection
 
 
 			var nkaRect = OpenCvUtils.ResizeRectByMat(finderResult.Rect, bnkMatSMat, bnkMatSMatB);
-			var nkaRectB = OpenCvUtils.TransportRectToPoint(nkaRect, bnkMatS.tl());
+			var nkaRectB = OpenCvUtils.TransportRectToPoint(nkaRect, bnkRectSClipped.tl());
 			return nkaRectB;
 		}
 

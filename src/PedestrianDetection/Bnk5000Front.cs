@@ -267,11 +267,11 @@ namespace PedestrianDetection
             _matsForDispose.Add(cbrfFieldMat);
 
             // Upscaled to 650 px wide so the 60x24 window can resolve the tiny printed elements.
-            var cbrfFieldMat200 = OpenCvUtils.GetResizeMatByWidth(cbrfFieldMat, 650);
-            _matsForDispose.Add(cbrfFieldMat200);
+            var cbrfFieldMat650 = OpenCvUtils.GetResizeMatByWidth(cbrfFieldMat, 650);
+            _matsForDispose.Add(cbrfFieldMat650);
             // Find with saveOnlyMaxWeight false returns every hit above Level 1, not just the
             // best.
-            var cbrfHogResult = cbrfHogFinder.Find(cbrfFieldMat200, false);
+            var cbrfHogResult = cbrfHogFinder.Find(cbrfFieldMat650, false);
             // Summary entry with an empty rect holding the mean score; 0 when nothing was found,
             // avoiding Average on an empty sequence.
             var cbrfHogResultMid = new HogDetectorResultItem(
@@ -286,7 +286,7 @@ namespace PedestrianDetection
                 {
                     continue;
                 }
-                OpenCvUtils.DrawRectOnMat(cbrfItem.Rect, cbrfFieldMat200);
+                OpenCvUtils.DrawRectOnMat(cbrfItem.Rect, cbrfFieldMat650);
             }
 
             return cbrfHogResult.Length;

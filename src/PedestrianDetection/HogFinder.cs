@@ -178,8 +178,7 @@ namespace PedestrianDetection
             }
             else
             {
-                var temp = hogResultItems.ToArray();
-                return temp;
+                return hogResultItems.ToArray();
             }
         }
     }
