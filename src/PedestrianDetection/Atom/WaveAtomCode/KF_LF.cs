@@ -15,18 +15,18 @@ namespace PedestrianDetection.Atom.WaveAtomCode
             double a = System.Math.PI/2*(n + 0.5);
             double b = System.Math.Pow(-1, (n + 1));
 
-            var cc = w.GetMultipleVector(1d/2d);
+            var halfW = w.GetMultipleVector(1d/2d);
 
-            var d = cc.GetMultipleComplexVector(new ComplexValue(0, -1));
-            var c = MatLabFuncs.ComplexExpForVector(d);
+            var phaseArg = halfW.GetMultipleComplexVector(new ComplexValue(0, -1));
+            var phaseShift = MatLabFuncs.ComplexExpForVector(phaseArg);
 
-            var f = MatLabFuncs.ComplexExp(new ComplexValue(0, -a));
+            var aPhase = MatLabFuncs.ComplexExp(new ComplexValue(0, -a));
 
-            var g = w.GetAddVector(System.Math.PI * (n + 0.5)).GetMultipleVector(b);
-            var h = G.g(g);
-            var m = h.GetMultipleComplexVector(f);
+            var signedW = w.GetAddVector(System.Math.PI * (n + 0.5)).GetMultipleVector(b);
+            var window = G.g(signedW);
+            var rotatedWindow = window.GetMultipleComplexVector(aPhase);
 
-            rez = Vector.GetElementsMultFor2Vectors(c, m);
+            rez = Vector.GetElementsMultFor2Vectors(phaseShift, rotatedWindow);
             return rez;
         }
     }
