@@ -89,20 +89,18 @@ namespace PedestrianDetection.Atom.WaveAtomCode
                             var tempIi1Rounded = MatLabFuncs.Floor(ii1);
                             var w1 = MatLabFuncs.GetNumericVector(tempIi0Rounded, tempIi1Rounded);
 
-                            var tttt = w1.GetDivideVector(p);
-                            var dd = System.Math.PI;
-                            var ttt = tttt.GetMultipleVector(dd);
-                            Vector vf1 = KF_RT.kf_rt(ttt, i);
+                            var wOverP = w1.GetDivideVector(p);
+                            var angles = wOverP.GetMultipleVector(System.Math.PI);
+                            Vector vf1 = KF_RT.kf_rt(angles, i);
 
                             var tempIi0Rounded1 = MatLabFuncs.Ceil(jj0);
                             var tempIi1Rounded1 = MatLabFuncs.Floor(jj1);
 
                             var w1New = MatLabFuncs.GetNumericVector(tempIi0Rounded1, tempIi1Rounded1);
 
-                            var tttt1 = w1New.GetDivideVector(p);
-                            var ddd = System.Math.PI;
-                            var ttt1 = tttt1.GetMultipleVector(ddd);
-                            Vector vf1New = KF_RT.kf_rt(ttt1, j);
+                            var wOverP1 = w1New.GetDivideVector(p);
+                            var angles1 = wOverP1.GetMultipleVector(System.Math.PI);
+                            Vector vf1New = KF_RT.kf_rt(angles1, j);
 
                             // Adds the positive-positive and then the negative-negative frequency
                             // contributions. j1 below uses the mixed-sign pairs instead.
@@ -133,21 +131,19 @@ namespace PedestrianDetection.Atom.WaveAtomCode
                             tempIi1Rounded = MatLabFuncs.Floor(ii1);
                             w1 = MatLabFuncs.GetNumericVector(tempIi0Rounded, tempIi1Rounded);
 
-                            var tttt2 = w1.GetDivideVector(p);
-                            ddd = System.Math.PI;
-                            ttt1 = tttt2.GetMultipleVector(ddd);
+                            var wOverP2 = w1.GetDivideVector(p);
+                            angles1 = wOverP2.GetMultipleVector(System.Math.PI);
 
-                            vf1 = KF_RT.kf_rt(ttt1, i);
+                            vf1 = KF_RT.kf_rt(angles1, i);
                             tempIi0Rounded1 = MatLabFuncs.Ceil(-jj1);
                             tempIi1Rounded1 = MatLabFuncs.Floor(-jj0);
 
                             w2New = MatLabFuncs.GetNumericVector(tempIi0Rounded1, tempIi1Rounded1);
 
-                            var tttt3 = w2New.GetDivideVector(p);
-                            var ddd1 = System.Math.PI;
-                            var ttt2 = tttt3.GetMultipleVector(ddd1);
+                            var wOverP3 = w2New.GetDivideVector(p);
+                            var angles2 = wOverP3.GetMultipleVector(System.Math.PI);
 
-                            vf2New = KF_LF.kf_lf(ttt2, j);
+                            vf2New = KF_LF.kf_lf(angles2, j);
 
                             UprateRes(A, w1, vf1, w2New, vf2New, r, msize, X05);
 
@@ -156,20 +152,20 @@ namespace PedestrianDetection.Atom.WaveAtomCode
 
                             w2 = MatLabFuncs.GetNumericVector(tempIi0Rounded, tempIi1Rounded);
 
-                            tttt2 = w2.GetDivideVector(p);
-                            ttt1 = tttt2.GetMultipleVector(ddd);
+                            wOverP2 = w2.GetDivideVector(p);
+                            angles1 = wOverP2.GetMultipleVector(System.Math.PI);
 
-                            vf2 = KF_LF.kf_lf(ttt1, i);
+                            vf2 = KF_LF.kf_lf(angles1, i);
 
                             tempIi0Rounded1 = MatLabFuncs.Ceil(jj0);
                             tempIi1Rounded1 = MatLabFuncs.Floor(jj1);
 
                             w1New = MatLabFuncs.GetNumericVector(tempIi0Rounded1, tempIi1Rounded1);
 
-                            tttt3 = w1New.GetDivideVector(p);
-                            ttt2 = tttt3.GetMultipleVector(ddd1);
+                            wOverP3 = w1New.GetDivideVector(p);
+                            angles2 = wOverP3.GetMultipleVector(System.Math.PI);
 
-                            vf1New = KF_RT.kf_rt(ttt2, j);
+                            vf1New = KF_RT.kf_rt(angles2, j);
 
                             UprateRes(A, w2, vf2, w1New, vf1New, r, msize, X05);
 
