@@ -159,7 +159,7 @@ namespace PedestrianDetection.Atom
                             {
                                 var val = (ComplexValue)rez.Value(i, j);
 
-                                double realValue = System.Convert.ToDouble(val.Real);
+                                double realValue = val.Real;
                                 mean += realValue;
                             }
                         }
@@ -207,7 +207,7 @@ namespace PedestrianDetection.Atom
                             for (int j = 1; j <= N; j++)
                             {
                                 var val = (ComplexValue)rez.Value(i, j);
-                                double realValue = System.Convert.ToDouble(val.Real);
+                                double realValue = val.Real;
                                 dispersion += System.Math.Pow(realValue - mean, 2);
                                 asimmetry += System.Math.Pow(realValue - mean, 3);
                                 excess += System.Math.Pow(realValue - mean, 4);

@@ -66,17 +66,17 @@ namespace PedestrianDetection.Atom.WaveAtomCode
 
             BnkRunTimeProfiler runTimeProfiler = new BnkRunTimeProfiler();
 
-            Mat newGoodMat = new Mat();
-            Imgproc.cvtColor(inputMat, newGoodMat, Imgproc.COLOR_RGB2GRAY);
+            Mat grayMat = new Mat();
+            Imgproc.cvtColor(inputMat, grayMat, Imgproc.COLOR_RGB2GRAY);
             runTimeProfiler.TickTime("cvtColor");
 
             Mat squareMat = new Mat();
             // GetSquareMat only handles wide images, so a tall image is transposed before the call
             // and transposed back after it.
-            if (newGoodMat.width() < newGoodMat.height())
+            if (grayMat.width() < grayMat.height())
             {
                 var transponedMat = new Mat();
-                Core.transpose(newGoodMat, transponedMat);
+                Core.transpose(grayMat, transponedMat);
                 runTimeProfiler.TickTime("transpose1");
                 var squareMat1 = GetSquareMat(transponedMat, normSize);
                 runTimeProfiler.TickTime("GetSquareMat");
@@ -88,11 +88,11 @@ namespace PedestrianDetection.Atom.WaveAtomCode
             else
             {
                 squareMat.Dispose();
-                squareMat = GetSquareMat(newGoodMat, normSize);
+                squareMat = GetSquareMat(grayMat, normSize);
                 runTimeProfiler.TickTime("GetSquareMat");
             }
 
-            newGoodMat.Dispose();
+            grayMat.Dispose();
 
             var bytes = OpenCvUtils.GetAllBytePixelsFromMat(squareMat);
             runTimeProfiler.TickTime("get all nums");

@@ -34,7 +34,7 @@ namespace PedestrianDetection.Atom.WaveAtomCode
                 {
                     var h = k;
 
-                    var valsToFill = ((int[])((Vector)rez)
+                    var valsToFill = ((int[])rez
                         .Value(iter))
                         .ToList();
                     valsToFill.AddRange(new List<int>{1,1});
@@ -51,8 +51,8 @@ namespace PedestrianDetection.Atom.WaveAtomCode
                         .Select(System.Convert.ToInt32)
                         .ToList();
 
-                    var zerosVector = MatLabFuncs.Ones((temp - k) / l);
-                    valsToFill2.AddRange(zerosVector.Values.Select(System.Convert.ToInt32).ToList());
+                    var onesVector = MatLabFuncs.Ones((temp - k) / l);
+                    valsToFill2.AddRange(onesVector.Values.Select(System.Convert.ToInt32).ToList());
                     rez.SetValue(iter, valsToFill2.ToArray());
 
                     k = temp;

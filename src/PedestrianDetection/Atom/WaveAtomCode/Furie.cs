@@ -19,12 +19,12 @@ namespace PedestrianDetection.Atom.WaveAtomCode
 
             var width = System.Convert.ToInt32(matrixMat.size().width);
             var height = System.Convert.ToInt32(matrixMat.size().height);
-            Mat scalOnes = new Mat(height, width, CvType.CV_32FC1, new Scalar(1));
+            Mat imaginaryPlane = new Mat(height, width, CvType.CV_32FC1, new Scalar(1));
             var listfloats = new float[width*height];
-            Utils.copyToMat(listfloats, scalOnes);
+            Utils.copyToMat(listfloats, imaginaryPlane);
 
             planes.Add(matrixMat);
-            planes.Add(scalOnes);
+            planes.Add(imaginaryPlane);
 
             var merged = new Mat();
             Core.merge(planes, merged);
@@ -34,9 +34,9 @@ namespace PedestrianDetection.Atom.WaveAtomCode
 
             // Reads the channel count (2 for complex output) to stride through the interleaved
             // real and imaginary floats.
-            var rez1 = resChannel.get(0, 0).Count();
+            var channelCount = resChannel.get(0, 0).Count();
 
-            var list = new float[matrix.N * matrix.M * rez1];
+            var list = new float[matrix.N * matrix.M * channelCount];
 
             Utils.copyFromMat(resChannel, list);
 
@@ -46,14 +46,14 @@ namespace PedestrianDetection.Atom.WaveAtomCode
             {
                 for (int j = 0; j < matrix.M; j++)
                 {
-                    var listValue = list[((i * matrix.M + j) * rez1)];
-                    var listImgValue = list[((i * matrix.M + j) * rez1) + 1];
+                    var listValue = list[((i * matrix.M + j) * channelCount)];
+                    var listImgValue = list[((i * matrix.M + j) * channelCount) + 1];
                     resMatrix.InitValue(i + 1, j + 1, new ComplexValue(listValue, listImgValue));
                 }
             }
 
             matrixMat.Dispose();
-            scalOnes.Dispose();
+            imaginaryPlane.Dispose();
             merged.Dispose();
             resChannel.Dispose();
             return resMatrix;
@@ -67,28 +67,28 @@ namespace PedestrianDetection.Atom.WaveAtomCode
         {
             Mat complexMat = matrix.GetOpenCVComplexMat();
 
-            var k = new Mat();
-            Core.dft(complexMat, k, Core.DFT_INVERSE, 0);
+            var inverseMat = new Mat();
+            Core.dft(complexMat, inverseMat, Core.DFT_INVERSE, 0);
 
             Matrix rezMatrix = new Matrix(matrix.N, matrix.M);
 
-            var rez1 = k.get(0, 0).Count();
+            var channelCount = inverseMat.get(0, 0).Count();
 
-            var list = new float[matrix.N*matrix.M*rez1];
-            Utils.copyFromMat(k, list);
+            var list = new float[matrix.N*matrix.M*channelCount];
+            Utils.copyFromMat(inverseMat, list);
 
             for (int i = 0; i < matrix.N; i++)
             {
                 for (int j = 0; j < matrix.M; j++)
                 {
-                    var listValue = list[((i * matrix.M + j) * rez1)];
-                    var listImgValue = list[((i * matrix.M + j) * rez1) + 1];
+                    var listValue = list[((i * matrix.M + j) * channelCount)];
+                    var listImgValue = list[((i * matrix.M + j) * channelCount) + 1];
                     rezMatrix.InitValue(i + 1, j + 1, new ComplexValue(listValue, listImgValue));
                 }
             }
 
             complexMat.Dispose();
-            k.Dispose();
+            inverseMat.Dispose();
 
             var divider = matrix.N*matrix.M;
             var result = rezMatrix.GetDivideMatrix(divider);

@@ -38,8 +38,7 @@ namespace PedestrianDetection.Atom.WaveAtomCode
         {
             get
             {
-                var result = string.Empty;
-                return result;
+                return string.Empty;
             }
         }
 
@@ -149,7 +148,7 @@ namespace PedestrianDetection.Atom.WaveAtomCode
 
         public Mat GetOpenCVMat()
         {
-            var mat = new Mat(N, M, 5, new Scalar(1)); // CvType.CV_32F is 5
+            var mat = new Mat(N, M, CvType.CV_32F, new Scalar(1));
             var numbers = new float[N * M];
             for (var i = 0; i < N; i++)
             {
@@ -169,8 +168,8 @@ namespace PedestrianDetection.Atom.WaveAtomCode
         /// </summary>
         public Mat GetOpenCVComplexMat()
         {
-            var matReals = new Mat(N, M, 5, new Scalar(1)); // CvType.CV_32F is 5
-            var matComplexs = new Mat(N, M, 5, new Scalar(1)); // CvType.CV_32F is 5
+            var matReals = new Mat(N, M, CvType.CV_32F, new Scalar(1));
+            var matComplexs = new Mat(N, M, CvType.CV_32F, new Scalar(1));
             var numbersReal = new float[N * M];
             var numbersComplex = new float[N * M];
             for (var i = 0; i < N; i++)

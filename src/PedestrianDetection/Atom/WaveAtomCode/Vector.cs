@@ -219,7 +219,7 @@ namespace PedestrianDetection.Atom.WaveAtomCode
                 {
                     double tmp1 = Convert.ToDouble(vectVal1);
                     double tmp2 = Convert.ToDouble(vectVal2);
-                    double mulVal = (double)tmp1 * tmp2;
+                    double mulVal = tmp1 * tmp2;
                     // Result kind follows the wider operand: double over float over int; any other
                     // mix, such as bool, falls through to a double.
                     if (vectVal1 is double || vectVal2 is double)
