@@ -188,8 +188,7 @@ namespace PedestrianDetection
         private static double GetDelta(List<double> values)
         {
             double avValue = values.Average();
-            double av = Math.Sqrt(values.Select(item => (item - avValue)*(item - avValue)).Average());
-            return av;
+            return Math.Sqrt(values.Select(item => (item - avValue)*(item - avValue)).Average());
         }
 
         /// <summary>

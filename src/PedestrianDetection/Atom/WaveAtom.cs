@@ -91,9 +91,7 @@ namespace PedestrianDetection.Atom
         public static List<double> GetWaveAtomRezForMats(List<Pair<Mat, int>> matsVfFreqs)
         {
             var waveAtomThreadCalc = new WaveAtomThreadCalc(matsVfFreqs);
-            var res = waveAtomThreadCalc.RunThreads();
-
-            return res;
+            return waveAtomThreadCalc.RunThreads();
         }
 
         /// <summary>

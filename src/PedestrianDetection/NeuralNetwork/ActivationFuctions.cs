@@ -7,15 +7,13 @@ namespace PedestrianDetection.NeuralNetwork
         public static double SigmoidFunction(double value)
         {
             // Maps any input into (0, 1); large negative inputs approach 0.
-            double v = 1 / (1 + Math.Exp(-value));
-            return v;
+            return 1 / (1 + Math.Exp(-value));
         }
 
         public static double TANHFunction(double value)
         {
             // Maps any input into (-1, 1).
-            double r = Math.Tanh(value);
-            return r;
+            return Math.Tanh(value);
         }
     }
 }

@@ -21,14 +21,12 @@ namespace PedestrianDetection.NeuralNetwork
         /// </summary>
         public double ScaleInputValue(double value)
         {
-            double newValue = value * D - C;
-            return newValue;
+            return value * D - C;
         }
 
         public double ScaleOutputValue(double value)
         {
-            double newValue = (value + C) / D;
-            return newValue;
+            return (value + C) / D;
         }
     }
 }

@@ -32,8 +32,7 @@ namespace PedestrianDetection.NeuralNetwork
             {
                 sum += InputWeights[i]*inputValues[i];
             }
-            double res = NetworkUtils.ApplyActivationFunction(ActivationFuction, sum);
-            return res;
+            return NetworkUtils.ApplyActivationFunction(ActivationFuction, sum);
         }
     }
 }

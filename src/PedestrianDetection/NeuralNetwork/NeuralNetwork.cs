@@ -129,8 +129,7 @@ namespace PedestrianDetection.NeuralNetwork
 
             // Only the first output neuron is used; the output is mapped back through the inverse
             // of its scaling.
-            double res = OutputScale.ScaleOutputValue(lastLayerResult.FirstOrDefault());
-            return res;
+            return OutputScale.ScaleOutputValue(lastLayerResult.FirstOrDefault());
         }
     }
 }

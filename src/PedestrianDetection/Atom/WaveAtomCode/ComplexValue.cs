@@ -23,14 +23,12 @@ namespace PedestrianDetection.Atom.WaveAtomCode
 
         public ComplexValue GetDivideValue(double divideCf)
         {
-            var res = new ComplexValue(Real/(float)divideCf, Complex/(float)divideCf);
-            return res;
+            return new ComplexValue(Real/(float)divideCf, Complex/(float)divideCf);
         }
 
         public ComplexValue GetMultValue(double multCf)
         {
-            var res = new ComplexValue(Real * (float)multCf, Complex * (float)multCf);
-            return res;
+            return new ComplexValue(Real * (float)multCf, Complex * (float)multCf);
         }
 
         public ComplexValue GetMultValue(ComplexValue complexValue)
@@ -43,8 +41,7 @@ namespace PedestrianDetection.Atom.WaveAtomCode
             var newReal = (a*c - b*d);
             var img = (a*d + c*b);
 
-            var res = new ComplexValue(newReal, img);
-            return res;
+            return new ComplexValue(newReal, img);
         }
 
         public ComplexValue GetConjValue()

@@ -91,8 +91,7 @@ namespace PedestrianDetection.Atom.WaveAtomCode
             inverseMat.Dispose();
 
             var divider = matrix.N*matrix.M;
-            var result = rezMatrix.GetDivideMatrix(divider);
-            return result;
+            return rezMatrix.GetDivideMatrix(divider);
         }
     }
 }
