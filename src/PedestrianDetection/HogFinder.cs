@@ -103,18 +103,18 @@ namespace PedestrianDetection
                 // Window size comes from Width/Height, so these must match the size the SVM file
                 // was trained on.
                 HOGDescriptor = new OpenCVForUnity.HOGDescriptor(new Size(Width, Height), new Size(8, 8), new Size(4, 4), new Size(8, 8), 9);
-                List<Single> hogStrValues = new List<Single>();
+                List<Single> svmValues = new List<Single>();
                 string[] hogValues = hogSVM.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 foreach (var hogValue in hogValues)
                 {
                     var singleValue = Convert.ToDouble(hogValue, System.Globalization.CultureInfo.InvariantCulture);
-                    hogStrValues.Add((Single)singleValue);
+                    svmValues.Add((Single)singleValue);
                 }
                 var matOfFloat = new MatOfFloat();
-                matOfFloat.fromArray(hogStrValues.ToArray());
+                matOfFloat.fromArray(svmValues.ToArray());
                 HOGDescriptor.setSVMDetector(matOfFloat);
             }
-            var t1 = DateTime.Now;
+            var startTime = DateTime.Now;
             // The image must be larger than the window in both dimensions, e.g. Width 68 needs at
             // least 69 px; otherwise nothing is searched.
             if (image.width() + 1 <= Width || image.height() + 1 <= Height)
@@ -155,8 +155,8 @@ namespace PedestrianDetection
 
             var hogResult = new HogDetectorResult(foundLocationsList, foundWeightsList, minLevel: Level);
             var hogResultItems = hogResult.HogDetectorResultItems;
-            var t2 = DateTime.Now;
-            var runTime = (t2 - t1).TotalMilliseconds;
+            var endTime = DateTime.Now;
+            var runTime = (endTime - startTime).TotalMilliseconds;
             // Every item gets the same run time, covering the whole detection call.
             hogResultItems.ForEach(item => {
                 item.RunTimeMs = runTime;
