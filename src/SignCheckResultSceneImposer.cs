@@ -37,9 +37,8 @@ public class SignCheckResultSceneImposer : MonoBehaviour {
 
 
     void Start() {
-        // -2 is the value of SleepTimeout.SystemSetting, so the device sleeps by its own system
-        // setting.
-        Screen.sleepTimeout = -2;
+        // The device sleeps by its own system setting.
+        Screen.sleepTimeout = SleepTimeout.SystemSetting;
 
         InitDebugPanel();
     }

@@ -25,7 +25,7 @@ public class SignCheckSceneImposer : MonoBehaviour {
     public RectTransform BnkNotFoundWarningRect;
     
     void Start() {
-        Screen.sleepTimeout = -2;
+        Screen.sleepTimeout = SleepTimeout.SystemSetting;
     }
 
     /// <summary>
