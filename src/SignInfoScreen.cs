@@ -702,7 +702,7 @@ public class SignInfoScreen : MonoBehaviour
     {
         // Show type 6 needs the magnetic sensor. It is the only type excluded when there is no
         // compass; every other type is always available.
-        var isAvailableWithoutCompass = signInfo?.sign_show_type == 6;
+        var isAvailableWithoutCompass = signInfo?.sign_show_type == (int)SignShowType.KippMode;
 
         return IsCompassEnabled || isAvailableWithoutCompass == false;
     }
@@ -1065,7 +1065,7 @@ public class SignInfoScreen : MonoBehaviour
         {
             // In dynamic mode the view rotation is dropped except for show type 7, and for show
             // type 6 when no compass is available; those two keep the stored Z angle.
-            if (_signInfo.sign_show_type != 7 && (_signInfo.sign_show_type != 6 || IsCompassEnabled))
+            if (_signInfo.sign_show_type != (int)SignShowType.HMCMode && (_signInfo.sign_show_type != (int)SignShowType.KippMode || IsCompassEnabled))
             {
                 zAngle = 0;
             }
@@ -1104,7 +1104,7 @@ public class SignInfoScreen : MonoBehaviour
         var y = Math.Abs(1 - _signInfo.sign_max_x) < 0.0001 && Math.Abs(_signInfo.sign_min_x) < 0.0001 ? _signInfo.sign_x : (_signInfo.sign_max_x + _signInfo.sign_min_x) / 2;
 
         // Show type 14 takes its pivot from the first resource instead of the sign box.
-        var newPivot = (_signInfo.sign_show_type == 14) ? _signInfo.sign_res1.GetPivot() : new Vector2(x, y);
+        var newPivot = (_signInfo.sign_show_type == (int)SignShowType.TouchSign) ? _signInfo.sign_res1.GetPivot() : new Vector2(x, y);
 
         return newPivot;
     }
@@ -1234,7 +1234,7 @@ public class SignInfoScreen : MonoBehaviour
         scaledImage.GetComponent<RawImage>().texture = GetLoadedTexture(_currentSideBnkImage.ImagePath);
 
         var signs = _currentSideSigns.Where(o =>
-            o.sign_show_type == 5 && o.sign_show_type != null);
+            o.sign_show_type == (int)SignShowType.LoupeMode && o.sign_show_type != null);
 
         foreach (var sign in signs)
         {
@@ -1258,7 +1258,7 @@ public class SignInfoScreen : MonoBehaviour
     private void InitKippSigns()
     {
         var signs = _currentSideSigns.Where(o =>
-            o.sign_show_type == 6 && o.sign_show_type != null);
+            o.sign_show_type == (int)SignShowType.KippMode && o.sign_show_type != null);
         foreach (var sign in signs)
         {
             var newObject = (GameObject)Instantiate(Resources.Load("Prefabs/Sign/KippSign"), _banknoteElements);
@@ -1285,7 +1285,7 @@ public class SignInfoScreen : MonoBehaviour
     private void InitOviSigns()
     {
         var signs = _currentSideSigns.Where(o =>
-            o.sign_show_type == 15 && o.sign_show_type != null);
+            o.sign_show_type == (int)SignShowType.OVIMode && o.sign_show_type != null);
         foreach (var sign in signs)
         {
             var newObject = (GameObject)Instantiate(Resources.Load("Prefabs/Sign/OVISign"), _banknoteElements);
@@ -1307,7 +1307,7 @@ public class SignInfoScreen : MonoBehaviour
     /// </summary>
     private void InitHMCSigns()
     {
-        var signs = _currentSideSigns.Where(o => o.sign_show_type == 7 && o.sign_show_type != null);
+        var signs = _currentSideSigns.Where(o => o.sign_show_type == (int)SignShowType.HMCMode && o.sign_show_type != null);
         foreach (var sign in signs)
         {
             var newObject = (GameObject)Instantiate(Resources.Load("Prefabs/Sign/HMCSign"), _banknoteElements);
@@ -1331,7 +1331,7 @@ public class SignInfoScreen : MonoBehaviour
     /// </summary>
     private void Init2ImagesSigns()
     {
-        var signs = _currentSideSigns.Where(o => o.sign_show_type == 16 && o.sign_show_type != null);
+        var signs = _currentSideSigns.Where(o => o.sign_show_type == (int)SignShowType.RotateByXWith2Images && o.sign_show_type != null);
         foreach (var sign in signs)
         {
             var newObject = (GameObject)Instantiate(Resources.Load("Prefabs/Sign/TwoImagesSign"), _banknoteElements);
@@ -1353,7 +1353,7 @@ public class SignInfoScreen : MonoBehaviour
     /// </summary>
     private void Init4ImagesSigns()
     {
-        var signs = _currentSideSigns.Where(o => o.sign_show_type == 17 && o.sign_show_type != null);
+        var signs = _currentSideSigns.Where(o => o.sign_show_type == (int)SignShowType.RotateByXYWith4Images && o.sign_show_type != null);
         foreach (var sign in signs)
         {
             var newObject = (GameObject)Instantiate(Resources.Load("Prefabs/Sign/FourImagesSign"), _banknoteElements);
@@ -1377,7 +1377,7 @@ public class SignInfoScreen : MonoBehaviour
     private void InitSecurityThread()
     {
         var signs = _currentSideSigns.Where(o =>
-            o.sign_show_type == 12 || o.sign_show_type == 13 || o.sign_show_type == 10 || o.sign_show_type == 11);
+            o.sign_show_type == (int)SignShowType.SecurityThread1DMode || o.sign_show_type == (int)SignShowType.SecurityThread1DModeWithImage || o.sign_show_type == (int)SignShowType.SecurityThread2DMode || o.sign_show_type == (int)SignShowType.SecurityThread2DModeWithImage);
         foreach (var sign in signs)
         {
             var newObject = (GameObject)Instantiate(Resources.Load("Prefabs/Sign/SecurityThread"), _banknoteElements);
@@ -1411,13 +1411,13 @@ public class SignInfoScreen : MonoBehaviour
     {
         // смотрим все сигны, сначала те, что не скрытые, потом скрытые
         var signs = _currentSideSigns.Where(o =>
-                o.sign_show_type == 8 ||
-                o.sign_show_type == 9)
+                o.sign_show_type == (int)SignShowType.OVMI1DMode ||
+                o.sign_show_type == (int)SignShowType.OVMI2DMode)
             .ToList();
 
         var hiddenSigns = _currentSideHideSigns.Where(o =>
-                o.sign_show_type == 8 ||
-                o.sign_show_type == 9);
+                o.sign_show_type == (int)SignShowType.OVMI1DMode ||
+                o.sign_show_type == (int)SignShowType.OVMI2DMode);
 
         signs.AddRange(hiddenSigns);
 
@@ -1484,7 +1484,7 @@ public class SignInfoScreen : MonoBehaviour
     private void InitLumenSigns()
     {
         var banknoteTransformer = SignPictureCanvas.GetComponent<BanknoteTransformer>();
-        var signs = _currentSideSigns.Where(o => o.sign_show_type == 3 || o.sign_show_type == 4);
+        var signs = _currentSideSigns.Where(o => o.sign_show_type == (int)SignShowType.WatermarkMode || o.sign_show_type == (int)SignShowType.PerforationMode);
         var newObject = (GameObject) Instantiate(Resources.Load("Prefabs/Sign/LumenSign"), _banknoteElements);
 
         var controller = newObject.GetComponent<LumenDemonstration>();
