@@ -18,16 +18,16 @@ public class MenuPanelImposer : MonoBehaviour
 
     void Update()
     {
-        var currentScreenOrientation = Screen.orientation;
+        var newScreenOrientation = Screen.orientation;
 
-        if (currentScreenOrientation == this.currentScreenOrientation)
+        if (newScreenOrientation == this.currentScreenOrientation)
         {
             return;
         }
 
-        this.currentScreenOrientation = currentScreenOrientation;
+        this.currentScreenOrientation = newScreenOrientation;
 
         // MenuPanel must have a MenuPanel component.
-        this.MenuPanel.GetComponent<MenuPanel>().UpdateOrientation(currentScreenOrientation, GetSafeAreaBounds.GetSafeAreaValues());
+        this.MenuPanel.GetComponent<MenuPanel>().UpdateOrientation(newScreenOrientation, GetSafeAreaBounds.GetSafeAreaValues());
     }
 }
