@@ -11,7 +11,7 @@ public class PreSignCheckSceneController : MonoBehaviour
     {
 		// Keeps the screen awake while the next scene loads.
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
-		SetVerticalDefaultRotate();
+		SetLandscapeDefaultRotate();
 	    StartCoroutine(loadCoroutine());
     }
 
@@ -19,7 +19,7 @@ public class PreSignCheckSceneController : MonoBehaviour
 	/// Locks autorotation to one landscape side: LandscapeRight is kept, and every other
 	/// orientation becomes LandscapeLeft.
 	/// </summary>
-	private void SetVerticalDefaultRotate()
+	private void SetLandscapeDefaultRotate()
 	{
 		if (Screen.orientation == ScreenOrientation.LandscapeRight)
 		{
