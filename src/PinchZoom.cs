@@ -71,9 +71,9 @@ public class PinchZoom : MonoBehaviour
     {
         //pause before double click 
         yield return new WaitForEndOfFrame();
-        float count = 0f;
+        float elapsed = 0f;
 
-        while (count < doubleClickTimeLimit)
+        while (elapsed < doubleClickTimeLimit)
         {
             if (Input.touchCount == 1)
             {
@@ -88,7 +88,7 @@ public class PinchZoom : MonoBehaviour
                     }
                 }
             }
-            count += Time.deltaTime;
+            elapsed += Time.deltaTime;
             yield return null;
         }
         SingleClick();
