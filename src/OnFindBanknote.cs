@@ -68,7 +68,7 @@ public class OnFindBanknote : MonoBehaviour, ITrackableEventHandler
             var camRot = _transform.eulerAngles;
             bool isInAvailablePosition = false;
             bool isCamRotReverceY = false;
-            isInAvailablePosition = CheckRez(camPos, camRot);
+            isInAvailablePosition = IsInAvailablePosition(camPos, camRot);
 
             if(isInAvailablePosition) {
                 isCamRotReverceY = IsReverceRotY(camRot);
@@ -82,17 +82,16 @@ public class OnFindBanknote : MonoBehaviour, ITrackableEventHandler
       // A note turned half a turn about Y also counts when reversal is enabled. The second test
       // catches wrap-around, e.g. a target of 270 against a reading of 5 gives a difference of
       // 265, which is above 360 - DY for any DY over 95.
-      var result = DetectSceneController.IsReverceEnabled && (
+      return DetectSceneController.IsReverceEnabled && (
           Math.Abs(DetectSceneController.CamRotY + 180 - camRot.y) < DetectSceneController.CamRotDY ||
           Math.Abs(DetectSceneController.CamRotY + 180 - camRot.y) > 360 - DetectSceneController.CamRotDY);
-          return result;
   }
 
   /// <summary>
   /// The position must be within ±D on each axis. Each angle must be within ±D of its target, taken
   /// modulo 360, so a target of 0 and a reading of 359 differ by 1.
   /// </summary>
-  private bool CheckRez(Vector3 camPos, Vector3 camRot){
+  private bool IsInAvailablePosition(Vector3 camPos, Vector3 camRot){
     var isReverseCamRotY = IsReverceRotY(camRot);
 
     return Math.Abs(DetectSceneController.CamPosX - camPos.x) < DetectSceneController.CamPosDX &&
