@@ -64,12 +64,11 @@ public class StatusBarUiMover : MonoBehaviour
             return 0;
         }
 
-        const float statusBarHeightInPixels = 24f; // 24dp
+        const float statusBarHeightInDp = 24f; // 24dp
         // 24 dp is converted to pixels at 160 dpi per dp. For example, 480 dpi gives 24 * 3 = 72
         // px.
-        var statusBarHeight = statusBarHeightInPixels * (Screen.dpi / 160f);
-        var convertedStatusBarHeight = Convert.ToInt32(statusBarHeight);
-        return convertedStatusBarHeight;
+        var statusBarHeight = statusBarHeightInDp * (Screen.dpi / 160f);
+        return Convert.ToInt32(statusBarHeight);
     }
 
     /// <summary>
