@@ -41,15 +41,13 @@ public static class GetSafeAreaBounds
     /// </summary>
     public static SafeAreaValues GetIPhoneXVerticalSafeAreaValues()
     {
-        var unsafeValues = new SafeAreaValues
+        return new SafeAreaValues
         {
             Left = 0,
             Top = 132,
             Right = 0,
             Bottom = 102
         };
-
-        return unsafeValues;
     }
 
     /// <summary>
@@ -58,15 +56,13 @@ public static class GetSafeAreaBounds
     /// </summary>
     public static SafeAreaValues GetIPhoneXHorisontalSafeAreaValues()
     {
-        var unsafeValues = new SafeAreaValues
+        return new SafeAreaValues
         {
             Left = 132,
             Top = 0,
             Right = 132,
             Bottom = 63
         };
-
-        return unsafeValues;
     }
 
     public static SafeAreaValues GetIPhoneXSafeAreaValues(ScreenOrientation? orientation)
@@ -81,14 +77,13 @@ public static class GetSafeAreaBounds
 
         // Pixel insets are divided by the scale factor to give canvas units. For example, 132 /
         // 0.75 = 176.
-        var convertedValues = new SafeAreaValues
+        return new SafeAreaValues
         {
             Left = Convert.ToInt32(Convert.ToDouble(curSa.Left) / currentCf),
             Top = Convert.ToInt32(Convert.ToDouble(curSa.Top) / currentCf),
             Right = Convert.ToInt32(Convert.ToDouble(curSa.Right) / currentCf),
             Bottom = Convert.ToInt32(Convert.ToDouble(curSa.Bottom) / currentCf)
         };
-        return convertedValues;
     }
 }
 
