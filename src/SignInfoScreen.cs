@@ -274,7 +274,7 @@ public class SignInfoScreen : MonoBehaviour
         }
         else
         {
-            StatusBarBg.GetComponent<RawImage>().color = new Color(23f / 255, 53f / 255, 66f / 255); ;
+            StatusBarBg.GetComponent<RawImage>().color = new Color(23f / 255, 53f / 255, 66f / 255);
         }
     }
 
@@ -1104,9 +1104,7 @@ public class SignInfoScreen : MonoBehaviour
         var y = Math.Abs(1 - _signInfo.sign_max_x) < 0.0001 && Math.Abs(_signInfo.sign_min_x) < 0.0001 ? _signInfo.sign_x : (_signInfo.sign_max_x + _signInfo.sign_min_x) / 2;
 
         // Show type 14 takes its pivot from the first resource instead of the sign box.
-        var newPivot = (_signInfo.sign_show_type == (int)SignShowType.TouchSign) ? _signInfo.sign_res1.GetPivot() : new Vector2(x, y);
-
-        return newPivot;
+        return (_signInfo.sign_show_type == (int)SignShowType.TouchSign) ? _signInfo.sign_res1.GetPivot() : new Vector2(x, y);
     }
 
     /// <summary>
@@ -1181,11 +1179,9 @@ public class SignInfoScreen : MonoBehaviour
         // negated here.
         SignSelectionImage.GetComponent<RectTransform>().offsetMax = new Vector2(-maxPadX, -maxPadY);
 
-        var signSelectionTransform = SignSelectionImage.GetComponent<RectTransform>();
-
-        BanknoteTransformer transform = SignPictureCanvas.GetComponent<BanknoteTransformer>();
-        transform.MoveXMinValue = _signInfo.sign_min_y;
-        transform.MoveXMaxValue = _signInfo.sign_max_y;
+        BanknoteTransformer banknoteTransformer = SignPictureCanvas.GetComponent<BanknoteTransformer>();
+        banknoteTransformer.MoveXMinValue = _signInfo.sign_min_y;
+        banknoteTransformer.MoveXMaxValue = _signInfo.sign_max_y;
     }
 
     /// <summary>
