@@ -947,12 +947,12 @@ public class SignInfoScreen : MonoBehaviour
     {
         // This relies on the object created by InitLoupeSigns still being present under
         // BanknoteElements with its default "(Clone)" name.
-        var transform = SignPictureCanvas.transform.Find("BanknoteElements").Find("Canvas [Loupe](Clone)");
+        var loupeTransform = SignPictureCanvas.transform.Find("BanknoteElements").Find("Canvas [Loupe](Clone)");
 
         var scale = 1f / _signInfo.GetScaleValue();
-        transform.transform.localScale = new Vector3(scale, scale, scale);
+        loupeTransform.localScale = new Vector3(scale, scale, scale);
 
-        var loupeScript = transform.gameObject.GetComponent<LoupeScript>();
+        var loupeScript = loupeTransform.gameObject.GetComponent<LoupeScript>();
 
         loupeScript.CoordsBl = SignSelectionImage.rectTransform.offsetMin + new Vector2(25, 25);
         loupeScript.CoordsTr = new Vector2(
@@ -964,7 +964,7 @@ public class SignInfoScreen : MonoBehaviour
         loupeScript.ScaleValue = _signInfo.GetLoupeScale();
         loupeScript.IsPause = false;
 
-        var scaledImageParent = transform.transform.Find("Canvas").Find("Canvas [ScaledBanknote]");
+        var scaledImageParent = loupeTransform.Find("Canvas").Find("Canvas [ScaledBanknote]");
         scaledImageParent.localScale = _signInfo.GetLoupeScale();
     }
 
@@ -1758,10 +1758,10 @@ public class SignInfoScreen : MonoBehaviour
             SignPictureCanvas.GetComponent<BanknoteTransformer>().IsImageStatic = true;
         }
 
-        var transform = SignPictureCanvas.transform.Find("BanknoteElements").Find("Canvas [Loupe](Clone)");
-        if (transform != null)
+        var loupeTransform = SignPictureCanvas.transform.Find("BanknoteElements").Find("Canvas [Loupe](Clone)");
+        if (loupeTransform != null)
         {
-            transform.gameObject.GetComponent<LoupeScript>().IsAutoMove = false;
+            loupeTransform.gameObject.GetComponent<LoupeScript>().IsAutoMove = false;
         }
 
         if (DataTransferer.TransferObject.SelectedSignType == SignType.InclineSign)
@@ -1796,10 +1796,10 @@ public class SignInfoScreen : MonoBehaviour
 
         SignPictureCanvas.GetComponent<BanknoteTransformer>().IsImageStatic = false;
 
-        var transform = SignPictureCanvas.transform.Find("BanknoteElements").Find("Canvas [Loupe](Clone)");
-        if (transform != null)
+        var loupeTransform = SignPictureCanvas.transform.Find("BanknoteElements").Find("Canvas [Loupe](Clone)");
+        if (loupeTransform != null)
         {
-            transform.gameObject.GetComponent<LoupeScript>().IsAutoMove = true;
+            loupeTransform.gameObject.GetComponent<LoupeScript>().IsAutoMove = true;
         }
 
         UnBlockAutoRotation();
@@ -1859,10 +1859,10 @@ public class SignInfoScreen : MonoBehaviour
     #region Play / Pause button
     private void SetLoupeScriptPause(bool isPause)
     {
-        var transform = SignPictureCanvas.transform.Find("BanknoteElements").Find("Canvas [Loupe](Clone)");
-        if (transform != null)
+        var loupeTransform = SignPictureCanvas.transform.Find("BanknoteElements").Find("Canvas [Loupe](Clone)");
+        if (loupeTransform != null)
         {
-            transform.gameObject.GetComponent<LoupeScript>().IsPause = isPause;
+            loupeTransform.gameObject.GetComponent<LoupeScript>().IsPause = isPause;
         }
     }
 
