@@ -21,10 +21,10 @@ public class SmartFit : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-	    var parentSize = (RectTransform)transform.parent.transform;
+	    var parentRect = (RectTransform)transform.parent.transform;
 
-	    var parentHeight = parentSize.rect.height;
-	    var parentWidth = parentSize.rect.width;
+	    var parentHeight = parentRect.rect.height;
+	    var parentWidth = parentRect.rect.width;
 
 	    var rect = (RectTransform)transform;
 
