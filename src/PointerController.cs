@@ -24,8 +24,6 @@ public class PointerController : MonoBehaviour
 
         RectTransform touchArea = (RectTransform)this.TouchArea.transform;
 
-        Vector3 touchAreaPosition = Camera.main.WorldToScreenPoint(touchArea.position);
-
         Vector3[] corners = new Vector3[4];
         touchArea.GetWorldCorners(corners);
         

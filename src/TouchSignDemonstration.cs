@@ -88,8 +88,6 @@ public class TouchSignDemonstration : MonoBehaviour
 
         RectTransform touchArea = (RectTransform)this.ReliefImage.transform;
 
-        Vector3 touchAreaPosition = Camera.main.WorldToScreenPoint(touchArea.position);
-
         Vector3[] corners = new Vector3[4];
         touchArea.GetWorldCorners(corners);
 
