@@ -274,7 +274,7 @@ public class SignInfoScreen : MonoBehaviour
         }
         else
         {
-            StatusBarBg.GetComponent<RawImage>().color = new Color(23f / 255, 53f / 255, 66f / 255); ;
+            StatusBarBg.GetComponent<RawImage>().color = new Color(23f / 255, 53f / 255, 66f / 255);
         }
     }
 
@@ -702,7 +702,7 @@ public class SignInfoScreen : MonoBehaviour
     {
         // Show type 6 needs the magnetic sensor. It is the only type excluded when there is no
         // compass; every other type is always available.
-        var isAvailableWithoutCompass = signInfo?.sign_show_type == 6;
+        var isAvailableWithoutCompass = signInfo?.sign_show_type == (int)SignShowType.KippMode;
 
         return IsCompassEnabled || isAvailableWithoutCompass == false;
     }
@@ -947,12 +947,12 @@ public class SignInfoScreen : MonoBehaviour
     {
         // This relies on the object created by InitLoupeSigns still being present under
         // BanknoteElements with its default "(Clone)" name.
-        var transform = SignPictureCanvas.transform.Find("BanknoteElements").Find("Canvas [Loupe](Clone)");
+        var loupeTransform = SignPictureCanvas.transform.Find("BanknoteElements").Find("Canvas [Loupe](Clone)");
 
         var scale = 1f / _signInfo.GetScaleValue();
-        transform.transform.localScale = new Vector3(scale, scale, scale);
+        loupeTransform.localScale = new Vector3(scale, scale, scale);
 
-        var loupeScript = transform.gameObject.GetComponent<LoupeScript>();
+        var loupeScript = loupeTransform.gameObject.GetComponent<LoupeScript>();
 
         loupeScript.CoordsBl = SignSelectionImage.rectTransform.offsetMin + new Vector2(25, 25);
         loupeScript.CoordsTr = new Vector2(
@@ -964,7 +964,7 @@ public class SignInfoScreen : MonoBehaviour
         loupeScript.ScaleValue = _signInfo.GetLoupeScale();
         loupeScript.IsPause = false;
 
-        var scaledImageParent = transform.transform.Find("Canvas").Find("Canvas [ScaledBanknote]");
+        var scaledImageParent = loupeTransform.Find("Canvas").Find("Canvas [ScaledBanknote]");
         scaledImageParent.localScale = _signInfo.GetLoupeScale();
     }
 
@@ -1065,7 +1065,7 @@ public class SignInfoScreen : MonoBehaviour
         {
             // In dynamic mode the view rotation is dropped except for show type 7, and for show
             // type 6 when no compass is available; those two keep the stored Z angle.
-            if (_signInfo.sign_show_type != 7 && (_signInfo.sign_show_type != 6 || IsCompassEnabled))
+            if (_signInfo.sign_show_type != (int)SignShowType.HMCMode && (_signInfo.sign_show_type != (int)SignShowType.KippMode || IsCompassEnabled))
             {
                 zAngle = 0;
             }
@@ -1104,9 +1104,7 @@ public class SignInfoScreen : MonoBehaviour
         var y = Math.Abs(1 - _signInfo.sign_max_x) < 0.0001 && Math.Abs(_signInfo.sign_min_x) < 0.0001 ? _signInfo.sign_x : (_signInfo.sign_max_x + _signInfo.sign_min_x) / 2;
 
         // Show type 14 takes its pivot from the first resource instead of the sign box.
-        var newPivot = (_signInfo.sign_show_type == 14) ? _signInfo.sign_res1.GetPivot() : new Vector2(x, y);
-
-        return newPivot;
+        return (_signInfo.sign_show_type == (int)SignShowType.TouchSign) ? _signInfo.sign_res1.GetPivot() : new Vector2(x, y);
     }
 
     /// <summary>
@@ -1181,11 +1179,9 @@ public class SignInfoScreen : MonoBehaviour
         // negated here.
         SignSelectionImage.GetComponent<RectTransform>().offsetMax = new Vector2(-maxPadX, -maxPadY);
 
-        var signSelectionTransform = SignSelectionImage.GetComponent<RectTransform>();
-
-        BanknoteTransformer transform = SignPictureCanvas.GetComponent<BanknoteTransformer>();
-        transform.MoveXMinValue = _signInfo.sign_min_y;
-        transform.MoveXMaxValue = _signInfo.sign_max_y;
+        BanknoteTransformer banknoteTransformer = SignPictureCanvas.GetComponent<BanknoteTransformer>();
+        banknoteTransformer.MoveXMinValue = _signInfo.sign_min_y;
+        banknoteTransformer.MoveXMaxValue = _signInfo.sign_max_y;
     }
 
     /// <summary>
@@ -1234,7 +1230,7 @@ public class SignInfoScreen : MonoBehaviour
         scaledImage.GetComponent<RawImage>().texture = GetLoadedTexture(_currentSideBnkImage.ImagePath);
 
         var signs = _currentSideSigns.Where(o =>
-            o.sign_show_type == 5 && o.sign_show_type != null);
+            o.sign_show_type == (int)SignShowType.LoupeMode && o.sign_show_type != null);
 
         foreach (var sign in signs)
         {
@@ -1258,7 +1254,7 @@ public class SignInfoScreen : MonoBehaviour
     private void InitKippSigns()
     {
         var signs = _currentSideSigns.Where(o =>
-            o.sign_show_type == 6 && o.sign_show_type != null);
+            o.sign_show_type == (int)SignShowType.KippMode && o.sign_show_type != null);
         foreach (var sign in signs)
         {
             var newObject = (GameObject)Instantiate(Resources.Load("Prefabs/Sign/KippSign"), _banknoteElements);
@@ -1285,7 +1281,7 @@ public class SignInfoScreen : MonoBehaviour
     private void InitOviSigns()
     {
         var signs = _currentSideSigns.Where(o =>
-            o.sign_show_type == 15 && o.sign_show_type != null);
+            o.sign_show_type == (int)SignShowType.OVIMode && o.sign_show_type != null);
         foreach (var sign in signs)
         {
             var newObject = (GameObject)Instantiate(Resources.Load("Prefabs/Sign/OVISign"), _banknoteElements);
@@ -1307,7 +1303,7 @@ public class SignInfoScreen : MonoBehaviour
     /// </summary>
     private void InitHMCSigns()
     {
-        var signs = _currentSideSigns.Where(o => o.sign_show_type == 7 && o.sign_show_type != null);
+        var signs = _currentSideSigns.Where(o => o.sign_show_type == (int)SignShowType.HMCMode && o.sign_show_type != null);
         foreach (var sign in signs)
         {
             var newObject = (GameObject)Instantiate(Resources.Load("Prefabs/Sign/HMCSign"), _banknoteElements);
@@ -1331,7 +1327,7 @@ public class SignInfoScreen : MonoBehaviour
     /// </summary>
     private void Init2ImagesSigns()
     {
-        var signs = _currentSideSigns.Where(o => o.sign_show_type == 16 && o.sign_show_type != null);
+        var signs = _currentSideSigns.Where(o => o.sign_show_type == (int)SignShowType.RotateByXWith2Images && o.sign_show_type != null);
         foreach (var sign in signs)
         {
             var newObject = (GameObject)Instantiate(Resources.Load("Prefabs/Sign/TwoImagesSign"), _banknoteElements);
@@ -1353,7 +1349,7 @@ public class SignInfoScreen : MonoBehaviour
     /// </summary>
     private void Init4ImagesSigns()
     {
-        var signs = _currentSideSigns.Where(o => o.sign_show_type == 17 && o.sign_show_type != null);
+        var signs = _currentSideSigns.Where(o => o.sign_show_type == (int)SignShowType.RotateByXYWith4Images && o.sign_show_type != null);
         foreach (var sign in signs)
         {
             var newObject = (GameObject)Instantiate(Resources.Load("Prefabs/Sign/FourImagesSign"), _banknoteElements);
@@ -1377,7 +1373,7 @@ public class SignInfoScreen : MonoBehaviour
     private void InitSecurityThread()
     {
         var signs = _currentSideSigns.Where(o =>
-            o.sign_show_type == 12 || o.sign_show_type == 13 || o.sign_show_type == 10 || o.sign_show_type == 11);
+            o.sign_show_type == (int)SignShowType.SecurityThread1DMode || o.sign_show_type == (int)SignShowType.SecurityThread1DModeWithImage || o.sign_show_type == (int)SignShowType.SecurityThread2DMode || o.sign_show_type == (int)SignShowType.SecurityThread2DModeWithImage);
         foreach (var sign in signs)
         {
             var newObject = (GameObject)Instantiate(Resources.Load("Prefabs/Sign/SecurityThread"), _banknoteElements);
@@ -1411,13 +1407,13 @@ public class SignInfoScreen : MonoBehaviour
     {
         // смотрим все сигны, сначала те, что не скрытые, потом скрытые
         var signs = _currentSideSigns.Where(o =>
-                o.sign_show_type == 8 ||
-                o.sign_show_type == 9)
+                o.sign_show_type == (int)SignShowType.OVMI1DMode ||
+                o.sign_show_type == (int)SignShowType.OVMI2DMode)
             .ToList();
 
         var hiddenSigns = _currentSideHideSigns.Where(o =>
-                o.sign_show_type == 8 ||
-                o.sign_show_type == 9);
+                o.sign_show_type == (int)SignShowType.OVMI1DMode ||
+                o.sign_show_type == (int)SignShowType.OVMI2DMode);
 
         signs.AddRange(hiddenSigns);
 
@@ -1484,7 +1480,7 @@ public class SignInfoScreen : MonoBehaviour
     private void InitLumenSigns()
     {
         var banknoteTransformer = SignPictureCanvas.GetComponent<BanknoteTransformer>();
-        var signs = _currentSideSigns.Where(o => o.sign_show_type == 3 || o.sign_show_type == 4);
+        var signs = _currentSideSigns.Where(o => o.sign_show_type == (int)SignShowType.WatermarkMode || o.sign_show_type == (int)SignShowType.PerforationMode);
         var newObject = (GameObject) Instantiate(Resources.Load("Prefabs/Sign/LumenSign"), _banknoteElements);
 
         var controller = newObject.GetComponent<LumenDemonstration>();
@@ -1762,10 +1758,10 @@ public class SignInfoScreen : MonoBehaviour
             SignPictureCanvas.GetComponent<BanknoteTransformer>().IsImageStatic = true;
         }
 
-        var transform = SignPictureCanvas.transform.Find("BanknoteElements").Find("Canvas [Loupe](Clone)");
-        if (transform != null)
+        var loupeTransform = SignPictureCanvas.transform.Find("BanknoteElements").Find("Canvas [Loupe](Clone)");
+        if (loupeTransform != null)
         {
-            transform.gameObject.GetComponent<LoupeScript>().IsAutoMove = false;
+            loupeTransform.gameObject.GetComponent<LoupeScript>().IsAutoMove = false;
         }
 
         if (DataTransferer.TransferObject.SelectedSignType == SignType.InclineSign)
@@ -1800,10 +1796,10 @@ public class SignInfoScreen : MonoBehaviour
 
         SignPictureCanvas.GetComponent<BanknoteTransformer>().IsImageStatic = false;
 
-        var transform = SignPictureCanvas.transform.Find("BanknoteElements").Find("Canvas [Loupe](Clone)");
-        if (transform != null)
+        var loupeTransform = SignPictureCanvas.transform.Find("BanknoteElements").Find("Canvas [Loupe](Clone)");
+        if (loupeTransform != null)
         {
-            transform.gameObject.GetComponent<LoupeScript>().IsAutoMove = true;
+            loupeTransform.gameObject.GetComponent<LoupeScript>().IsAutoMove = true;
         }
 
         UnBlockAutoRotation();
@@ -1863,10 +1859,10 @@ public class SignInfoScreen : MonoBehaviour
     #region Play / Pause button
     private void SetLoupeScriptPause(bool isPause)
     {
-        var transform = SignPictureCanvas.transform.Find("BanknoteElements").Find("Canvas [Loupe](Clone)");
-        if (transform != null)
+        var loupeTransform = SignPictureCanvas.transform.Find("BanknoteElements").Find("Canvas [Loupe](Clone)");
+        if (loupeTransform != null)
         {
-            transform.gameObject.GetComponent<LoupeScript>().IsPause = isPause;
+            loupeTransform.gameObject.GetComponent<LoupeScript>().IsPause = isPause;
         }
     }
 
