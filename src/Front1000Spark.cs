@@ -392,7 +392,7 @@ public class Front1000Spark
 
         if (sparkWithArea == null)
         {
-            return (float)-1;
+            return -1;
         }
 
         profiler.TickTime("spark1 sparkRect");
@@ -401,7 +401,7 @@ public class Front1000Spark
 
         if (serpPosition == null)
         {
-            return (float)-2;
+            return -2;
         }
 
         profiler.TickTime("spark1 Serp");
@@ -410,7 +410,7 @@ public class Front1000Spark
 
         if (bottomPosition == null)
         {
-            return (float)-3;
+            return -3;
         }
 
         profiler.TickTime("spark1 Bottom part");
@@ -419,7 +419,7 @@ public class Front1000Spark
 
         if (greenRectangle == null)
         {
-            return (float)-4;
+            return -4;
         }
 
         profiler.TickTime("spark1 Find spark rect");
@@ -441,7 +441,7 @@ public class Front1000Spark
         }
         else
         {
-            return (float)-5;
+            return -5;
         }
 
         profiler.TickTime("spark1 Find spark value");
@@ -694,28 +694,28 @@ public class Front1000Spark
 
         if (sparkWithArea == null)
         {
-            return (float)-2;
+            return -2;
         }
 
         var serpPosition = FindSerpRectPos2(sparkMatForFind, sparkMatForFindDebug, sparkWithArea);
 
         if (serpPosition == null)
         {
-            return (float)-3;
+            return -3;
         }
 
         var bottomPosition = FindBottomPartPos2(sparkMatForFind, sparkMatForFindDebug, sparkWithArea);
 
         if (bottomPosition == null)
         {
-            return (float)-4;
+            return -4;
         }
 
         var greenRectangle = FindSparkRectanglePos2(sparkMatForFind, sparkMatForFindDebug, serpPosition, bottomPosition);
 
         if (greenRectangle == null)
         {
-            return (float)-5;
+            return -5;
         }
 
         //определяем значение спарка
@@ -731,7 +731,7 @@ public class Front1000Spark
         }
         else
         {
-            return (float)-6;
+            return -6;
         }
 
         return (float)sparkValue;

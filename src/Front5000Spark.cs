@@ -323,7 +323,7 @@ public class Front5000Spark
 
         // The emblem detector works at a height of 250 px. Its hit is scaled back to croppedMat
         // below.
-        Mat resizedMatForGerbHog = OpenCvUtils.GetResizeMatByHeight(croppedMClone, 250, 2);
+        Mat resizedMatForGerbHog = OpenCvUtils.GetResizeMatByHeight(croppedMClone, 250, Imgproc.INTER_CUBIC);
         _bnkAnalyser._matsForDispose.Add(resizedMatForGerbHog);
 
         var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForGerbHog, 7);
@@ -470,7 +470,7 @@ public class Front5000Spark
         _bnkAnalyser._matsForDispose.Add(croppedMat);
         _bnkAnalyser._matsForDispose.Add(croppedMClone);
 
-        Mat resizedMatForGerbHog = OpenCvUtils.GetResizeMatByHeight(croppedMClone, 160, 3);
+        Mat resizedMatForGerbHog = OpenCvUtils.GetResizeMatByHeight(croppedMClone, 160, Imgproc.INTER_AREA);
         _bnkAnalyser._matsForDispose.Add(resizedMatForGerbHog);
 
         var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForGerbHog, 5);
