@@ -120,25 +120,23 @@ public static class OpenCvUtils
     /// Padding is given in HogFinder window units and scaled by the ratio of the rect size to the
     /// window size. Example: window width 64, rect width 128 and left 8 give 16 px.
     /// </summary>
-    internal static Rect AddPaddingToRect(Rect rect, HogFinder bnkHogFinder, double left, double right, double top, double bottom)
+    internal static Rect AddPaddingToRect(Rect rect, HogFinder hogFinder, double left, double right, double top, double bottom)
     {
-        var percentW = (float)rect.width / (float)bnkHogFinder.Width;
-        var percentH = (float)rect.height / (float)bnkHogFinder.Height;
+        var percentW = (float)rect.width / (float)hogFinder.Width;
+        var percentH = (float)rect.height / (float)hogFinder.Height;
 
         var leftPddng = Convert.ToInt32(left * percentW);
         var rightPddng = Convert.ToInt32(right * percentW);
         var topPddng = Convert.ToInt32(top * percentH);
         var bottomPddng = Convert.ToInt32(bottom * percentH);
 
-        var newRect = new Rect()
+        return new Rect()
         {
             x = rect.x - leftPddng,
             y = rect.y - topPddng,
             width = rect.width + leftPddng + rightPddng,
             height = rect.height + topPddng + bottomPddng
         };
-
-        return newRect;
     }
 
     internal static Rect GetCropRectForMatWithPercentPadding(Mat inputMat, double left, double right, double top, double bottom)
@@ -155,14 +153,13 @@ public static class OpenCvUtils
         var width = Convert.ToInt32((rect.width - left * rect.width - right * rect.width));
         var y = Convert.ToInt32((rect.y + top * rect.height));
         var height = Convert.ToInt32((rect.height - top * rect.height - bottom * rect.height));
-        var newRect = new Rect()
+        return new Rect()
         {
             x = x,
             y = y,
             width = width,
             height = height
         };
-        return newRect;
     }
 
 
@@ -257,14 +254,13 @@ public static class OpenCvUtils
         float percentW = inputMat.width() / (float)resizedInputMat.width();
         float percentH = inputMat.height() / (float)resizedInputMat.height();
 
-        var newRect = new Rect()
+        return new Rect()
         {
             x = Convert.ToInt32(rect.x * percentW),
             y = Convert.ToInt32(rect.y * percentH),
             width = Convert.ToInt32(rect.width * percentW),
             height = Convert.ToInt32(rect.height * percentH)
         };
-        return newRect;
     }
 
     /// <summary>
@@ -293,7 +289,7 @@ public static class OpenCvUtils
             h = 1;
         }
 
-        var newSize = new Size(Convert.ToInt32(w), Convert.ToInt32(h));
+        var newSize = new Size(w, h);
 
         Mat mat = new Mat();
         Imgproc.resize(inputMat, mat, newSize,0,0,Imgproc.INTER_AREA);
@@ -323,7 +319,7 @@ public static class OpenCvUtils
             h = 1;
         }
 
-        var newSize = new Size(Convert.ToInt32(w), Convert.ToInt32(h));
+        var newSize = new Size(w, h);
 
 
         Mat mat = new Mat();
@@ -358,7 +354,7 @@ public static class OpenCvUtils
             h = 1;
         }
 
-        var newSize = new Size(Convert.ToInt32(w), Convert.ToInt32(h));
+        var newSize = new Size(w, h);
 
         Mat mat = new Mat();
         Imgproc.resize(inputMat, mat, newSize, 0, 0, Imgproc.INTER_AREA);
@@ -388,7 +384,7 @@ public static class OpenCvUtils
             h = 1;
         }
 
-        var newSize = new Size(Convert.ToInt32(w), Convert.ToInt32(h));
+        var newSize = new Size(w, h);
 
 
         Mat mat = new Mat();
@@ -476,22 +472,19 @@ public static class OpenCvUtils
     {
         float[] asFloat = new float[1];
         Buffer.BlockCopy(bytes, 0, asFloat, 0, sizeof(float));
-        var floatValue = BitConverter.ToSingle(bytes, 0);
-        return floatValue;
+        return BitConverter.ToSingle(bytes, 0);
     }
 
     public static int BytesToInt(byte[] bytes)
     {
         float[] asFloat = new float[1];
         Buffer.BlockCopy(bytes, 0, asFloat, 0, sizeof(float));
-        var floatValue = BitConverter.ToInt32(bytes, 0);
-        return floatValue;
+        return BitConverter.ToInt32(bytes, 0);
     }
 
     public static byte[] FloatToBytes(float value)
     {
-        var bytes = BitConverter.GetBytes(value);
-        return bytes;
+        return BitConverter.GetBytes(value);
     }
 
     /// <summary>
@@ -720,8 +713,7 @@ public static class OpenCvUtils
     /// </summary>
     internal static Rect TransportRectToPoint(Rect inputRect, Point addPoint)
     {
-        var newRect = new Rect(Convert.ToInt32(inputRect.x + addPoint.x), Convert.ToInt32(inputRect.y + addPoint.y), inputRect.width, inputRect.height);
-        return newRect;
+        return new Rect(Convert.ToInt32(inputRect.x + addPoint.x), Convert.ToInt32(inputRect.y + addPoint.y), inputRect.width, inputRect.height);
     }
 
     /// <summary>
@@ -733,8 +725,7 @@ public static class OpenCvUtils
         if (values.Count == 0) return 0;
         var count = Convert.ToInt32(values.Count * percent);
         if (count == 0) return 0;
-        var avg = values.OrderByDescending(item => item).Take(count).Average();
-        return avg;
+        return values.OrderByDescending(item => item).Take(count).Average();
     }
 
     /// <summary>
@@ -746,8 +737,7 @@ public static class OpenCvUtils
         if (values.Count == 0) return 0;
         var count = Convert.ToInt32(values.Count * percent);
         if (count == 0) return 0;
-        var avg = values.OrderBy(item => item).Take(count).Average();
-        return avg;
+        return values.OrderBy(item => item).Take(count).Average();
     }
 
     internal static double GetMaxFromArray(byte[] values, double percent)
@@ -761,8 +751,7 @@ public static class OpenCvUtils
         {
             sum += orderedArray[i];
         }
-        var avg = (double)sum / (double)count;
-        return avg;
+        return (double)sum / (double)count;
     }
 
     internal static double GetMinFromArray(byte[] values, double percent)
@@ -776,8 +765,7 @@ public static class OpenCvUtils
         {
             sum += orderedArray[i];
         }
-        var avg = (double)sum / (double)count;
-        return avg;
+        return (double)sum / (double)count;
     }
 
     internal static List<int> GetAllPixelsFromMat(Mat mat)
@@ -924,8 +912,7 @@ public static class OpenCvUtils
             }
         }
 
-        var result = values.Select(item => item.HasValue ? item.Value : 0).ToArray();
-        return result;
+        return values.Select(item => item.HasValue ? item.Value : 0).ToArray();
     }
 
     /// <summary>
@@ -937,8 +924,7 @@ public static class OpenCvUtils
         var a = (y1 - y2) / (x1 - x2);
         var b = y2 - a * x2;
 
-        double needValue = a * needX + b;//returns value
-        return needValue;
+        return a * needX + b;
     }
 
 
@@ -953,7 +939,6 @@ public static class OpenCvUtils
 
     internal static Mat AddMaskToMat(Mat inputMat, Mat maskMat, int maskValue)
     {
-        var tmpMat = inputMat.clone();
-        return tmpMat;
+        return inputMat.clone();
     }
 }
