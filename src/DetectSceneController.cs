@@ -145,14 +145,14 @@ public class DetectSceneController : MonoBehaviour
             BnkBorderMaterial.color = color;
 
         // Set UI Border color
-        var c = IsBnkInAvailablePosition && BnkBorderEl.activeSelf ? BnkUIBorderColor : Color.white;
+        var uiBorderColor = IsBnkInAvailablePosition && BnkBorderEl.activeSelf ? BnkUIBorderColor : Color.white;
 
         // The null check comes after BnkBorderEl has already been read above.
         if (BnkBorderEl != null)
         {
-            var HP = BnkBorderEl.GetComponent<BnkBorderController>();
-            if (HP != null)
-                HP.SetColorToCorners(c);
+            var borderController = BnkBorderEl.GetComponent<BnkBorderController>();
+            if (borderController != null)
+                borderController.SetColorToCorners(uiBorderColor);
         }
     }
 
@@ -477,19 +477,19 @@ public class DetectSceneController : MonoBehaviour
         VuforiaImageMutex.ReleaseMutex();
 
         // This Mat is allocated even when no rotation happens.
-        Mat mmm = new Mat();
+        Mat rotatedMat = new Mat();
 
         // When the note is held upside down the frame is turned 180 degrees, so detectors always
         // get an upright image. The unrotated Mat is disposed here and the caller owns whichever
         // Mat is returned.
         if (IsBnkInRevercePosition)
         {
-            Core.rotate(img, mmm, Core.ROTATE_180);
+            Core.rotate(img, rotatedMat, Core.ROTATE_180);
             img.Dispose();
-            return mmm;
+            return rotatedMat;
         }
 
-        mmm.Dispose();
+        rotatedMat.Dispose();
         return img;
     }
 
@@ -590,10 +590,10 @@ public class DetectSceneController : MonoBehaviour
         // any detector that calls GetMat gets null back instead of a stale frame.
         _findedModification = GetBanknoteModification();
 
-        var m = _currentBanknote != null ? _findedModification.ToString() : string.Empty;
+        var modificationText = _currentBanknote != null ? _findedModification.ToString() : string.Empty;
 
-        if (FindedModificationText.text != m)
-            FindedModificationText.text = m;
+        if (FindedModificationText.text != modificationText)
+            FindedModificationText.text = modificationText;
 
         // The page opens only for a final modification while the border is shown. The border is
         // hidden after the 10 rub turn-over prompt, which stops this from firing again until the
