@@ -266,42 +266,42 @@ public class Front2000Spark
         // This is the same Mat as the one above, so it is added to the dispose list twice.
         var searchLocationExtendMatBrg = searchLocationExtendMatSmall;
         AddDisposeMat(searchLocationExtendMatBrg);
-        var testa1Mat = FilterColors.GetFilterMat(searchLocationExtendMatSmall, Filter.HSV_S, false);
-        AddDisposeMat(testa1Mat);
-        var testa2Mat = FilterColors.GetFilterMat(searchLocationExtendMatSmall, Filter.RGB_B, false);
-        AddDisposeMat(testa2Mat);
-        var testa3MatBlur = OpenCvUtils.GetBlureMat(testa2Mat, 21);
-        AddDisposeMat(testa3MatBlur);
+        var saturationMat = FilterColors.GetFilterMat(searchLocationExtendMatSmall, Filter.HSV_S, false);
+        AddDisposeMat(saturationMat);
+        var blueMat = FilterColors.GetFilterMat(searchLocationExtendMatSmall, Filter.RGB_B, false);
+        AddDisposeMat(blueMat);
+        var blueMatBlur = OpenCvUtils.GetBlureMat(blueMat, 21);
+        AddDisposeMat(blueMatBlur);
 
-        var testa1Pixels = OpenCvUtils.GetAllPixelsFromMat(testa1Mat);
+        var saturationPixels = OpenCvUtils.GetAllPixelsFromMat(saturationMat);
         // The 0.45 parameter sets the saturation threshold from the pixel distribution of this
         // crop, so the mask adapts to each image's lighting instead of using a fixed level.
-        var thresholdColors = OpenCvUtils.GetMinFromArray(testa1Pixels, 0.45);
-        var maskedMat = OpenCvUtils.GetThresholdMat(testa1Mat, thresholdColors);
+        var thresholdColors = OpenCvUtils.GetMinFromArray(saturationPixels, 0.45);
+        var maskedMat = OpenCvUtils.GetThresholdMat(saturationMat, thresholdColors);
         AddDisposeMat(maskedMat);
-        var testaMaskedMat = OpenCvUtils.AddMaskToMat(testa3MatBlur, maskedMat, 255);
-        AddDisposeMat(testaMaskedMat);
+        var maskedBlueMat = OpenCvUtils.AddMaskToMat(blueMatBlur, maskedMat, 255);
+        AddDisposeMat(maskedBlueMat);
 
         var t1 = DateTime.Now;
         // The histogram is taken from the blurred blue channel and restricted by the saturation
         // mask, so only saturated pixels contribute to each row.
-        var testaHistByRows = OpenCvUtils.GetHistogramByRowsForMat(testa3MatBlur, maskedMat, 255);
+        var blueHistByRows = OpenCvUtils.GetHistogramByRowsForMat(blueMatBlur, maskedMat, 255);
         var t2 = DateTime.Now;
         var dtDiff = (t2 - t1).TotalMilliseconds;
         Console.WriteLine("dtDiff=" + dtDiff);
 
         // pixelValue and the timing output are only diagnostics and have no effect on the returned
         // value.
-        var pixelValue = testaMaskedMat.cols() / 255f;
-        var searchLocationExtendMatBrgB = FilterColors.GetRgbMatFromGray(testaMaskedMat);
+        var pixelValue = maskedBlueMat.cols() / 255f;
+        var searchLocationExtendMatBrgB = FilterColors.GetRgbMatFromGray(maskedBlueMat);
         AddDisposeMat(searchLocationExtendMatBrgB);
-        var min = testaHistByRows.Min();
-        var max = testaHistByRows.Max();
+        var min = blueHistByRows.Min();
+        var max = blueHistByRows.Max();
 
         // Keeps rows whose histogram value lies in the top quarter of the range; the upper bound
         // is max + 1 so the maximum row itself is included. E.g. min 40 and max 120 keep rows from
         // 100 up to 120.
-        var diapasons = OpenCvUtils.GetDiapasonsIndexesBetween(testaHistByRows, (min + (max - min) * 0.75), max + 1);
+        var diapasons = OpenCvUtils.GetDiapasonsIndexesBetween(blueHistByRows, (min + (max - min) * 0.75), max + 1);
         // Only bands 30 to 125 rows long in the 400-pixel-high crop are kept, which drops short
         // noise runs and runs covering most of the crop.
         diapasons = OpenCvUtils.GetDiapasonsLengthsBetween(diapasons, 30, 125);
@@ -592,35 +592,35 @@ public class Front2000Spark
         AddDisposeMat(searchLocationExtendMatSmall);
         var searchLocationExtendMatBrg = searchLocationExtendMatSmall;
         AddDisposeMat(searchLocationExtendMatBrg);
-        var testa1Mat = FilterColors.GetFilterMat(searchLocationExtendMatSmall, Filter.HSV_S, false);
-        AddDisposeMat(testa1Mat);
-        var testa2Mat = FilterColors.GetFilterMat(searchLocationExtendMatSmall, Filter.RGB_B, false);
-        AddDisposeMat(testa2Mat);
-        var testa3MatBlur = OpenCvUtils.GetBlureMat(testa2Mat, 21);
-        AddDisposeMat(testa3MatBlur);
+        var saturationMat = FilterColors.GetFilterMat(searchLocationExtendMatSmall, Filter.HSV_S, false);
+        AddDisposeMat(saturationMat);
+        var blueMat = FilterColors.GetFilterMat(searchLocationExtendMatSmall, Filter.RGB_B, false);
+        AddDisposeMat(blueMat);
+        var blueMatBlur = OpenCvUtils.GetBlureMat(blueMat, 21);
+        AddDisposeMat(blueMatBlur);
 
-        var testa1Pixels = OpenCvUtils.GetAllPixelsFromMat(testa1Mat);
+        var saturationPixels = OpenCvUtils.GetAllPixelsFromMat(saturationMat);
         // The 0.75 parameter gives a different saturation threshold than the 0.45 used in position
         // 1.
-        var thresholdColors = OpenCvUtils.GetMinFromArray(testa1Pixels, 0.75);
-        var maskedMat = OpenCvUtils.GetThresholdMat(testa1Mat, thresholdColors);
+        var thresholdColors = OpenCvUtils.GetMinFromArray(saturationPixels, 0.75);
+        var maskedMat = OpenCvUtils.GetThresholdMat(saturationMat, thresholdColors);
         AddDisposeMat(maskedMat);
-        var testaMaskedMat = OpenCvUtils.AddMaskToMat(testa3MatBlur, maskedMat, 255);
-        AddDisposeMat(testaMaskedMat);
+        var maskedBlueMat = OpenCvUtils.AddMaskToMat(blueMatBlur, maskedMat, 255);
+        AddDisposeMat(maskedBlueMat);
 
         var t1 = DateTime.Now;
-        var testaHistByRows = OpenCvUtils.GetHistogramByRowsForMat(testa3MatBlur, maskedMat, 255);
+        var blueHistByRows = OpenCvUtils.GetHistogramByRowsForMat(blueMatBlur, maskedMat, 255);
         var t2 = DateTime.Now;
         var dtDiff = (t2 - t1).TotalMilliseconds;
         Console.WriteLine("dtDiff=" + dtDiff);
 
-        var pixelValue = testaMaskedMat.cols() / 255f;
-        var searchLocationExtendMatBrgB = FilterColors.GetRgbMatFromGray(testaMaskedMat);
+        var pixelValue = maskedBlueMat.cols() / 255f;
+        var searchLocationExtendMatBrgB = FilterColors.GetRgbMatFromGray(maskedBlueMat);
         AddDisposeMat(searchLocationExtendMatBrgB);
-        var min = testaHistByRows.Min();
-        var max = testaHistByRows.Max();
+        var min = blueHistByRows.Min();
+        var max = blueHistByRows.Max();
 
-        var diapasons = OpenCvUtils.GetDiapasonsIndexesBetween(testaHistByRows, (min + (max - min) * 0.75), max + 1);
+        var diapasons = OpenCvUtils.GetDiapasonsIndexesBetween(blueHistByRows, (min + (max - min) * 0.75), max + 1);
         // Position 2 accepts bands 15 to 170 rows long, a wider range than position 1.
         diapasons = OpenCvUtils.GetDiapasonsLengthsBetween(diapasons, 15, 170);
         foreach (var d in diapasons)
