@@ -196,10 +196,10 @@ public class Front5000Spark
         var croppedMat = OpenCvUtils.GetCropMat(inputMat, cropRectCoef);
         _bnkAnalyser._matsForDispose.Add(croppedMat);
 
-        var resizedMatForKoronaHog = OpenCvUtils.GetResizeMatByWidth(croppedMat, 240);
-        _bnkAnalyser._matsForDispose.Add(resizedMatForKoronaHog);
+        var resizedMatForCornerHog = OpenCvUtils.GetResizeMatByWidth(croppedMat, 240);
+        _bnkAnalyser._matsForDispose.Add(resizedMatForCornerHog);
 
-        var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForKoronaHog, 7);
+        var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForCornerHog, 7);
         _bnkAnalyser._matsForDispose.Add(resizedBlureMat);
 
         var CornerBotLeftHogFinderFind = CornerBotLeftTopHogFinder.FindOnlyOne(resizedBlureMat);
@@ -211,12 +211,12 @@ public class Front5000Spark
 
         // The scale is taken from resizedBlureMat rather than the resized Mat. This is only
         // correct because blurring keeps the size unchanged.
-        var resizedKoronaTopRect = OpenCvUtils.ResizeRectByMat(CornerBotLeftHogFinderFind.Rect, croppedMat, resizedBlureMat);
-        var koronamapedRect = new Rect(resizedKoronaTopRect.x + cropRectCoef.x, resizedKoronaTopRect.y + cropRectCoef.y, resizedKoronaTopRect.width, resizedKoronaTopRect.height);
+        var resizedCornerRect = OpenCvUtils.ResizeRectByMat(CornerBotLeftHogFinderFind.Rect, croppedMat, resizedBlureMat);
+        var cornerMappedRect = new Rect(resizedCornerRect.x + cropRectCoef.x, resizedCornerRect.y + cropRectCoef.y, resizedCornerRect.width, resizedCornerRect.height);
         // Debug drawing on a Mat that is already queued for disposal. It has no effect on the
         // returned rect.
         OpenCvUtils.DrawRectOnMat(CornerBotLeftHogFinderFind.Rect, resizedBlureMat);
-        return koronamapedRect;
+        return cornerMappedRect;
     }
 
     private Rect FindBotoomLeftCornerInAnglePos(Mat inputMat, Mat inputMatDebug, Rect sparkRect, List<HogDetectorResultItem> detectorsResults)
@@ -227,10 +227,10 @@ public class Front5000Spark
         var croppedMat = OpenCvUtils.GetCropMat(inputMat, cropRectCoef);
         _bnkAnalyser._matsForDispose.Add(croppedMat);
 
-        var resizedMatForKoronaHog = OpenCvUtils.GetResizeMatByWidth(croppedMat, 200);
-        _bnkAnalyser._matsForDispose.Add(resizedMatForKoronaHog);
+        var resizedMatForCornerHog = OpenCvUtils.GetResizeMatByWidth(croppedMat, 200);
+        _bnkAnalyser._matsForDispose.Add(resizedMatForCornerHog);
 
-        var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForKoronaHog, 7);
+        var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForCornerHog, 7);
         _bnkAnalyser._matsForDispose.Add(resizedBlureMat);
 
         var CornerBotLeftHogFinderFind = CornerBotLeftAngleHogFinder.FindOnlyOne(resizedBlureMat);
@@ -240,10 +240,10 @@ public class Front5000Spark
         }
         detectorsResults.Add(CornerBotLeftHogFinderFind);
 
-        var resizedKoronaTopRect = OpenCvUtils.ResizeRectByMat(CornerBotLeftHogFinderFind.Rect, croppedMat, resizedBlureMat);
-        var koronamapedRect = new Rect(resizedKoronaTopRect.x + cropRectCoef.x, resizedKoronaTopRect.y + cropRectCoef.y, resizedKoronaTopRect.width, resizedKoronaTopRect.height);
+        var resizedCornerRect = OpenCvUtils.ResizeRectByMat(CornerBotLeftHogFinderFind.Rect, croppedMat, resizedBlureMat);
+        var cornerMappedRect = new Rect(resizedCornerRect.x + cropRectCoef.x, resizedCornerRect.y + cropRectCoef.y, resizedCornerRect.width, resizedCornerRect.height);
         OpenCvUtils.DrawRectOnMat(CornerBotLeftHogFinderFind.Rect, resizedBlureMat);
-        return koronamapedRect;
+        return cornerMappedRect;
     }
 
     /// <summary>
@@ -258,10 +258,10 @@ public class Front5000Spark
         var croppedMat = OpenCvUtils.GetCropMat(inputMat, cropRectCoef);
         _bnkAnalyser._matsForDispose.Add(croppedMat);
 
-        var resizedMatForKoronaHog = OpenCvUtils.GetResizeMatByWidth(croppedMat, 200);
-        _bnkAnalyser._matsForDispose.Add(resizedMatForKoronaHog);
+        var resizedMatForCornerHog = OpenCvUtils.GetResizeMatByWidth(croppedMat, 200);
+        _bnkAnalyser._matsForDispose.Add(resizedMatForCornerHog);
 
-        var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForKoronaHog, 7);
+        var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForCornerHog, 7);
         _bnkAnalyser._matsForDispose.Add(resizedBlureMat);
 
         var CornerBotRightHogFinderFind = CornerBotRightTopHogFinder.FindOnlyOne(resizedBlureMat);
@@ -271,10 +271,10 @@ public class Front5000Spark
         }
         detectorsResults.Add(CornerBotRightHogFinderFind);
 
-        var resizedKoronaTopRect = OpenCvUtils.ResizeRectByMat(CornerBotRightHogFinderFind.Rect, croppedMat, resizedBlureMat);
-        var koronamapedRect = new Rect(resizedKoronaTopRect.x + cropRectCoef.x, resizedKoronaTopRect.y + cropRectCoef.y, resizedKoronaTopRect.width, resizedKoronaTopRect.height);
+        var resizedCornerRect = OpenCvUtils.ResizeRectByMat(CornerBotRightHogFinderFind.Rect, croppedMat, resizedBlureMat);
+        var cornerMappedRect = new Rect(resizedCornerRect.x + cropRectCoef.x, resizedCornerRect.y + cropRectCoef.y, resizedCornerRect.width, resizedCornerRect.height);
         OpenCvUtils.DrawRectOnMat(CornerBotRightHogFinderFind.Rect, resizedBlureMat);
-        return koronamapedRect;
+        return cornerMappedRect;
     }
     private Rect FindBotoomRightCornerInAnglePos(Mat inputMat, Mat inputMatDebug, Rect sparkRect, List<HogDetectorResultItem> detectorsResults)
     {
@@ -284,11 +284,11 @@ public class Front5000Spark
         var croppedMat = OpenCvUtils.GetCropMat(inputMat, cropRectCoef);
         _bnkAnalyser._matsForDispose.Add(croppedMat);
 
-        var resizedMatForKoronaHog = OpenCvUtils.GetResizeMatByWidth(croppedMat, 200);
-        _bnkAnalyser._matsForDispose.Add(resizedMatForKoronaHog);
+        var resizedMatForCornerHog = OpenCvUtils.GetResizeMatByWidth(croppedMat, 200);
+        _bnkAnalyser._matsForDispose.Add(resizedMatForCornerHog);
 
         // This path uses a blur kernel of 5 instead of the 7 used by the other corner searches.
-        var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForKoronaHog, 5);
+        var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForCornerHog, 5);
         _bnkAnalyser._matsForDispose.Add(resizedBlureMat);
 
         var CornerBotRightFind = CornerBotRightAngleHogFinder.FindOnlyOne(resizedBlureMat);
@@ -298,9 +298,9 @@ public class Front5000Spark
         }
         detectorsResults.Add(CornerBotRightFind);
 
-        var resizedKoronaTopRect = OpenCvUtils.ResizeRectByMat(CornerBotRightFind.Rect, croppedMat, resizedBlureMat);
-        var koronamapedRect = new Rect(resizedKoronaTopRect.x + cropRectCoef.x, resizedKoronaTopRect.y + cropRectCoef.y, resizedKoronaTopRect.width, resizedKoronaTopRect.height);
-        return koronamapedRect;
+        var resizedCornerRect = OpenCvUtils.ResizeRectByMat(CornerBotRightFind.Rect, croppedMat, resizedBlureMat);
+        var cornerMappedRect = new Rect(resizedCornerRect.x + cropRectCoef.x, resizedCornerRect.y + cropRectCoef.y, resizedCornerRect.width, resizedCornerRect.height);
+        return cornerMappedRect;
     }
 
 
