@@ -336,8 +336,8 @@ namespace NatCamU.Examples
 
         public void ToggleTorchMode()
         {
-            // Any mode other than 0 switches the torch off; only mode 0 switches it on.
-            NatCam.Camera.TorchMode = NatCam.Camera.TorchMode == 0 ? Switch.On : Switch.Off;
+            // Any mode other than Off switches the torch off; only Off switches it on.
+            NatCam.Camera.TorchMode = NatCam.Camera.TorchMode == Switch.Off ? Switch.On : Switch.Off;
         }
 
         public void Update()
