@@ -566,8 +566,8 @@ public class Front1000Spark
         var resizedBottomRect = OpenCvUtils.ResizeRectByMat(bottomResult.Rect, bottomFindCropMat, resizedBottomMat);
         var absoluteBottomPosition = OpenCvUtils.TransportRectToPoint(resizedBottomRect, bottomFindRectForCrop.tl());
 
-        var resizedDebug0 = OpenCvUtils.GetCropMat(sparkMatForFind, absoluteBottomPosition);
-        AddDisposeMat(resizedDebug0);
+        var bottomPartMat = OpenCvUtils.GetCropMat(sparkMatForFind, absoluteBottomPosition);
+        AddDisposeMat(bottomPartMat);
 
         OpenCvUtils.DrawRectOnMat(absoluteBottomPosition, sparkMatForFindDebug);
 
