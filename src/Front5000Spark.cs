@@ -383,25 +383,25 @@ public class Front5000Spark
 
         // targetPoint is midway between the crown centre and the midpoint of the two lower
         // corners. It serves as the horizontal centre of the patch.
-        var centerOfLine2 = OpenCvUtils.GetCenterOfLine(botLeftCornerPoint, botRightCornerPoint);
-        var targetPoint = OpenCvUtils.GetCenterOfLine(koronaPoint, centerOfLine2);
+        var cornersCenter = OpenCvUtils.GetCenterOfLine(botLeftCornerPoint, botRightCornerPoint);
+        var targetPoint = OpenCvUtils.GetCenterOfLine(koronaPoint, cornersCenter);
 
         Imgproc.line(croppedMClone, botLeftCornerPoint, botRightCornerPoint, new Scalar(255, 255, 0, 255), 3);
-        OpenCvUtils.DrawHorisontalLine(croppedMClone, centerOfLine2.y, Color.green);
+        OpenCvUtils.DrawHorisontalLine(croppedMClone, cornersCenter.y, Color.green);
         OpenCvUtils.DrawHorisontalLine(croppedMClone, koronaPoint.y, Color.green);
 
         // Every patch edge is a fixed fraction of the vertical distance from the crown to the
         // corner midline, so the box scales with the note. For example, a distance of 200 px gives
         // top = crown.y − 47 and bottom = mid.y + 25. Left and right are targetPoint.x ± 77, so
         // the box is 154 px wide.
-        double centerLinesHeight = centerOfLine2.y - koronaPoint.y;
+        double centerLinesHeight = cornersCenter.y - koronaPoint.y;
         double topCoef = -centerLinesHeight * 0.2327;
         double bottomCoef = centerLinesHeight * 0.1264;
         double leftCoef = -centerLinesHeight * 0.38343;
         double rightCoef = -leftCoef;
 
         int topLineTopMargin = System.Convert.ToInt32(koronaPoint.y + topCoef);
-        int bottomLineTopMargin = System.Convert.ToInt32(centerOfLine2.y + bottomCoef);
+        int bottomLineTopMargin = System.Convert.ToInt32(cornersCenter.y + bottomCoef);
         int leftLineLeftMargin = System.Convert.ToInt32(targetPoint.x + leftCoef);
         int rightLineLeftMargin = System.Convert.ToInt32(targetPoint.x + rightCoef);
 
@@ -447,22 +447,22 @@ public class Front5000Spark
     public SparkResult FindSparkPos2(Mat inputMat) //--------------------------------------------
     {
         var debugDetectorResults = _bnkAnalyser.DebugDetectorResults;
-        Mat resizedMat2 = OpenCvUtils.GetResizeMatByWidth(inputMat, 250);
-        _bnkAnalyser._matsForDispose.Add(resizedMat2);
+        Mat resizedInputMat = OpenCvUtils.GetResizeMatByWidth(inputMat, 250);
+        _bnkAnalyser._matsForDispose.Add(resizedInputMat);
 
-        var fullAngleBnkFind = bnkAngleHogFinder.FindOnlyOne(resizedMat2);
+        var fullAngleBnkFind = bnkAngleHogFinder.FindOnlyOne(resizedInputMat);
         if (fullAngleBnkFind == null)
         {
-            return new SparkResult("bnkAngleHogFinder null", resizedMat2);
+            return new SparkResult("bnkAngleHogFinder null", resizedInputMat);
         }
 
         debugDetectorResults.Add(fullAngleBnkFind);
 
         // This crop is registered for disposal but never read afterwards.
-        var croppedMat3 = OpenCvUtils.GetCropMat(resizedMat2, fullAngleBnkFind.Rect);
-        _bnkAnalyser._matsForDispose.Add(croppedMat3);
+        var bnkCropMat = OpenCvUtils.GetCropMat(resizedInputMat, fullAngleBnkFind.Rect);
+        _bnkAnalyser._matsForDispose.Add(bnkCropMat);
 
-        var resizedFullAngleBnkRect = OpenCvUtils.ResizeRectByMat(fullAngleBnkFind.Rect, inputMat, resizedMat2);
+        var resizedFullAngleBnkRect = OpenCvUtils.ResizeRectByMat(fullAngleBnkFind.Rect, inputMat, resizedInputMat);
 
         var cropRectCoef = OpenCvUtils.AddPaddingToRect(resizedFullAngleBnkRect, bnkAngleHogFinder, -34, 7, 0, -33);
         var croppedMat = OpenCvUtils.GetCropMat(inputMat, cropRectCoef);
@@ -527,15 +527,15 @@ public class Front5000Spark
         var botLeftCornerPoint = OpenCvUtils.GetCenterOfRect(botLeftCornerRect);
         var botRightCornerPoint = OpenCvUtils.GetCenterOfRect(botRightCornerRect);
 
-        var centerOfLine2 = OpenCvUtils.GetCenterOfLine(botLeftCornerPoint, botRightCornerPoint);
-        var targetPoint = OpenCvUtils.GetCenterOfLine(koronaPoint, centerOfLine2);
+        var cornersCenter = OpenCvUtils.GetCenterOfLine(botLeftCornerPoint, botRightCornerPoint);
+        var targetPoint = OpenCvUtils.GetCenterOfLine(koronaPoint, cornersCenter);
 
         Imgproc.line(croppedMClone, botLeftCornerPoint, botRightCornerPoint,
             new Scalar(255, 255, 0, 255), 3);
-        OpenCvUtils.DrawHorisontalLine(croppedMClone, centerOfLine2.y, Color.green);
+        OpenCvUtils.DrawHorisontalLine(croppedMClone, cornersCenter.y, Color.green);
         OpenCvUtils.DrawHorisontalLine(croppedMClone, koronaPoint.y, Color.green);
 
-        double centerLinesHeight = centerOfLine2.y - koronaPoint.y;
+        double centerLinesHeight = cornersCenter.y - koronaPoint.y;
         // Slightly larger top and bottom fractions than the straight shot (0.239 and 0.1297
         // instead of 0.2327 and 0.1264). The width fraction is the same.
         double topCoef = -centerLinesHeight * 0.239;
@@ -545,7 +545,7 @@ public class Front5000Spark
 
 
         int topLineTopMargin = System.Convert.ToInt32(koronaPoint.y + topCoef);
-        int bottomLineTopMargin = System.Convert.ToInt32(centerOfLine2.y + bottomCoef);
+        int bottomLineTopMargin = System.Convert.ToInt32(cornersCenter.y + bottomCoef);
         int leftLineLeftMargin = System.Convert.ToInt32(targetPoint.x + leftCoef);
         int rightLineLeftMargin = System.Convert.ToInt32(targetPoint.x + rightCoef);
 
