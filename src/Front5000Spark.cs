@@ -196,10 +196,10 @@ public class Front5000Spark
         var croppedMat = OpenCvUtils.GetCropMat(inputMat, cropRectCoef);
         _bnkAnalyser._matsForDispose.Add(croppedMat);
 
-        var resizedMatForKoronaHog = OpenCvUtils.GetResizeMatByWidth(croppedMat, 240);
-        _bnkAnalyser._matsForDispose.Add(resizedMatForKoronaHog);
+        var resizedMatForCornerHog = OpenCvUtils.GetResizeMatByWidth(croppedMat, 240);
+        _bnkAnalyser._matsForDispose.Add(resizedMatForCornerHog);
 
-        var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForKoronaHog, 7);
+        var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForCornerHog, 7);
         _bnkAnalyser._matsForDispose.Add(resizedBlureMat);
 
         var CornerBotLeftHogFinderFind = CornerBotLeftTopHogFinder.FindOnlyOne(resizedBlureMat);
@@ -211,12 +211,12 @@ public class Front5000Spark
 
         // The scale is taken from resizedBlureMat rather than the resized Mat. This is only
         // correct because blurring keeps the size unchanged.
-        var resizedKoronaTopRect = OpenCvUtils.ResizeRectByMat(CornerBotLeftHogFinderFind.Rect, croppedMat, resizedBlureMat);
-        var koronamapedRect = new Rect(resizedKoronaTopRect.x + cropRectCoef.x, resizedKoronaTopRect.y + cropRectCoef.y, resizedKoronaTopRect.width, resizedKoronaTopRect.height);
+        var resizedCornerRect = OpenCvUtils.ResizeRectByMat(CornerBotLeftHogFinderFind.Rect, croppedMat, resizedBlureMat);
+        var cornerMappedRect = new Rect(resizedCornerRect.x + cropRectCoef.x, resizedCornerRect.y + cropRectCoef.y, resizedCornerRect.width, resizedCornerRect.height);
         // Debug drawing on a Mat that is already queued for disposal. It has no effect on the
         // returned rect.
         OpenCvUtils.DrawRectOnMat(CornerBotLeftHogFinderFind.Rect, resizedBlureMat);
-        return koronamapedRect;
+        return cornerMappedRect;
     }
 
     private Rect FindBotoomLeftCornerInAnglePos(Mat inputMat, Mat inputMatDebug, Rect sparkRect, List<HogDetectorResultItem> detectorsResults)
@@ -227,10 +227,10 @@ public class Front5000Spark
         var croppedMat = OpenCvUtils.GetCropMat(inputMat, cropRectCoef);
         _bnkAnalyser._matsForDispose.Add(croppedMat);
 
-        var resizedMatForKoronaHog = OpenCvUtils.GetResizeMatByWidth(croppedMat, 200);
-        _bnkAnalyser._matsForDispose.Add(resizedMatForKoronaHog);
+        var resizedMatForCornerHog = OpenCvUtils.GetResizeMatByWidth(croppedMat, 200);
+        _bnkAnalyser._matsForDispose.Add(resizedMatForCornerHog);
 
-        var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForKoronaHog, 7);
+        var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForCornerHog, 7);
         _bnkAnalyser._matsForDispose.Add(resizedBlureMat);
 
         var CornerBotLeftHogFinderFind = CornerBotLeftAngleHogFinder.FindOnlyOne(resizedBlureMat);
@@ -240,10 +240,10 @@ public class Front5000Spark
         }
         detectorsResults.Add(CornerBotLeftHogFinderFind);
 
-        var resizedKoronaTopRect = OpenCvUtils.ResizeRectByMat(CornerBotLeftHogFinderFind.Rect, croppedMat, resizedBlureMat);
-        var koronamapedRect = new Rect(resizedKoronaTopRect.x + cropRectCoef.x, resizedKoronaTopRect.y + cropRectCoef.y, resizedKoronaTopRect.width, resizedKoronaTopRect.height);
+        var resizedCornerRect = OpenCvUtils.ResizeRectByMat(CornerBotLeftHogFinderFind.Rect, croppedMat, resizedBlureMat);
+        var cornerMappedRect = new Rect(resizedCornerRect.x + cropRectCoef.x, resizedCornerRect.y + cropRectCoef.y, resizedCornerRect.width, resizedCornerRect.height);
         OpenCvUtils.DrawRectOnMat(CornerBotLeftHogFinderFind.Rect, resizedBlureMat);
-        return koronamapedRect;
+        return cornerMappedRect;
     }
 
     /// <summary>
@@ -258,10 +258,10 @@ public class Front5000Spark
         var croppedMat = OpenCvUtils.GetCropMat(inputMat, cropRectCoef);
         _bnkAnalyser._matsForDispose.Add(croppedMat);
 
-        var resizedMatForKoronaHog = OpenCvUtils.GetResizeMatByWidth(croppedMat, 200);
-        _bnkAnalyser._matsForDispose.Add(resizedMatForKoronaHog);
+        var resizedMatForCornerHog = OpenCvUtils.GetResizeMatByWidth(croppedMat, 200);
+        _bnkAnalyser._matsForDispose.Add(resizedMatForCornerHog);
 
-        var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForKoronaHog, 7);
+        var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForCornerHog, 7);
         _bnkAnalyser._matsForDispose.Add(resizedBlureMat);
 
         var CornerBotRightHogFinderFind = CornerBotRightTopHogFinder.FindOnlyOne(resizedBlureMat);
@@ -271,10 +271,10 @@ public class Front5000Spark
         }
         detectorsResults.Add(CornerBotRightHogFinderFind);
 
-        var resizedKoronaTopRect = OpenCvUtils.ResizeRectByMat(CornerBotRightHogFinderFind.Rect, croppedMat, resizedBlureMat);
-        var koronamapedRect = new Rect(resizedKoronaTopRect.x + cropRectCoef.x, resizedKoronaTopRect.y + cropRectCoef.y, resizedKoronaTopRect.width, resizedKoronaTopRect.height);
+        var resizedCornerRect = OpenCvUtils.ResizeRectByMat(CornerBotRightHogFinderFind.Rect, croppedMat, resizedBlureMat);
+        var cornerMappedRect = new Rect(resizedCornerRect.x + cropRectCoef.x, resizedCornerRect.y + cropRectCoef.y, resizedCornerRect.width, resizedCornerRect.height);
         OpenCvUtils.DrawRectOnMat(CornerBotRightHogFinderFind.Rect, resizedBlureMat);
-        return koronamapedRect;
+        return cornerMappedRect;
     }
     private Rect FindBotoomRightCornerInAnglePos(Mat inputMat, Mat inputMatDebug, Rect sparkRect, List<HogDetectorResultItem> detectorsResults)
     {
@@ -284,11 +284,11 @@ public class Front5000Spark
         var croppedMat = OpenCvUtils.GetCropMat(inputMat, cropRectCoef);
         _bnkAnalyser._matsForDispose.Add(croppedMat);
 
-        var resizedMatForKoronaHog = OpenCvUtils.GetResizeMatByWidth(croppedMat, 200);
-        _bnkAnalyser._matsForDispose.Add(resizedMatForKoronaHog);
+        var resizedMatForCornerHog = OpenCvUtils.GetResizeMatByWidth(croppedMat, 200);
+        _bnkAnalyser._matsForDispose.Add(resizedMatForCornerHog);
 
         // This path uses a blur kernel of 5 instead of the 7 used by the other corner searches.
-        var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForKoronaHog, 5);
+        var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForCornerHog, 5);
         _bnkAnalyser._matsForDispose.Add(resizedBlureMat);
 
         var CornerBotRightFind = CornerBotRightAngleHogFinder.FindOnlyOne(resizedBlureMat);
@@ -298,9 +298,9 @@ public class Front5000Spark
         }
         detectorsResults.Add(CornerBotRightFind);
 
-        var resizedKoronaTopRect = OpenCvUtils.ResizeRectByMat(CornerBotRightFind.Rect, croppedMat, resizedBlureMat);
-        var koronamapedRect = new Rect(resizedKoronaTopRect.x + cropRectCoef.x, resizedKoronaTopRect.y + cropRectCoef.y, resizedKoronaTopRect.width, resizedKoronaTopRect.height);
-        return koronamapedRect;
+        var resizedCornerRect = OpenCvUtils.ResizeRectByMat(CornerBotRightFind.Rect, croppedMat, resizedBlureMat);
+        var cornerMappedRect = new Rect(resizedCornerRect.x + cropRectCoef.x, resizedCornerRect.y + cropRectCoef.y, resizedCornerRect.width, resizedCornerRect.height);
+        return cornerMappedRect;
     }
 
 
@@ -323,7 +323,7 @@ public class Front5000Spark
 
         // The emblem detector works at a height of 250 px. Its hit is scaled back to croppedMat
         // below.
-        Mat resizedMatForGerbHog = OpenCvUtils.GetResizeMatByHeight(croppedMClone, 250, 2);
+        Mat resizedMatForGerbHog = OpenCvUtils.GetResizeMatByHeight(croppedMClone, 250, Imgproc.INTER_CUBIC);
         _bnkAnalyser._matsForDispose.Add(resizedMatForGerbHog);
 
         var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForGerbHog, 7);
@@ -383,25 +383,25 @@ public class Front5000Spark
 
         // targetPoint is midway between the crown centre and the midpoint of the two lower
         // corners. It serves as the horizontal centre of the patch.
-        var centerOfLine2 = OpenCvUtils.GetCenterOfLine(botLeftCornerPoint, botRightCornerPoint);
-        var targetPoint = OpenCvUtils.GetCenterOfLine(koronaPoint, centerOfLine2);
+        var cornersCenter = OpenCvUtils.GetCenterOfLine(botLeftCornerPoint, botRightCornerPoint);
+        var targetPoint = OpenCvUtils.GetCenterOfLine(koronaPoint, cornersCenter);
 
         Imgproc.line(croppedMClone, botLeftCornerPoint, botRightCornerPoint, new Scalar(255, 255, 0, 255), 3);
-        OpenCvUtils.DrawHorisontalLine(croppedMClone, centerOfLine2.y, Color.green);
+        OpenCvUtils.DrawHorisontalLine(croppedMClone, cornersCenter.y, Color.green);
         OpenCvUtils.DrawHorisontalLine(croppedMClone, koronaPoint.y, Color.green);
 
         // Every patch edge is a fixed fraction of the vertical distance from the crown to the
         // corner midline, so the box scales with the note. For example, a distance of 200 px gives
         // top = crown.y − 47 and bottom = mid.y + 25. Left and right are targetPoint.x ± 77, so
         // the box is 154 px wide.
-        double centerLinesHeight = centerOfLine2.y - koronaPoint.y;
+        double centerLinesHeight = cornersCenter.y - koronaPoint.y;
         double topCoef = -centerLinesHeight * 0.2327;
         double bottomCoef = centerLinesHeight * 0.1264;
         double leftCoef = -centerLinesHeight * 0.38343;
         double rightCoef = -leftCoef;
 
         int topLineTopMargin = System.Convert.ToInt32(koronaPoint.y + topCoef);
-        int bottomLineTopMargin = System.Convert.ToInt32(centerOfLine2.y + bottomCoef);
+        int bottomLineTopMargin = System.Convert.ToInt32(cornersCenter.y + bottomCoef);
         int leftLineLeftMargin = System.Convert.ToInt32(targetPoint.x + leftCoef);
         int rightLineLeftMargin = System.Convert.ToInt32(targetPoint.x + rightCoef);
 
@@ -447,22 +447,22 @@ public class Front5000Spark
     public SparkResult FindSparkPos2(Mat inputMat) //--------------------------------------------
     {
         var debugDetectorResults = _bnkAnalyser.DebugDetectorResults;
-        Mat resizedMat2 = OpenCvUtils.GetResizeMatByWidth(inputMat, 250);
-        _bnkAnalyser._matsForDispose.Add(resizedMat2);
+        Mat resizedInputMat = OpenCvUtils.GetResizeMatByWidth(inputMat, 250);
+        _bnkAnalyser._matsForDispose.Add(resizedInputMat);
 
-        var fullAngleBnkFind = bnkAngleHogFinder.FindOnlyOne(resizedMat2);
+        var fullAngleBnkFind = bnkAngleHogFinder.FindOnlyOne(resizedInputMat);
         if (fullAngleBnkFind == null)
         {
-            return new SparkResult("bnkAngleHogFinder null", resizedMat2);
+            return new SparkResult("bnkAngleHogFinder null", resizedInputMat);
         }
 
         debugDetectorResults.Add(fullAngleBnkFind);
 
         // This crop is registered for disposal but never read afterwards.
-        var croppedMat3 = OpenCvUtils.GetCropMat(resizedMat2, fullAngleBnkFind.Rect);
-        _bnkAnalyser._matsForDispose.Add(croppedMat3);
+        var bnkCropMat = OpenCvUtils.GetCropMat(resizedInputMat, fullAngleBnkFind.Rect);
+        _bnkAnalyser._matsForDispose.Add(bnkCropMat);
 
-        var resizedFullAngleBnkRect = OpenCvUtils.ResizeRectByMat(fullAngleBnkFind.Rect, inputMat, resizedMat2);
+        var resizedFullAngleBnkRect = OpenCvUtils.ResizeRectByMat(fullAngleBnkFind.Rect, inputMat, resizedInputMat);
 
         var cropRectCoef = OpenCvUtils.AddPaddingToRect(resizedFullAngleBnkRect, bnkAngleHogFinder, -34, 7, 0, -33);
         var croppedMat = OpenCvUtils.GetCropMat(inputMat, cropRectCoef);
@@ -470,7 +470,7 @@ public class Front5000Spark
         _bnkAnalyser._matsForDispose.Add(croppedMat);
         _bnkAnalyser._matsForDispose.Add(croppedMClone);
 
-        Mat resizedMatForGerbHog = OpenCvUtils.GetResizeMatByHeight(croppedMClone, 160, 3);
+        Mat resizedMatForGerbHog = OpenCvUtils.GetResizeMatByHeight(croppedMClone, 160, Imgproc.INTER_AREA);
         _bnkAnalyser._matsForDispose.Add(resizedMatForGerbHog);
 
         var resizedBlureMat = OpenCvUtils.GetBlureMat(resizedMatForGerbHog, 5);
@@ -527,15 +527,15 @@ public class Front5000Spark
         var botLeftCornerPoint = OpenCvUtils.GetCenterOfRect(botLeftCornerRect);
         var botRightCornerPoint = OpenCvUtils.GetCenterOfRect(botRightCornerRect);
 
-        var centerOfLine2 = OpenCvUtils.GetCenterOfLine(botLeftCornerPoint, botRightCornerPoint);
-        var targetPoint = OpenCvUtils.GetCenterOfLine(koronaPoint, centerOfLine2);
+        var cornersCenter = OpenCvUtils.GetCenterOfLine(botLeftCornerPoint, botRightCornerPoint);
+        var targetPoint = OpenCvUtils.GetCenterOfLine(koronaPoint, cornersCenter);
 
         Imgproc.line(croppedMClone, botLeftCornerPoint, botRightCornerPoint,
             new Scalar(255, 255, 0, 255), 3);
-        OpenCvUtils.DrawHorisontalLine(croppedMClone, centerOfLine2.y, Color.green);
+        OpenCvUtils.DrawHorisontalLine(croppedMClone, cornersCenter.y, Color.green);
         OpenCvUtils.DrawHorisontalLine(croppedMClone, koronaPoint.y, Color.green);
 
-        double centerLinesHeight = centerOfLine2.y - koronaPoint.y;
+        double centerLinesHeight = cornersCenter.y - koronaPoint.y;
         // Slightly larger top and bottom fractions than the straight shot (0.239 and 0.1297
         // instead of 0.2327 and 0.1264). The width fraction is the same.
         double topCoef = -centerLinesHeight * 0.239;
@@ -545,7 +545,7 @@ public class Front5000Spark
 
 
         int topLineTopMargin = System.Convert.ToInt32(koronaPoint.y + topCoef);
-        int bottomLineTopMargin = System.Convert.ToInt32(centerOfLine2.y + bottomCoef);
+        int bottomLineTopMargin = System.Convert.ToInt32(cornersCenter.y + bottomCoef);
         int leftLineLeftMargin = System.Convert.ToInt32(targetPoint.x + leftCoef);
         int rightLineLeftMargin = System.Convert.ToInt32(targetPoint.x + rightCoef);
 
