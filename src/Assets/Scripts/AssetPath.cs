@@ -26,17 +26,17 @@ namespace Assets.Scripts
 
         public static string GetIosFilePath(string filename)
         {
-            string streamingPath =
+            string persistentPath =
                 string.Format("{0}/{1}", Application.persistentDataPath, filename);
 
             // Only a missing file is copied here. The length check in CopyIOSFile runs only when
             // that method is called directly.
-            if (!File.Exists(streamingPath))
+            if (!File.Exists(persistentPath))
             {
                 CopyIOSFile(filename);
             }
 
-        return streamingPath;
+        return persistentPath;
         }
 
         //This is the function to copy file in IOS
@@ -44,24 +44,24 @@ namespace Assets.Scripts
         {
             // The source is the bundled file under dataPath/Raw and the destination is in
             // persistentDataPath.
-            string newFilePath = Application.dataPath + "/Raw/" + filename;
-            string oldFilePath = string.Format("{0}/{1}", Application.persistentDataPath, filename);
+            string srcFilePath = Application.dataPath + "/Raw/" + filename;
+            string persistentFilePath = string.Format("{0}/{1}", Application.persistentDataPath, filename);
 
-            if (File.Exists(oldFilePath))
+            if (File.Exists(persistentFilePath))
             {
-                var srcFileInfo = new FileInfo(newFilePath);
-                var persistentFileInfo = new FileInfo(oldFilePath);
+                var srcFileInfo = new FileInfo(srcFilePath);
+                var persistentFileInfo = new FileInfo(persistentFilePath);
                 // A persisted copy is replaced only when its length differs, so an equal length
                 // counts as unchanged.
                 if (srcFileInfo.Length != persistentFileInfo.Length)
                 {
-                    File.Delete(oldFilePath);
-                    File.Copy(newFilePath, oldFilePath);
+                    File.Delete(persistentFilePath);
+                    File.Copy(srcFilePath, persistentFilePath);
                 }
             }
             else
             {
-                File.Copy(newFilePath, oldFilePath);
+                File.Copy(srcFilePath, persistentFilePath);
             }
         }
 
