@@ -12,25 +12,25 @@ namespace Assets.Scripts
         /// </summary>
         public static Vector2 GetPositionOnUi(Vector2 position, RectTransform screenRT, RectTransform uiRT)
         {
-            var worldCorners00 = new Vector3[4];
-            screenRT.GetWorldCorners(worldCorners00);
-            var worldCorners01 = new Vector3[4];
-            uiRT.GetWorldCorners(worldCorners01);
+            var screenCorners = new Vector3[4];
+            screenRT.GetWorldCorners(screenCorners);
+            var uiCorners = new Vector3[4];
+            uiRT.GetWorldCorners(uiCorners);
 
             // sizeDelta is taken as the full size here, so screenRT's anchors must meet at one
             // point.
             var screenResolution = screenRT.sizeDelta;
             var touchCoordiantes = new Vector2(position.x / screenResolution.x, position.y / screenResolution.y);
 
-            var screenWidth = worldCorners00[2].x - worldCorners00[0].x;
-            var screenHeight = worldCorners00[2].y - worldCorners00[0].y;
-            var screenPosition = new Vector2(touchCoordiantes.x * screenWidth + worldCorners00[0].x,
-                touchCoordiantes.y * screenHeight + worldCorners00[0].y);
+            var screenWidth = screenCorners[2].x - screenCorners[0].x;
+            var screenHeight = screenCorners[2].y - screenCorners[0].y;
+            var screenPosition = new Vector2(touchCoordiantes.x * screenWidth + screenCorners[0].x,
+                touchCoordiantes.y * screenHeight + screenCorners[0].y);
 
-            var uiWidth = worldCorners01[2].x - worldCorners01[0].x;
-            var uiHeight = worldCorners01[2].y - worldCorners01[0].y;
-            var relativeUIPosition = new Vector2(screenPosition.x - worldCorners01[0].x,
-                screenPosition.y - worldCorners01[0].y);
+            var uiWidth = uiCorners[2].x - uiCorners[0].x;
+            var uiHeight = uiCorners[2].y - uiCorners[0].y;
+            var relativeUIPosition = new Vector2(screenPosition.x - uiCorners[0].x,
+                screenPosition.y - uiCorners[0].y);
             var realPosition = new Vector2(relativeUIPosition.x / uiWidth, relativeUIPosition.y / uiHeight);
             return realPosition;
         }
