@@ -139,11 +139,11 @@ namespace Assets.Scripts
             double mean = 0;
             foreach (var val in values)
             {
-                float degralat = DegreeToRadian(val);
+                float radians = DegreeToRadian(val);
 
-                double sinx = Math.Sin(degralat);
+                double sinx = Math.Sin(radians);
                 meanX += sinx;
-                double cosx = Math.Cos(degralat);
+                double cosx = Math.Cos(radians);
                 meanY += cosx;
             }
 
@@ -191,7 +191,7 @@ namespace Assets.Scripts
 
             AveregeMagneticHeading = GetAveredgeDegree(MagneticHeadingList);
 
-            float delta = GetCurrentDiffrence();
+            GetCurrentDiffrence();
         }
     }
 }
