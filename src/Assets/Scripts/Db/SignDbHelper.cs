@@ -294,8 +294,7 @@ AND s.sign_type_id = {0}
             float underX = 1 - signX;
             double underY = 2.25 * signY;
 
-            double resultVector = Math.Sqrt(underX * underX + underY * underY);
-            return resultVector;
+            return Math.Sqrt(underX * underX + underY * underY);
         }
 
         /// <summary>
@@ -490,7 +489,7 @@ WHERE {0}", ids);
         internal Vector3 GetLoupeScale()
         {
             // A missing loupe scale falls back to 3 on every axis.
-            return new Vector3((float)(sign_loupe_scale_value ?? 3), (float)(sign_loupe_scale_value ?? 3), (float)(sign_loupe_scale_value ?? 3));
+            return new Vector3(sign_loupe_scale_value ?? 3, sign_loupe_scale_value ?? 3, sign_loupe_scale_value ?? 3);
         }
 
         internal float GetScaleValue()
