@@ -92,8 +92,7 @@ namespace Assets.Scripts
         {
             get
             {
-                var res = getAccelYValueByZ(StartAccelerometerPosition.y, StartAccelerometerPosition.z);
-                return res;
+                return getAccelYValueByZ(StartAccelerometerPosition.y, StartAccelerometerPosition.z);
             }
         }
 
@@ -158,9 +157,8 @@ namespace Assets.Scripts
         private float GetAccelerometerZ()
         {
             Vector3 acceleration = Input.acceleration;
-            float zValue = acceleration.z;
 
-            return zValue;
+            return acceleration.z;
         }
 
         // Update is called once per frame
@@ -170,8 +168,6 @@ namespace Assets.Scripts
             {
                 return;
             }
-
-            Vector3 acceleration = Input.acceleration;
 
             RotXList.Add(GetAccelerometerRotX());
             // Keeps a moving window of avCount values; the average divides by the current count,

@@ -26,9 +26,8 @@ namespace Assets.Scripts
             var searchCanvasScalerRect = searchCanvasScaler.GetComponent<RectTransform>();
             var wCf = Screen.width / searchCanvasScalerRect.rect.width;
             var hCf = Screen.height / searchCanvasScalerRect.rect.height;
-            var middleCf = (wCf + hCf) / 2;
 
-            return middleCf;
+            return (wCf + hCf) / 2;
         }
     }
 }

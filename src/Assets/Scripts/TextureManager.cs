@@ -17,7 +17,7 @@ namespace Assets.Scripts
             // The 1x1 size is only a starting size. LoadImage replaces it with the decoded image's
             // dimensions.
             var tex = new Texture2D(1, 1, TextureFormat.RGBA32, false);
-            var image = tex.LoadImage(imageData); //..this will auto-resize the texture dimensions.
+            tex.LoadImage(imageData); //..this will auto-resize the texture dimensions.
 
             return tex;
         }
@@ -31,8 +31,7 @@ namespace Assets.Scripts
             var pointIndex = imagePath.IndexOf('.');
             var realPath = imagePath.Substring(0, pointIndex);
             var realSprite = UnityEngine.Resources.Load<Sprite>(realPath);
-            var realTexture = realSprite.texture;
-            return realTexture;
+            return realSprite.texture;
         }
 
         private static string GetImagePath(string imagePath)

@@ -11,8 +11,7 @@ namespace Assets.Scripts
         {
             var touches = Input.touches;
             if (touches.Length != 1) return null;
-            var touch = touches[0];
-            return touch;
+            return touches[0];
         }
     }
 }

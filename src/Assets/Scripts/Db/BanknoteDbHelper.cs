@@ -26,8 +26,6 @@ namespace Assets.Scripts.Db
             };
             System.Data.IDbConnection dbConnection = DbConnection.GetDbConnection();
 
-            string sideName = bnkSide == "1" ? "pic_a" : "pic_r";
-
             // Only rows with light code 'vl' are read; if several match, the last row read wins.
             string sql = $"SELECT \r\npic_a, \r\npic_r,\r\n\r\npic_a_transparentmask, \r\npic_r_transparentmask,\r\n\r\nmodification.bnk_size_width, \r\nmodification.bnk_size_height\r\n\r\nFROM picture AS p\r\nLEFT OUTER JOIN modification ON p.modification_id = modification.modification_id                 \r\n                    WHERE p.modification_id = '{modificationId}'\r\n                    AND p.pic_light_code = 'vl' ";
             using (System.Data.IDbCommand dbcmdModification = dbConnection.CreateCommand())

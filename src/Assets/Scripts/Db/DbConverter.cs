@@ -22,8 +22,7 @@ namespace Assets.Scripts.Db
                 return string.Empty;
             }
 
-            var s = value.ToString();
-            return s;
+            return value.ToString();
         }
 
         public static float? GetNullFloat(object value)
