@@ -84,12 +84,11 @@ namespace Assets.Scripts
         }
 
         /// <summary>
-        /// Parses a year string despite the parameter name; unlisted years give
-        /// Modification.Unknown.
+        /// Parses a year string; unlisted years give Modification.Unknown.
         /// </summary>
-        internal static Modification GetModificationByStr(string nominal)
+        internal static Modification GetModificationByStr(string modification)
         {
-            switch (nominal)
+            switch (modification)
             {
                 case "1997":
                     return Modification.Year1997;
