@@ -48,7 +48,7 @@ namespace Assets.Scenes.SettingsScene
             {
                 var mode = (AutoRotateMode) (PlayerPrefs.HasKey("AutoRotateMode")
                     ? PlayerPrefs.GetInt("AutoRotateMode")
-                    : 100);
+                    : (int)AutoRotateMode.Auto);
 
                 return mode;
             }
@@ -64,7 +64,7 @@ namespace Assets.Scenes.SettingsScene
             {
                 var mode = (Scripts.Language)(PlayerPrefs.HasKey("Language")
                     ? PlayerPrefs.GetInt("Language")
-                    : 1000);
+                    : (int)Scripts.Language.Auto);
 
                 return mode;
             }
