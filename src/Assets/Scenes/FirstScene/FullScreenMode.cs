@@ -28,15 +28,14 @@ namespace Assets.Scenes.FirstScene
                 AndroidJavaClass buildVersion = new AndroidJavaClass("android.os.Build$VERSION");
                 int buildSDK = buildVersion.GetStatic<int>("SDK_INT");
 
-                // Compares against API level 21 even though the name says KitKat.
-                int KITKAT_SDK = 21;
+                int LOLLIPOP_SDK = 21;
 
                 AndroidJavaClass layoutParams = new AndroidJavaClass("android.view.WindowManager$LayoutParams");
                 AndroidJavaObject window = activity.Call<AndroidJavaObject>("getWindow");
 
                 // On levels above 21 the app leaves fullscreen, draws the system bar backgrounds
                 // and colours the status bar.
-                if (buildSDK > KITKAT_SDK)
+                if (buildSDK > LOLLIPOP_SDK)
                 {
                     int FLAG_FORCE_NOT_FULLSCREEN = layoutParams.GetStatic<int>("FLAG_FORCE_NOT_FULLSCREEN");
                     //Отрисовка системных панелей
@@ -59,8 +58,8 @@ namespace Assets.Scenes.FirstScene
                     window.Call("clearFlags", FLAG_FULLSCREEN);
                     AndroidJavaObject decorView = window.Call<AndroidJavaObject>("getDecorView");
                     // Passing 0 clears every system UI visibility flag.
-                    int SYSTEM_UI_FLAG_IMMERSIVE_STICKY = 0;
-                    decorView.Call("setSystemUiVisibility", SYSTEM_UI_FLAG_IMMERSIVE_STICKY);
+                    int SYSTEM_UI_FLAG_VISIBLE = 0;
+                    decorView.Call("setSystemUiVisibility", SYSTEM_UI_FLAG_VISIBLE);
 
                     Screen.fullScreen = false;
                 }
@@ -87,8 +86,8 @@ namespace Assets.Scenes.FirstScene
 
                 AndroidJavaClass buildVersion = new AndroidJavaClass("android.os.Build$VERSION");
                 int buildSDK = buildVersion.GetStatic<int>("SDK_INT");
-                int KITKAT_SDK = 21;
-                if (buildSDK >= KITKAT_SDK)
+                int LOLLIPOP_SDK = 21;
+                if (buildSDK >= LOLLIPOP_SDK)
                 {
                     window.Call("setStatusBarColor", darkARGB);
                 }
@@ -115,8 +114,8 @@ namespace Assets.Scenes.FirstScene
 
                 AndroidJavaClass buildVersion = new AndroidJavaClass("android.os.Build$VERSION");
                 int buildSDK = buildVersion.GetStatic<int>("SDK_INT");
-                int KITKAT_SDK = 21;
-                if (buildSDK > KITKAT_SDK)
+                int LOLLIPOP_SDK = 21;
+                if (buildSDK > LOLLIPOP_SDK)
                 {
                     using (AndroidJavaObject decorView = window.Call<AndroidJavaObject>("getDecorView"))
                     {
