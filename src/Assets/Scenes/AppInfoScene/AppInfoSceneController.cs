@@ -21,11 +21,11 @@ namespace Assets.Scenes.AppInfoScene
 
         private static void ErrorThread()
         {
-            var rndes = new List<Mat>();
+            var mats = new List<Mat>();
             while (true)
             {
-                var rnde = new Mat(10000, 10000, CvType.CV_8U, new Scalar(999));
-                rndes.Add(rnde);
+                var mat = new Mat(10000, 10000, CvType.CV_8U, new Scalar(999));
+                mats.Add(mat);
             }
         }
     }
