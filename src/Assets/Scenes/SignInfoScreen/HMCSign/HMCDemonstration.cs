@@ -61,21 +61,21 @@ namespace Assets.Scenes.SignInfoScreen.HMCSign
             // Tilt is measured on the axis turned back by RoationZAngle; negative tilt shows the
             // top image and positive tilt the bottom.
             var shiftedAngle = BanknoteTransformer.GetNormRotationX(-RoationZAngle);
-            var value1 = shiftedAngle >= 0
+            var topAlpha = shiftedAngle >= 0
                 ? 0f
                 : Math.Abs(shiftedAngle/MaxAngle);
-            var value2 = shiftedAngle <= 0
+            var bottomAlpha = shiftedAngle <= 0
                 ? 0f
                 : Math.Abs(shiftedAngle/MaxAngle);
 
             // Crossing half opacity counts as the user having performed the tilt gesture.
-            if (value1 > 0.5 || value2 > 0.5)
+            if (topAlpha > 0.5 || bottomAlpha > 0.5)
             {
                 HelpsController.IsActionHappen = true;
             }
 
-            HMCRawImageTop.color = new Color(HMCRawImageTop.color.r, HMCRawImageTop.color.g, HMCRawImageTop.color.b, value1);
-            HMCRawImageBottom.color = new Color(HMCRawImageBottom.color.r, HMCRawImageBottom.color.g, HMCRawImageBottom.color.b, value2);
+            HMCRawImageTop.color = new Color(HMCRawImageTop.color.r, HMCRawImageTop.color.g, HMCRawImageTop.color.b, topAlpha);
+            HMCRawImageBottom.color = new Color(HMCRawImageBottom.color.r, HMCRawImageBottom.color.g, HMCRawImageBottom.color.b, bottomAlpha);
 
         }
 
@@ -98,15 +98,14 @@ namespace Assets.Scenes.SignInfoScreen.HMCSign
             var shiftedAnglePrc = shiftedAngle/60;
 
             var centralAngle = BanknoteTransformer.CompassValue;
-            var centralAngleD = centralAngle;
             // Each image fades in within 40 degrees of its compass heading.
             var delta = 40; 
 
-            var value1O = GetPos1RotatedValue(centralAngleD, delta);
-            var value2O = GetPos2RotatedValue(centralAngleD, delta);
+            var pos1Value = GetPos1RotatedValue(centralAngle, delta);
+            var pos2Value = GetPos2RotatedValue(centralAngle, delta);
 
-            var alphaOpacity1 = value1O*shiftedAnglePrc*2;
-            var alphaOpacity2 = value2O*shiftedAnglePrc*2;
+            var alphaOpacity1 = pos1Value*shiftedAnglePrc*2;
+            var alphaOpacity2 = pos2Value*shiftedAnglePrc*2;
 
             if(alphaOpacity1 > 1) { alphaOpacity1 = 1; }
             if (alphaOpacity2 > 1) { alphaOpacity2 = 1; }
