@@ -176,15 +176,14 @@ namespace Assets.Scenes.SignInfoScreen.KippSign
         {
             var imageXFront = KippRawImageX.GetComponent<RawImage>();
             var imageYFront = KippRawImageY.GetComponent<RawImage>();
-            var banknoteTranslator = BanknoteTransformer;
             // Tilt is clamped to [0, 60] and scaled to [0, 1]; negative tilt turns the effect off
             // entirely.
-            var normRotationX = banknoteTranslator.GetNormRotationX(-RoationZAngle);
+            var normRotationX = BanknoteTransformer.GetNormRotationX(-RoationZAngle);
             if (normRotationX > 60) normRotationX = 60;
             if (normRotationX <= 0) normRotationX = 0;
 
             var aComp = normRotationX / 60;
-            var compass = banknoteTranslator.CompassValue;
+            var compass = BanknoteTransformer.CompassValue;
 
             // The compass heading is shifted by the same Z rotation, so the windows follow the
             // note's orientation.
