@@ -30,10 +30,10 @@ namespace Assets.SignCheck.Atom
             {
                 var mat = matsVfFreq.Obj1;
                 var freq = matsVfFreq.Obj2;
-                var thread = new AtomThread(mat, freq);
-                atomThreads.Add(thread);
-                var t = new Thread(thread.StartAtomThread);
-                threads.Add(t);
+                var atomThread = new AtomThread(mat, freq);
+                atomThreads.Add(atomThread);
+                var thread = new Thread(atomThread.StartAtomThread);
+                threads.Add(thread);
             }
             // All threads are created before any starts, and every one is joined before results
             // are read, so no result is collected while still running.
@@ -78,8 +78,7 @@ namespace Assets.SignCheck.Atom
 
         public void StartAtomThread()
         {
-            var rez = WaveAtom.GetWaveAtomRezForMat(localMat, localFreq);
-            result = rez;
+            result = WaveAtom.GetWaveAtomRezForMat(localMat, localFreq);
         }
     }
 }
