@@ -93,19 +93,18 @@ namespace Assets.SignCheck.BnkModificationCheck
             var nkaExtendedMat = OpenCvUtils.GetCropMat(inputMat, nkaExtendedRect);
             _matsForDispose.Add(nkaExtendedMat);
 
-            // Scaled to 250 px wide despite the variable name.
-            var nkaExtendedMat200 = OpenCvUtils.GetResizeMatByWidth(nkaExtendedMat, 250);
-            _matsForDispose.Add(nkaExtendedMat200);
+            var nkaExtendedMat250 = OpenCvUtils.GetResizeMatByWidth(nkaExtendedMat, 250);
+            _matsForDispose.Add(nkaExtendedMat250);
 
-            var nkaExtendedMatRotated = OpenCvUtils.GetBlureMat(nkaExtendedMat200, 7);
-            _matsForDispose.Add(nkaExtendedMatRotated);
+            var nkaExtendedMatBlure = OpenCvUtils.GetBlureMat(nkaExtendedMat250, 7);
+            _matsForDispose.Add(nkaExtendedMatBlure);
 
-            var nkaResult = nkaHogFinder.FindOnlyOne(nkaExtendedMatRotated);
+            var nkaResult = nkaHogFinder.FindOnlyOne(nkaExtendedMatBlure);
             if (nkaResult == null)
             {
                 return null;
             }
-            var nkaRectTmp = OpenCvUtils.ResizeRectByMat(nkaResult.Rect, nkaExtendedMat, nkaExtendedMat200);
+            var nkaRectTmp = OpenCvUtils.ResizeRectByMat(nkaResult.Rect, nkaExtendedMat, nkaExtendedMat250);
             var nkaRect = OpenCvUtils.TransportRectToPoint(nkaRectTmp, nkaExtendedRect.tl());
 
             return nkaRect;

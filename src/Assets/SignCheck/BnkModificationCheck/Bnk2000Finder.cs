@@ -27,9 +27,9 @@ namespace Assets.SignCheck.BnkModificationCheck
         public bool FindBnkRect(Mat inputMat)
         {
             // Searched on a 150 px wide copy.
-            var mat200 = OpenCvUtils.GetResizeMatByWidth(inputMat, 150);
-            _matsForDispose.Add(mat200);
-            var bnkResult = this.bnkHogFinder.FindOnlyOne(mat200);
+            var mat150 = OpenCvUtils.GetResizeMatByWidth(inputMat, 150);
+            _matsForDispose.Add(mat150);
+            var bnkResult = this.bnkHogFinder.FindOnlyOne(mat150);
             if (bnkResult == null)
             {
                 return false;
