@@ -43,15 +43,15 @@ namespace Assets.SignCheck.BnkModificationCheck
 
         public Rect FindBnkRect(Mat inputMat)
         {
-            var mat200 = OpenCvUtils.GetResizeMatByWidth(inputMat, 300);
-            _matsForDispose.Add(mat200);
-            var bnkResult = bnkHogFinder.FindOnlyOne(mat200);
+            var mat300 = OpenCvUtils.GetResizeMatByWidth(inputMat, 300);
+            _matsForDispose.Add(mat300);
+            var bnkResult = bnkHogFinder.FindOnlyOne(mat300);
             if (bnkResult == null)
             {
                 return null;
             }
 
-            var bnkRect = OpenCvUtils.ResizeRectByMat(bnkResult.Rect, inputMat, mat200);
+            var bnkRect = OpenCvUtils.ResizeRectByMat(bnkResult.Rect, inputMat, mat300);
 
             return bnkRect;
         }
@@ -81,34 +81,34 @@ namespace Assets.SignCheck.BnkModificationCheck
             return monumentRect;
         }
 
-        private Point FindNum0Rect(Mat inputMat, Rect monumentRect)
+        private Point FindNum0Center(Mat inputMat, Rect monumentRect)
         {
-            var monumentExtendedRect = OpenCvUtils.AddPaddingToRect(monumentRect, monumentHogFinder, 
+            var num0ExtendedRect = OpenCvUtils.AddPaddingToRect(monumentRect, monumentHogFinder, 
                 left: 48, right: -31, top: 26, bottom: -20);
-            monumentExtendedRect = OpenCvUtils.GetCropRect(inputMat, monumentExtendedRect);
-            var monumentExtendedMat = OpenCvUtils.GetCropMat(inputMat, monumentExtendedRect);
-            _matsForDispose.Add(monumentExtendedMat);
+            num0ExtendedRect = OpenCvUtils.GetCropRect(inputMat, num0ExtendedRect);
+            var num0ExtendedMat = OpenCvUtils.GetCropMat(inputMat, num0ExtendedRect);
+            _matsForDispose.Add(num0ExtendedMat);
 
-            var monumentExtendedMat200 = OpenCvUtils.GetResizeMatByWidth(monumentExtendedMat, 200);
-            _matsForDispose.Add(monumentExtendedMat200);
+            var num0ExtendedMat200 = OpenCvUtils.GetResizeMatByWidth(num0ExtendedMat, 200);
+            _matsForDispose.Add(num0ExtendedMat200);
 
 
-            var monumentExtendedMatBlure = OpenCvUtils.GetBlureMat(monumentExtendedMat200, 19);
-            _matsForDispose.Add(monumentExtendedMatBlure);
+            var num0ExtendedMatBlure = OpenCvUtils.GetBlureMat(num0ExtendedMat200, 19);
+            _matsForDispose.Add(num0ExtendedMatBlure);
 
             // All hits are asked for here rather than just one, since more than one zero can match
             // and the choice is made below.
-            var num0Result = num0HogFinder.Find(monumentExtendedMatBlure, false);
+            var num0Result = num0HogFinder.Find(num0ExtendedMatBlure, false);
             if (num0Result == null || num0Result.Length == 0)
             {
                 return null;
             }
 
-            var num0RectList = new List<Point>();
+            var num0Centers = new List<Point>();
             foreach (var item in num0Result)
             {
-                var num0RectTmp = OpenCvUtils.ResizeRectByMat(item.Rect, monumentExtendedMat, monumentExtendedMat200);
-                var num0Rect = OpenCvUtils.TransportRectToPoint(num0RectTmp, monumentExtendedRect.tl());
+                var num0RectTmp = OpenCvUtils.ResizeRectByMat(item.Rect, num0ExtendedMat, num0ExtendedMat200);
+                var num0Rect = OpenCvUtils.TransportRectToPoint(num0RectTmp, num0ExtendedRect.tl());
                 var center = OpenCvUtils.GetCenterOfRect(num0Rect);
                 // Hits whose width is outside 0.4 to 0.5 of the monument width are dropped as not
                 // the right size.
@@ -117,13 +117,13 @@ namespace Assets.SignCheck.BnkModificationCheck
                 {
                     continue;
                 }
-                num0RectList.Add(center);
+                num0Centers.Add(center);
             }
 
             // Takes the right-most centre left; if every hit was dropped by size, First() throws
             // and FindModification returns Unknown.
-            var num0rect = num0RectList.OrderByDescending(item => item.x).First();
-            return num0rect;
+            var num0Center = num0Centers.OrderByDescending(item => item.x).First();
+            return num0Center;
         }
 
         /// <summary>
@@ -161,15 +161,15 @@ namespace Assets.SignCheck.BnkModificationCheck
                     return Modification.Unknown;
                 }
 
-                var num0Rect = FindNum0Rect(inputMat, monumentRect);
+                var num0Center = FindNum0Center(inputMat, monumentRect);
 
-                if (num0Rect == null)
+                if (num0Center == null)
                 {
                     DisposeMats();
                     return Modification.Unknown;
                 }
 
-                result = GetSizeBetweenMonumentAndNum0(monumentRect, num0Rect);
+                result = GetSizeBetweenMonumentAndNum0(monumentRect, num0Center);
 
                 var _endTime = DateTime.Now;
                 var ms = (_endTime - _startTime).TotalMilliseconds;
