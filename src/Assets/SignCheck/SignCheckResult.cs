@@ -11,7 +11,7 @@ namespace Assets.SignCheck
         TryAgain
     }
 
-    public static class SignCheckerBackController0
+    public static class SignCheckerBackController
     {
         public static bool IsBackActionForSignCheckResult;
         public static SignCheckResult LastSignCheckResult;
