@@ -7,7 +7,7 @@ namespace Assets.SignCheck
   /// <summary>
   /// Holds image data as a native mat together with its size and format.
   /// </summary>
-  public class LocalTexture2D__
+  public class LocalTexture2D
   {
     public Mat Data;
     public int Width;
