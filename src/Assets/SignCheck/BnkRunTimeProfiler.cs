@@ -35,9 +35,9 @@ namespace Assets.SignCheck
             RunTimes.Add(new Pair<string, int>(eventName, ms));
         }
 
-        internal void AddProfiler(BnkRunTimeProfiler profiler2)
+        internal void AddProfiler(BnkRunTimeProfiler profiler)
         {
-            RunTimes.AddRange(profiler2.RunTimes);
+            RunTimes.AddRange(profiler.RunTimes);
         }
 
         public void AddValue(string eventName, int runTime)
