@@ -82,7 +82,7 @@ namespace Assets.Utils
 
             // Scale is the found box width over the base window width, which equals the currScale
             // at which the best hit was found, up to rounding.
-            return maxWeight < 0 ? null : new HogResult {Rect = rect, Weight = maxWeight, Scale = Convert.ToDouble(rect.width) / Convert.ToDouble(initWinWidth)};
+            return maxWeight < 0 ? null : new HogResult {Rect = rect, Weight = maxWeight, Scale = Convert.ToDouble(rect.width) / initWinWidth};
         }
     }
 
