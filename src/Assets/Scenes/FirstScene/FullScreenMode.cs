@@ -127,7 +127,7 @@ namespace Assets.Scenes.FirstScene
                             // replaces every other visibility flag.
                             decorView.Call("setSystemUiVisibility", LIGHT_STATUS_BAR_FLAG);
 
-                            int uiOptions = decorView.Call<int>("getSystemUiVisibility");
+                            decorView.Call<int>("getSystemUiVisibility");
                         }
                         else
                         {
@@ -151,9 +151,8 @@ namespace Assets.Scenes.FirstScene
         {
             Color32 c = color;
             byte[] bgra = { c.b, c.g, c.r, c.a };
-            int argb = System.BitConverter.ToInt32(bgra, 0);
 
-            return argb;
+            return System.BitConverter.ToInt32(bgra, 0);
         }
     }
 
