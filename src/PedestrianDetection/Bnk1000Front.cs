@@ -290,7 +290,7 @@ namespace PedestrianDetection
 		{
 			// The crop is enlarged to width 1000 so the tiny printed digits reach the detector's
 			// 64x28 window size.
-			var resizedMat = OpenCvUtils.GetResizeMatByWidth(matForFind, 1000, 2);
+			var resizedMat = OpenCvUtils.GetResizeMatByWidth(matForFind, 1000, Imgproc.INTER_CUBIC);
 			_matsForDispose.Add(resizedMat);
 			var findResults = microNumsHogFinder.Find(resizedMat, false);
 			// The width limits apply in resized-mat pixels, before scaling back, so they depend on

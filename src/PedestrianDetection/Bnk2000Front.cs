@@ -177,7 +177,7 @@ namespace PedestrianDetection
 			var microElsMat = OpenCvUtils.GetCropMat(inputMat, microElsRect);
 			_matsForDispose.Add(microElsMat);
 			// Enlarged to width 500 so the micro elements reach the detector window size.
-			var microElsMatBig = OpenCvUtils.GetResizeMatByWidth(microElsMat, 500, 2);
+			var microElsMatBig = OpenCvUtils.GetResizeMatByWidth(microElsMat, 500, Imgproc.INTER_CUBIC);
 			_matsForDispose.Add(microElsMatBig);
 			var results1 = microEls2HogFinder.Find(microElsMatBig, false);
 			foreach (var result in results1) {
@@ -188,7 +188,7 @@ namespace PedestrianDetection
 															-24, -19, -40, 29);
 			var microElsMat2 = OpenCvUtils.GetCropMat(inputMat, microElsRect2);
 			_matsForDispose.Add(microElsMat2);
-			var microElsMat2Big = OpenCvUtils.GetResizeMatByWidth(microElsMat2, 500, 2);
+			var microElsMat2Big = OpenCvUtils.GetResizeMatByWidth(microElsMat2, 500, Imgproc.INTER_CUBIC);
 			_matsForDispose.Add(microElsMat2Big);
 			var results2 = microEls2HogFinder.Find(microElsMat2Big, false);
 			foreach (var result in results2) {
