@@ -122,8 +122,7 @@ namespace Assets.SignCheck.BnkModificationCheck
 
             // Takes the right-most centre left; if every hit was dropped by size, First() throws
             // and FindModification returns Unknown.
-            var num0Center = num0Centers.OrderByDescending(item => item.x).First();
-            return num0Center;
+            return num0Centers.OrderByDescending(item => item.x).First();
         }
 
         /// <summary>
